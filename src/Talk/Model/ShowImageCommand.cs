@@ -1,0 +1,15 @@
+using System;
+using UnityEngine;
+
+namespace Fensalix.Talk.Model
+{
+    /// <summary>
+    /// Holds only an address string for the image to show; it is not validated here.
+    /// </summary>
+    [Serializable]
+    public class ShowImageCommand : TalkCommandBase, IShowImageCommand
+    {
+        [SerializeField] private string m_ImageAddress;
+        public string ImageAddress => m_ImageAddress;
+    }
+}
