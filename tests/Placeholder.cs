@@ -1,0 +1,1 @@
+namespace Fensalix.Tests { public class Placeholder { [Xunit.Fact] public void Builds() { } } }
