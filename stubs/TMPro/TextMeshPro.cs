@@ -1,0 +1,14 @@
+// Stand-in for TextMesh Pro's TMP_Text and TextMeshProUGUI: the text is what the host's screen shows (TMPro is not available here).
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace TMPro
+{
+    public class TMP_Text : MaskableGraphic
+    {
+        [SerializeField] protected string m_text = "";
+        public virtual string text { get => m_text; set => m_text = value ?? ""; }
+    }
+
+    public class TextMeshProUGUI : TMP_Text { }
+}
