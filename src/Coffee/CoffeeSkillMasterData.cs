@@ -1,6 +1,5 @@
 using System;
 using Fensalix.Coffee.Model.Skill;
-using HeavisideCreations.Debugging;
 using HeavisideCreations.MasterData;
 using UnityEngine;
 using Random = UnityEngine.Random;

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Cysharp.Threading.Tasks;
+using HeavisideCreations;
 using HeavisideCreations.UI;
 using HeavisideCreations.UI.Menu;
 using UnityEngine;

@@ -2,7 +2,6 @@ using Fensalix.BoardGame.Animals.Controller;
 using Fensalix.Debug;
 using HeavisideCreations;
 using HeavisideCreations.Asset;
-using HeavisideCreations.UI.Controller;
 using HeavisideCreations.UI.Menu;
 using UniRx;
 using System.Collections.Generic;

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
-using ObnoZo;
-using ObnoZo.Message;
-using ObnoZo.Sts;
+using HeavisideCreations;
+using HeavisideCreations.Message;
+using HeavisideCreations.Sts;
 using UnityEngine;
 
 namespace Fensalix.Coffee.Controller

@@ -1,11 +1,11 @@
 using System.Collections.Generic;
 using System.Threading;
 using Cysharp.Threading.Tasks;
-using ObnoZo;
-using ObnoZo.Asset;
-using ObnoZo.Message;
-using ObnoZo.Sound;
-using ObnoZo.Sts;
+using HeavisideCreations;
+using HeavisideCreations.Asset;
+using HeavisideCreations.Message;
+using HeavisideCreations.Sound;
+using HeavisideCreations.Sts;
 using UnityEngine;
 using UnityEngine.UI;
 

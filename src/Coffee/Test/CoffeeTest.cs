@@ -9,12 +9,10 @@ using Fensalix.Debug;
 using Fensalix.Message.Test;
 using Fensalix.Scene;
 using Cysharp.Threading.Tasks.Linq;
-using ObnoZo;
-using ObnoZo.Message;
-using ObnoZo.Sound;
-using ObnoZo.Sts;
-using ObnoZo.Swipe;
-using ObnoZo.User.Model;
+using HeavisideCreations;
+using HeavisideCreations.Message;
+using HeavisideCreations.Sound;
+using HeavisideCreations.Sts;
 using UnityEngine;
 using UnityEngine.UI;
 
