@@ -16,7 +16,7 @@ namespace HeavisideCreations
         public static IDisposable Register<T>(T instance)
         {
             s_Services[typeof(T)] = instance;
-            return Disposable.Create(() =>
+            return System.Reactive.Disposables.Disposable.Create(() =>
             {
                 if (s_Services.TryGetValue(typeof(T), out var current) && ReferenceEquals(current, instance)) s_Services.Remove(typeof(T));
             });

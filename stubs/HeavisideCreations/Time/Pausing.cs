@@ -70,7 +70,7 @@ namespace HeavisideCreations.Time
         {
             m_Pausables.Add(pausable);
             if (m_isPausing) pausable.Pause();
-            return Disposable.Create(() => m_Pausables.Remove(pausable));
+            return System.Reactive.Disposables.Disposable.Create(() => m_Pausables.Remove(pausable));
         }
 
         public void Pause()
