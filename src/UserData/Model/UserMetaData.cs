@@ -110,8 +110,8 @@ namespace Fensalix.UserData.Model
         {
             m_PreviousRecollectionId = userData.PresentDayPlayData.PreviousRecollectionId;
             // Counts the recollections in the master data whose progress is at least
-            // Recollection_Cleared.
-            m_ClearedRecollectionCount = recollectionMasters.Where(pair => userData.RecollectionProgressCollection.GetProgress(pair.Key) >= Recollection.Model.RecollectionProgressType.Recollection_Cleared).Count();
+            // Completed.
+            m_ClearedRecollectionCount = recollectionMasters.Where(pair => userData.RecollectionProgressCollection.GetProgress(pair.Key) >= Recollection.Model.RecollectionProgressType.Completed).Count();
             
             // The index goes 0 to 1 on the first save, then alternates 1 to 2 to 1. This matches
             // the file that SaveUserDataFileName has just written.

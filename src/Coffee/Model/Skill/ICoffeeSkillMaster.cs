@@ -1,0 +1,10 @@
+using Fensalix.Coffee.Model;
+
+namespace Fensalix.Coffee.Model.Skill
+{
+    /// <summary>コーヒースキル</summary>
+    public interface ICoffeeSkillMaster
+    {
+        void ModifyBeanLevel(int beanIndex, IModifiableInteger level);
+    }
+}

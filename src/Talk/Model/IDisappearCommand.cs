@@ -1,0 +1,7 @@
+namespace Fensalix.Talk.Model
+{
+    /// <summary>退場コマンド</summary>
+    public interface IDisappearCommand : ITalkCommand
+    {
+    }
+}

@@ -1,0 +1,8 @@
+namespace Fensalix.Talk.Model
+{
+    /// <summary>フェードインコマンド</summary>
+    public interface IFadeInCommand : ITalkCommand
+    {
+        float DurationSeconds { get; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace Fensalix.Talk.Model
+{
+    /// <summary>BGM再生コマンド</summary>
+    public interface IPlayBgmCommand : ITalkCommand
+    {
+        string BgmAddress { get; }
+    }
+}

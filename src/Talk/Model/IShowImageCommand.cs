@@ -1,0 +1,8 @@
+namespace Fensalix.Talk.Model
+{
+    /// <summary>一枚絵の表示コマンド</summary>
+    public interface IShowImageCommand : ITalkCommand
+    {
+        string ImageAddress { get; }
+    }
+}
