@@ -3,13 +3,12 @@ using System.Threading;
 using UniRx;
 using UnityEngine;
 
-namespace HeavisideCreations
-{
-    public class MonoBehaviourEx : MonoBehaviour
-    {
-        private CancellationDisposable m_OnDestroy;
+namespace HeavisideCreations;
 
-        /// <summary>Cancelled when this component is destroyed.</summary>
-        public CancellationToken CancellationTokenOnDestroy => (m_OnDestroy ??= new CancellationDisposable().AddTo(this)).Token;
-    }
+public class MonoBehaviourEx : MonoBehaviour
+{
+    private CancellationDisposable m_OnDestroy;
+
+    /// <summary>Cancelled when this component is destroyed.</summary>
+    public CancellationToken CancellationTokenOnDestroy => (m_OnDestroy ??= new CancellationDisposable().AddTo(this)).Token;
 }

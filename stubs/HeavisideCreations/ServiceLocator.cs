@@ -4,38 +4,37 @@ using System.Collections.Generic;
 using HeavisideCreations.MasterData;
 using UniRx;
 
-namespace HeavisideCreations
+namespace HeavisideCreations;
+
+public static class ServiceLocator
 {
-    public static class ServiceLocator
+    private static readonly Dictionary<Type, object> s_Services = new();
+
+    static ServiceLocator() { UnityEngine.Engine.Resetting += s_Services.Clear; }
+
+    /// <summary>Registers the instance for T (the latest registration wins); disposing the handle unregisters it.</summary>
+    public static IDisposable Register<T>(T instance)
     {
-        private static readonly Dictionary<Type, object> s_Services = new();
-
-        static ServiceLocator() { UnityEngine.Engine.Resetting += s_Services.Clear; }
-
-        /// <summary>Registers the instance for T (the latest registration wins); disposing the handle unregisters it.</summary>
-        public static IDisposable Register<T>(T instance)
+        s_Services[typeof(T)] = instance;
+        return System.Reactive.Disposables.Disposable.Create(() =>
         {
-            s_Services[typeof(T)] = instance;
-            return System.Reactive.Disposables.Disposable.Create(() =>
-            {
-                if (s_Services.TryGetValue(typeof(T), out var current) && ReferenceEquals(current, instance)) s_Services.Remove(typeof(T));
-            });
-        }
-
-        public static T Resolve<T>()
-        {
-            if (TryResolve(out T service)) return service;
-            throw new InvalidOperationException($"ServiceLocator: nothing is registered for {typeof(T).FullName}.");
-        }
-
-        internal static bool TryResolve<T>(out T service)
-        {
-            var found = s_Services.TryGetValue(typeof(T), out var value);
-            service = found ? (T)value : default;
-            return found;
-        }
-
-        /// <summary>The master table registered by MasterDataOrderedDictionary.InitializeImpl.</summary>
-        public static IMasterDataOrderedDictionary<T> ResolveOrderedDictionary<T>() => Resolve<IMasterDataOrderedDictionary<T>>();
+            if (s_Services.TryGetValue(typeof(T), out var current) && ReferenceEquals(current, instance)) s_Services.Remove(typeof(T));
+        });
     }
+
+    public static T Resolve<T>()
+    {
+        if (TryResolve(out T service)) return service;
+        throw new InvalidOperationException($"ServiceLocator: nothing is registered for {typeof(T).FullName}.");
+    }
+
+    internal static bool TryResolve<T>(out T service)
+    {
+        var found = s_Services.TryGetValue(typeof(T), out var value);
+        service = found ? (T)value : default;
+        return found;
+    }
+
+    /// <summary>The master table registered by MasterDataOrderedDictionary.InitializeImpl.</summary>
+    public static IMasterDataOrderedDictionary<T> ResolveOrderedDictionary<T>() => Resolve<IMasterDataOrderedDictionary<T>>();
 }

@@ -3,19 +3,18 @@ using HeavisideCreations.Core.Input;
 using HeavisideCreations.Input;
 using UnityEngine;
 
-namespace HeavisideCreations.Core
+namespace HeavisideCreations.Core;
+
+/// <summary>Polls the device every frame and offers the input to the inputtables.</summary>
+public sealed class InputFacilitator : MonoBehaviour
 {
-    /// <summary>Polls the device every frame and offers the input to the inputtables.</summary>
-    public sealed class InputFacilitator : MonoBehaviour
+    private IInputDeviceController m_Controller;
+
+    public void Initialize(IInputDeviceController controller) => m_Controller = controller;
+
+    private void Update()
     {
-        private IInputDeviceController m_Controller;
-
-        public void Initialize(IInputDeviceController controller) => m_Controller = controller;
-
-        private void Update()
-        {
-            if (m_Controller == null) return;
-            InputtableFactory.Dispatch(m_Controller.Poll(), UnityEngine.Time.deltaTime, UnityEngine.Time.unscaledDeltaTime);
-        }
+        if (m_Controller == null) return;
+        InputtableFactory.Dispatch(m_Controller.Poll(), UnityEngine.Time.deltaTime, UnityEngine.Time.unscaledDeltaTime);
     }
 }

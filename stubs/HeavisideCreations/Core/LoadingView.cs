@@ -1,35 +1,34 @@
 // Stand-in for the HeavisideCreations framework's loading screen hookup (the framework is not available here).
 using UnityEngine;
 
-namespace HeavisideCreations.Core
+namespace HeavisideCreations.Core;
+
+/// <summary>
+/// The loading screen (root of the System/LoadingView prefab): kept across scenes, hidden at start, shown by
+/// SceneManager while a scene loads. m_ViewObject is what is shown (the own object when unset).
+/// </summary>
+public sealed class LoadingView : MonoBehaviourEx
 {
-    /// <summary>
-    /// The loading screen (root of the System/LoadingView prefab): kept across scenes, hidden at start, shown by
-    /// SceneManager while a scene loads. m_ViewObject is what is shown (the own object when unset).
-    /// </summary>
-    public sealed class LoadingView : MonoBehaviourEx
+    [SerializeField] private GameObject m_ViewObject;
+
+    internal static LoadingView Current { get; private set; }
+
+    private GameObject View => m_ViewObject != null ? m_ViewObject : gameObject;
+
+    private void Awake()
     {
-        [SerializeField] private GameObject m_ViewObject;
+        Current = this;
+        DontDestroyOnLoad(gameObject);
+        View.SetActive(false);
+    }
 
-        internal static LoadingView Current { get; private set; }
+    private void OnDestroy()
+    {
+        if (Current == this) Current = null;
+    }
 
-        private GameObject View => m_ViewObject != null ? m_ViewObject : gameObject;
-
-        private void Awake()
-        {
-            Current = this;
-            DontDestroyOnLoad(gameObject);
-            View.SetActive(false);
-        }
-
-        private void OnDestroy()
-        {
-            if (Current == this) Current = null;
-        }
-
-        internal static void SetShown(bool isShown)
-        {
-            if (Current != null) Current.View.SetActive(isShown);
-        }
+    internal static void SetShown(bool isShown)
+    {
+        if (Current != null) Current.View.SetActive(isShown);
     }
 }

@@ -4,55 +4,54 @@ using HeavisideCreations.Scene;
 using UniRx;
 using UnitySceneManager = UnityEngine.SceneManagement.SceneManager;
 
-namespace HeavisideCreations.Core
+namespace HeavisideCreations.Core;
+
+/// <summary>Registers ISceneManager; changing scene shows the LoadingView until the next scene's starter has initialized.</summary>
+public sealed class SceneManager : MonoBehaviourEx, ISceneManager
 {
-    /// <summary>Registers ISceneManager; changing scene shows the LoadingView until the next scene's starter has initialized.</summary>
-    public sealed class SceneManager : MonoBehaviourEx, ISceneManager
+    private static object s_Args;
+    private static bool s_HasArgs, s_isChanging, s_isStarted;
+
+    static SceneManager()
     {
-        private static object s_Args;
-        private static bool s_HasArgs, s_isChanging, s_isStarted;
-
-        static SceneManager()
+        UnityEngine.Engine.Resetting += () =>
         {
-            UnityEngine.Engine.Resetting += () =>
-            {
-                s_Args = null;
-                s_HasArgs = s_isChanging = false;
-            };
-        }
-
-        private void Awake() => ServiceLocator.Register<ISceneManager>(this).AddTo(this);
-
-        /// <summary>A change requested while another is running is ignored.</summary>
-        public async UniTask ChangeSceneAsync(string sceneName, object args)
-        {
-            if (s_isChanging) return;
-            s_isChanging = true;
-            s_Args = args;
-            s_HasArgs = true;
-            s_isStarted = false;
-            LoadingView.SetShown(true);
-            try
-            {
-                UnitySceneManager.LoadScene(sceneName);
-                while (!s_isStarted && s_isChanging) await UniTask.DelayFrame(1, PlayerLoopTiming.Update, System.Threading.CancellationToken.None);
-            }
-            finally
-            {
-                s_isChanging = false;
-                LoadingView.SetShown(false);
-            }
-        }
-
-        /// <summary>The args handed to the scene being loaded (null when it was started directly).</summary>
-        internal static object TakeArgs()
-        {
-            var args = s_HasArgs ? s_Args : null;
             s_Args = null;
-            s_HasArgs = false;
-            return args;
-        }
-
-        internal static void NotifySceneStarted() => s_isStarted = true;
+            s_HasArgs = s_isChanging = false;
+        };
     }
+
+    private void Awake() => ServiceLocator.Register<ISceneManager>(this).AddTo(this);
+
+    /// <summary>A change requested while another is running is ignored.</summary>
+    public async UniTask ChangeSceneAsync(string sceneName, object args)
+    {
+        if (s_isChanging) return;
+        s_isChanging = true;
+        s_Args = args;
+        s_HasArgs = true;
+        s_isStarted = false;
+        LoadingView.SetShown(true);
+        try
+        {
+            UnitySceneManager.LoadScene(sceneName);
+            while (!s_isStarted && s_isChanging) await UniTask.DelayFrame(1, PlayerLoopTiming.Update, System.Threading.CancellationToken.None);
+        }
+        finally
+        {
+            s_isChanging = false;
+            LoadingView.SetShown(false);
+        }
+    }
+
+    /// <summary>The args handed to the scene being loaded (null when it was started directly).</summary>
+    internal static object TakeArgs()
+    {
+        var args = s_HasArgs ? s_Args : null;
+        s_Args = null;
+        s_HasArgs = false;
+        return args;
+    }
+
+    internal static void NotifySceneStarted() => s_isStarted = true;
 }

@@ -6,60 +6,59 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 
-namespace HeavisideCreations.MasterData
+namespace HeavisideCreations.MasterData;
+
+public interface IIdentifiable { string Id { get; } }
+
+public interface IIndexable { int Index { get; } }
+
+public interface IMasterDataOrderedDictionary<T>
 {
-    public interface IIdentifiable { string Id { get; } }
+    /// <summary>The record with this id, or null.</summary>
+    T TryGetFromId(string id);
 
-    public interface IIndexable { int Index { get; } }
+    /// <summary>The records in index order.</summary>
+    IEnumerable<T> Enumerable { get; }
 
-    public interface IMasterDataOrderedDictionary<T>
+    int Count { get; }
+}
+
+/// <summary>
+/// A table read from a JSON array of records. Each record is made through its constructor, whose parameters
+/// take the fields named m_ + parameter name (index -> m_Index, id -> m_Id), then its other serialized fields
+/// are filled; [SerializeReference] values carry "$type".
+/// </summary>
+public class MasterDataOrderedDictionary<TRecord, TInterface> : IMasterDataOrderedDictionary<TInterface> where TRecord : class, TInterface
+{
+    private readonly List<TInterface> m_Records = new();
+    private readonly Dictionary<string, TInterface> m_RecordsById = new();
+
+    public IEnumerable<TInterface> Enumerable => m_Records;
+    public int Count => m_Records.Count;
+    public TInterface TryGetFromId(string id) => id != null && m_RecordsById.TryGetValue(id, out var record) ? record : default;
+
+    /// <summary>Loads the table from the resource at dataPath (e.g. "Data/Message") and registers it.</summary>
+    protected static void InitializeImpl(string dataPath)
     {
-        /// <summary>The record with this id, or null.</summary>
-        T TryGetFromId(string id);
-
-        /// <summary>The records in index order.</summary>
-        IEnumerable<T> Enumerable { get; }
-
-        int Count { get; }
-    }
-
-    /// <summary>
-    /// A table read from a JSON array of records. Each record is made through its constructor, whose parameters
-    /// take the fields named m_ + parameter name (index -> m_Index, id -> m_Id), then its other serialized fields
-    /// are filled; [SerializeReference] values carry "$type".
-    /// </summary>
-    public class MasterDataOrderedDictionary<TRecord, TInterface> : IMasterDataOrderedDictionary<TInterface> where TRecord : class, TInterface
-    {
-        private readonly List<TInterface> m_Records = new();
-        private readonly Dictionary<string, TInterface> m_RecordsById = new();
-
-        public IEnumerable<TInterface> Enumerable => m_Records;
-        public int Count => m_Records.Count;
-        public TInterface TryGetFromId(string id) => id != null && m_RecordsById.TryGetValue(id, out var record) ? record : default;
-
-        /// <summary>Loads the table from the resource at dataPath (e.g. "Data/Message") and registers it.</summary>
-        protected static void InitializeImpl(string dataPath)
+        var text = Resources.Load<TextAsset>(dataPath)?.text ?? throw new InvalidOperationException($"Master data '{dataPath}' was not found.");
+        var serializer = SerializedFieldContract.Serializer;
+        var constructor = typeof(TRecord).GetConstructors().OrderByDescending(c => c.GetParameters().Length).First();
+        var table = new MasterDataOrderedDictionary<TRecord, TInterface>();
+        var rows = new List<(int index, TRecord record)>();
+        foreach (JObject json in JArray.Parse(text))
         {
-            var text = Resources.Load<TextAsset>(dataPath)?.text ?? throw new InvalidOperationException($"Master data '{dataPath}' was not found.");
-            var serializer = JsonSerializer.Create(SerializedFieldContract.Settings);
-            var constructor = typeof(TRecord).GetConstructors().OrderByDescending(c => c.GetParameters().Length).First();
-            var table = new MasterDataOrderedDictionary<TRecord, TInterface>();
-            var rows = new List<(int index, TRecord record)>();
-            foreach (JObject json in JArray.Parse(text))
-            {
-                var arguments = constructor.GetParameters()
-                    .Select(p => json["m_" + char.ToUpperInvariant(p.Name[0]) + p.Name.Substring(1)]?.ToObject(p.ParameterType, serializer)
-                                 ?? (p.ParameterType.IsValueType ? Activator.CreateInstance(p.ParameterType) : null))
-                    .ToArray();
-                var record = (TRecord)constructor.Invoke(arguments);
-                serializer.Populate(json.CreateReader(), record);
-                var id = (string)json["m_Id"];
-                if (id == null || !table.m_RecordsById.TryAdd(id, record))
-                    throw new InvalidOperationException($"Master data '{dataPath}': missing or duplicate id '{id}'.");
-                rows.Add(((int?)json["m_Index"] ?? rows.Count, record));
-            }
-            table.m_Records.AddRange(rows.OrderBy(row => row.index).Select(row => (TInterface)row.record));
-            ServiceLocator.Register<IMasterDataOrderedDictionary<TInterface>>(table);
+            var arguments = constructor.GetParameters()
+                .Select(p => json["m_" + char.ToUpperInvariant(p.Name[0]) + p.Name.Substring(1)]?.ToObject(p.ParameterType, serializer)
+                             ?? (p.ParameterType.IsValueType ? Activator.CreateInstance(p.ParameterType) : null))
+                .ToArray();
+            var record = (TRecord)constructor.Invoke(arguments);
+            serializer.Populate(json.CreateReader(), record);
+            var id = (string)json["m_Id"];
+            if (id == null || !table.m_RecordsById.TryAdd(id, record))
+                throw new InvalidOperationException($"Master data '{dataPath}': missing or duplicate id '{id}'.");
+            rows.Add(((int?)json["m_Index"] ?? rows.Count, record));
         }
+        table.m_Records.AddRange(rows.OrderBy(row => row.index).Select(row => (TInterface)row.record));
+        ServiceLocator.Register<IMasterDataOrderedDictionary<TInterface>>(table);
     }
 }

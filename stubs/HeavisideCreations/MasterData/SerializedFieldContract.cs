@@ -8,54 +8,35 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Serialization;
 using UnityEngine;
 
-namespace HeavisideCreations.MasterData
+namespace HeavisideCreations.MasterData;
+
+/// <summary>Unity's serialized fields and "$type" values; an object without a parameterless constructor is made without one.</summary>
+internal sealed class SerializedFieldContract : DefaultContractResolver
 {
-    /// <summary>Reads public and [SerializeField] fields like Unity; objects without a parameterless constructor are made without one.</summary>
-    internal sealed class SerializedFieldContract : DefaultContractResolver, ISerializationBinder
+    internal static readonly JsonSerializer Serializer = JsonSerializer.Create(new JsonSerializerSettings
     {
-        internal static readonly JsonSerializerSettings Settings = new()
-        {
-            ContractResolver = new SerializedFieldContract(),
-            SerializationBinder = new SerializedFieldContract(),
-            TypeNameHandling = TypeNameHandling.Auto,
-            MetadataPropertyHandling = MetadataPropertyHandling.ReadAhead,
-        };
+        ContractResolver = new SerializedFieldContract(),
+        Converters = Serialization.Settings.Converters,
+        ObjectCreationHandling = ObjectCreationHandling.Replace,
+    });
 
-        protected override List<MemberInfo> GetSerializableMembers(Type type)
+    protected override List<MemberInfo> GetSerializableMembers(Type type) => Serialization.Fields(type).Cast<MemberInfo>().ToList();
+
+    protected override JsonProperty CreateProperty(MemberInfo member, MemberSerialization serialization)
+    {
+        var property = base.CreateProperty(member, serialization);
+        property.Readable = property.Writable = true;
+        return property;
+    }
+
+    protected override JsonObjectContract CreateObjectContract(Type type)
+    {
+        var contract = base.CreateObjectContract(type);
+        if (type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, Type.EmptyTypes) == null)
         {
-            var fields = new List<MemberInfo>();
-            for (var t = type; t != null && t != typeof(object); t = t.BaseType)
-                fields.AddRange(t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-                                 .Where(f => f.IsPublic || f.IsDefined(typeof(SerializeField)) || f.IsDefined(typeof(SerializeReference))));
-            return fields;
+            contract.DefaultCreator = () => RuntimeHelpers.GetUninitializedObject(type);
+            contract.DefaultCreatorNonPublic = false;
         }
-
-        protected override JsonProperty CreateProperty(MemberInfo member, MemberSerialization serialization)
-        {
-            var property = base.CreateProperty(member, serialization);
-            property.Readable = property.Writable = true;
-            return property;
-        }
-
-        protected override JsonObjectContract CreateObjectContract(Type type)
-        {
-            var contract = base.CreateObjectContract(type);
-            if (!type.IsAbstract && type.GetConstructor(Type.EmptyTypes) == null)
-            {
-                contract.DefaultCreator = () => RuntimeHelpers.GetUninitializedObject(type);
-                contract.DefaultCreatorNonPublic = false;
-            }
-            return contract;
-        }
-
-        public Type BindToType(string assemblyName, string typeName) =>
-            AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(typeName)).FirstOrDefault(t => t != null)
-            ?? throw new JsonSerializationException($"Unknown type '{typeName}'.");
-
-        public void BindToName(Type serializedType, out string assemblyName, out string typeName)
-        {
-            assemblyName = null;
-            typeName = serializedType.FullName;
-        }
+        return contract;
     }
 }

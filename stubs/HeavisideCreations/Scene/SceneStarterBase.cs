@@ -7,56 +7,55 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnitySceneManager = UnityEngine.SceneManagement.SceneManager;
 
-namespace HeavisideCreations.Scene
+namespace HeavisideCreations.Scene;
+
+public interface ISceneManager
 {
-    public interface ISceneManager
+    /// <summary>Loads the scene by name; its SceneStarterBase gets args. Completes when the scene has initialized.</summary>
+    UniTask ChangeSceneAsync(string sceneName, object args);
+}
+
+/// <summary>
+/// Starts a scene: in Awake InitializeGame then OnInitializing(args); from the next frame on it loads the
+/// AdditiveScene scenes, then PreloadAsync, then InitializeSceneImpl. A scene started directly (not through
+/// ISceneManager, or with null args) gets m_DefaultArgs.
+/// </summary>
+public abstract class SceneStarterBase<T> : MonoBehaviourEx where T : class
+{
+    [SerializeField] private T m_DefaultArgs;
+
+    public virtual IEnumerable<string> AdditiveScene => Array.Empty<string>();
+
+    protected virtual void InitializeGame() { }
+    protected virtual void OnInitializing(T args) { }
+    protected virtual UniTask PreloadAsync(CancellationToken cancellationToken, IProgress<float> progress) => UniTask.CompletedTask;
+    protected abstract UniTask InitializeSceneImpl(T args, CancellationToken cancellationToken, IProgress<float> progress);
+
+    private void Awake()
     {
-        /// <summary>Loads the scene by name; its SceneStarterBase gets args. Completes when the scene has initialized.</summary>
-        UniTask ChangeSceneAsync(string sceneName, object args);
+        InitializeGame();
+        var args = Core.SceneManager.TakeArgs() as T ?? m_DefaultArgs;
+        if (args == null && typeof(T).GetConstructor(Type.EmptyTypes) != null) args = (T)Activator.CreateInstance(typeof(T));
+        OnInitializing(args);
+        StartSceneAsync(args, CancellationTokenOnDestroy).Forget();
     }
 
-    /// <summary>
-    /// Starts a scene: in Awake InitializeGame then OnInitializing(args); from the next frame on it loads the
-    /// AdditiveScene scenes, then PreloadAsync, then InitializeSceneImpl. A scene started directly (not through
-    /// ISceneManager, or with null args) gets m_DefaultArgs.
-    /// </summary>
-    public abstract class SceneStarterBase<T> : MonoBehaviourEx where T : class
+    private async UniTask StartSceneAsync(T args, CancellationToken cancellationToken)
     {
-        [SerializeField] private T m_DefaultArgs;
-
-        public virtual IEnumerable<string> AdditiveScene => Array.Empty<string>();
-
-        protected virtual void InitializeGame() { }
-        protected virtual void OnInitializing(T args) { }
-        protected virtual UniTask PreloadAsync(CancellationToken cancellationToken, IProgress<float> progress) => UniTask.CompletedTask;
-        protected abstract UniTask InitializeSceneImpl(T args, CancellationToken cancellationToken, IProgress<float> progress);
-
-        private void Awake()
+        await UniTask.DelayFrame(1, PlayerLoopTiming.Update, CancellationToken.None);
+        var hasAdditiveScene = false;
+        foreach (var name in AdditiveScene)
         {
-            InitializeGame();
-            var args = Core.SceneManager.TakeArgs() as T ?? m_DefaultArgs;
-            if (args == null && typeof(T).GetConstructor(Type.EmptyTypes) != null) args = (T)Activator.CreateInstance(typeof(T));
-            OnInitializing(args);
-            StartSceneAsync(args, CancellationTokenOnDestroy).Forget();
+            UnitySceneManager.LoadScene(name, LoadSceneMode.Additive);
+            hasAdditiveScene = true;
         }
-
-        private async UniTask StartSceneAsync(T args, CancellationToken cancellationToken)
-        {
-            await UniTask.DelayFrame(1, PlayerLoopTiming.Update, CancellationToken.None);
-            var hasAdditiveScene = false;
-            foreach (var name in AdditiveScene)
-            {
-                UnitySceneManager.LoadScene(name, LoadSceneMode.Additive);
-                hasAdditiveScene = true;
-            }
-            // Requested loads happen at the end of the frame.
-            if (hasAdditiveScene) await UniTask.DelayFrame(1, PlayerLoopTiming.Update, CancellationToken.None);
-            var progress = Cysharp.Threading.Tasks.Progress.Create<float>(_ => { });
-            if (cancellationToken.IsCancellationRequested) return;
-            await PreloadAsync(cancellationToken, progress);
-            if (cancellationToken.IsCancellationRequested) return;
-            await InitializeSceneImpl(args, cancellationToken, progress);
-            Core.SceneManager.NotifySceneStarted();
-        }
+        // Requested loads happen at the end of the frame.
+        if (hasAdditiveScene) await UniTask.DelayFrame(1, PlayerLoopTiming.Update, CancellationToken.None);
+        var progress = Cysharp.Threading.Tasks.Progress.Create<float>(_ => { });
+        if (cancellationToken.IsCancellationRequested) return;
+        await PreloadAsync(cancellationToken, progress);
+        if (cancellationToken.IsCancellationRequested) return;
+        await InitializeSceneImpl(args, cancellationToken, progress);
+        Core.SceneManager.NotifySceneStarted();
     }
 }

@@ -2,20 +2,19 @@
 using System.Threading;
 using Cysharp.Threading.Tasks;
 
-namespace HeavisideCreations.UI
+namespace HeavisideCreations.UI;
+
+public interface IEnablable
 {
-    public interface IEnablable
-    {
-        void SetEnabled(bool isEnabled);
-    }
+    void SetEnabled(bool isEnabled);
+}
 
-    public interface IFocusable
-    {
-        void SetFocusing(bool isFocusing);
-    }
+public interface IFocusable
+{
+    void SetFocusing(bool isFocusing);
+}
 
-    public interface IUIElement
-    {
-        UniTask Enter(CancellationToken cancellationToken);
-    }
+public interface IUIElement
+{
+    UniTask Enter(CancellationToken cancellationToken);
 }

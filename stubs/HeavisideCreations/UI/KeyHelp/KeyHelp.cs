@@ -7,51 +7,50 @@ using HeavisideCreations.Message;
 using UnityEngine;
 using UnityEngine.UI;
 
-namespace HeavisideCreations.UI.KeyHelp
+namespace HeavisideCreations.UI.KeyHelp;
+
+/// <summary>One help line: the keys bound to the key types and what they do (a message id).</summary>
+public interface IKeyHelpViewModel
 {
-    /// <summary>One help line: the keys bound to the key types and what they do (a message id).</summary>
-    public interface IKeyHelpViewModel
+    string MessageId { get; }
+    IReadOnlyList<int> KeyTypes { get; }
+}
+
+public interface IKeyHelpListView
+{
+    void ShowKeyHelpList(IEnumerable<IKeyHelpViewModel> keyHelps);
+    void Hide();
+}
+
+public static class KeyHelpViewModelFactory
+{
+    public static IKeyHelpViewModel Create(string mid, int[] keyTypes) => new KeyHelpViewModel { MessageId = mid, KeyTypes = keyTypes };
+
+    private sealed class KeyHelpViewModel : IKeyHelpViewModel
     {
-        string MessageId { get; }
-        IReadOnlyList<int> KeyTypes { get; }
+        public string MessageId { get; set; }
+        public IReadOnlyList<int> KeyTypes { get; set; }
+    }
+}
+
+/// <summary>
+/// Writes one line per help into m_Text (the Text on its object when unset), e.g. "[Up/Down] Select", with
+/// the current key binds and the message in the current language. Hide deactivates the object.
+/// </summary>
+public sealed class KeyHelpListView : MonoBehaviourEx, IKeyHelpListView
+{
+    [SerializeField] private Text m_Text;
+
+    public void ShowKeyHelpList(IEnumerable<IKeyHelpViewModel> keyHelps)
+    {
+        ServiceLocator.TryResolve(out IKeyBind keyBind);
+        ServiceLocator.TryResolve(out IMessageManager messages);
+        string KeyName(int keyType) => (keyBind?.GetKeyBindCode(keyType) ?? InputDeviceControllerFactory.GetDefaultKeyboardBindCode(keyType))?.ToString() ?? "?";
+        if (m_Text == null) m_Text = GetComponent<Text>();
+        m_Text.text = string.Join("\n", keyHelps.Select(help =>
+            $"[{string.Join("/", help.KeyTypes.Select(KeyName))}] {messages?.Get(help.MessageId) ?? help.MessageId}"));
+        gameObject.SetActive(true);
     }
 
-    public interface IKeyHelpListView
-    {
-        void ShowKeyHelpList(IEnumerable<IKeyHelpViewModel> keyHelps);
-        void Hide();
-    }
-
-    public static class KeyHelpViewModelFactory
-    {
-        public static IKeyHelpViewModel Create(string mid, int[] keyTypes) => new KeyHelpViewModel { MessageId = mid, KeyTypes = keyTypes };
-
-        private sealed class KeyHelpViewModel : IKeyHelpViewModel
-        {
-            public string MessageId { get; set; }
-            public IReadOnlyList<int> KeyTypes { get; set; }
-        }
-    }
-
-    /// <summary>
-    /// Writes one line per help into m_Text (the Text on its object when unset), e.g. "[Up/Down] Select", with
-    /// the current key binds and the message in the current language. Hide deactivates the object.
-    /// </summary>
-    public sealed class KeyHelpListView : MonoBehaviourEx, IKeyHelpListView
-    {
-        [SerializeField] private Text m_Text;
-
-        public void ShowKeyHelpList(IEnumerable<IKeyHelpViewModel> keyHelps)
-        {
-            ServiceLocator.TryResolve(out IKeyBind keyBind);
-            ServiceLocator.TryResolve(out IMessageManager messages);
-            string KeyName(int keyType) => (keyBind?.GetKeyBindCode(keyType) ?? InputDeviceControllerFactory.GetDefaultKeyboardBindCode(keyType))?.ToString() ?? "?";
-            if (m_Text == null) m_Text = GetComponent<Text>();
-            m_Text.text = string.Join("\n", keyHelps.Select(help =>
-                $"[{string.Join("/", help.KeyTypes.Select(KeyName))}] {messages?.Get(help.MessageId) ?? help.MessageId}"));
-            gameObject.SetActive(true);
-        }
-
-        public void Hide() => gameObject.SetActive(false);
-    }
+    public void Hide() => gameObject.SetActive(false);
 }
