@@ -9,88 +9,85 @@ using UnityEngine;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
 
-namespace Fensalix.Tests
+namespace Fensalix.Tests;
+
+/// <summary>
+/// A fresh game per test: engine reset, game statics back to their first values, an empty save folder,
+/// the player's scenes registered. Every step fails the test on an exception the game threw.
+/// </summary>
+public sealed class GameHarness : IDisposable
 {
-    /// <summary>
-    /// A fresh game per test: engine reset, game statics back to their first values, an empty save folder,
-    /// the player's scenes registered. Every step fails the test on an exception the game threw.
-    /// </summary>
-    public sealed class GameHarness : IDisposable
+    static List<(FieldInfo Field, object Value)> s_Statics;
+
+    public string DataPath { get; }
+    public string Screen => Engine.ScreenText();
+    public IReadOnlyList<string> Log => Engine.Log;
+
+    public GameHarness(string scene = null, bool steam = false)
     {
-        static List<(FieldInfo Field, object Value)> s_Statics;
+        Engine.Output = null;
+        Engine.Reset();
+        ResetGameStatics();
+        Engine.SteamEnabled = steam;
+        Engine.PersistentDataPath = DataPath = Path.Combine(Path.GetTempPath(), "fensalix-test-" + Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(DataPath);
+        Player.SceneBuilders.RegisterAll();
+        if (scene != null) Start(scene);
+    }
 
-        public string DataPath { get; }
-        public string Screen => Engine.ScreenText();
-        public IReadOnlyList<string> Log => Engine.Log;
+    public void Start(string scene, float seconds = 1f)
+    {
+        if (!Engine.LoadScene(scene)) throw new InvalidOperationException($"No scene '{scene}' (scenes: {string.Join(", ", Engine.SceneNames)}).");
+        Run(seconds);
+    }
 
-        public GameHarness(string scene = null, bool steam = false)
+    public void Press(KeyCode key, float seconds = 0.5f) { Engine.Press(key); Run(seconds); }
+    public void Press(params KeyCode[] keys) { foreach (var k in keys) Press(k); }
+    public void Hold(KeyCode key, float seconds) { Engine.Hold(key, seconds); ThrowOnErrors(); }
+    public void Click(string name, float seconds = 0.5f)
+    {
+        if (!Engine.Click(name)) throw new InvalidOperationException($"No active button '{name}'. Screen:\n{Screen}");
+        Run(seconds);
+    }
+    public void Run(float seconds) { Engine.Run(seconds); ThrowOnErrors(); }
+
+    /// <summary>Runs until the screen shows the text; fails with the screen when it never does.</summary>
+    public void WaitFor(string text, float maxSeconds = 30f)
+    {
+        bool shown = Engine.RunUntil(() => Screen.Contains(text), maxSeconds);
+        ThrowOnErrors();
+        if (!shown) throw new TimeoutException($"'{text}' not shown within {maxSeconds}s. Screen:\n{Screen}");
+    }
+
+    public void ThrowOnErrors()
+    {
+        if (Engine.Errors.Count > 0) throw new AggregateException("The game threw:", Engine.Errors);
+    }
+
+    public string ReadSave(string relativePath) => File.ReadAllText(Path.Combine(DataPath, relativePath));
+
+    public void Dispose()
+    {
+        Engine.Reset();
+        try { Directory.Delete(DataPath, true); } catch (IOException) { }
+    }
+
+    /// <summary>
+    /// Statics of the game's own types outlive a test as they would outlive nothing in a fresh process:
+    /// they are put back to the values their types started with (e.g. ResidentDataManager.s_isInitialized).
+    /// </summary>
+    public static void ResetGameStatics()
+    {
+        if (s_Statics == null)
         {
-            Engine.Output = null;
-            Engine.Reset();
-            ResetGameStatics();
-            Engine.SteamEnabled = steam;
-            Engine.PersistentDataPath = DataPath = Path.Combine(Path.GetTempPath(), "fensalix-test-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(DataPath);
-            Player.SceneBuilders.RegisterAll();
-            if (scene != null) Start(scene);
-        }
-
-        /// <summary>Loads a scene and lets it settle for a second.</summary>
-        public void Start(string scene, float seconds = 1f)
-        {
-            if (!Engine.LoadScene(scene)) throw new InvalidOperationException($"No scene '{scene}' (scenes: {string.Join(", ", Engine.SceneNames)}).");
-            Run(seconds);
-        }
-
-        /// <summary>Presses a key for one frame, then runs (half a second, as the player does).</summary>
-        public void Press(KeyCode key, float seconds = 0.5f) { Engine.Press(key); Run(seconds); }
-        public void Press(params KeyCode[] keys) { foreach (var k in keys) Press(k); }
-        public void Hold(KeyCode key, float seconds) { Engine.Hold(key, seconds); ThrowOnErrors(); }
-        public void Click(string name, float seconds = 0.5f)
-        {
-            if (!Engine.Click(name)) throw new InvalidOperationException($"No active button '{name}'. Screen:\n{Screen}");
-            Run(seconds);
-        }
-        public void Run(float seconds) { Engine.Run(seconds); ThrowOnErrors(); }
-
-        /// <summary>Runs until the screen shows the text; fails with the screen when it never does.</summary>
-        public void WaitFor(string text, float maxSeconds = 30f)
-        {
-            bool shown = Engine.RunUntil(() => Screen.Contains(text), maxSeconds);
-            ThrowOnErrors();
-            if (!shown) throw new TimeoutException($"'{text}' not shown within {maxSeconds}s. Screen:\n{Screen}");
-        }
-
-        public void ThrowOnErrors()
-        {
-            if (Engine.Errors.Count > 0) throw new AggregateException("The game threw:", Engine.Errors);
-        }
-
-        public string ReadSave(string relativePath) => File.ReadAllText(Path.Combine(DataPath, relativePath));
-
-        public void Dispose()
-        {
-            Engine.Reset();
-            try { Directory.Delete(DataPath, true); } catch (IOException) { }
-        }
-
-        /// <summary>
-        /// Statics of the game's own types outlive a test as they would outlive nothing in a fresh process:
-        /// they are put back to the values their types started with (e.g. ResidentDataManager.s_isInitialized).
-        /// </summary>
-        public static void ResetGameStatics()
-        {
-            if (s_Statics == null)
+            s_Statics = new();
+            foreach (var type in Assembly.Load("Fensalix").GetTypes().Where(t => !t.ContainsGenericParameters))
             {
-                s_Statics = new();
-                foreach (var type in Assembly.Load("Fensalix").GetTypes().Where(t => !t.ContainsGenericParameters))
-                {
-                    try { RuntimeHelpers.RunClassConstructor(type.TypeHandle); } catch (TypeInitializationException) { continue; }
-                    foreach (var f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                        if (!f.IsLiteral && !f.IsInitOnly) s_Statics.Add((f, f.GetValue(null)));
-                }
+                try { RuntimeHelpers.RunClassConstructor(type.TypeHandle); } catch (TypeInitializationException) { continue; }
+                foreach (var f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    if (!f.IsLiteral && !f.IsInitOnly) s_Statics.Add((f, f.GetValue(null)));
             }
-            foreach (var (field, value) in s_Statics) field.SetValue(null, value);
         }
+        foreach (var (field, value) in s_Statics) field.SetValue(null, value);
     }
 }

@@ -3,45 +3,43 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-namespace Steamworks
+namespace Steamworks;
+
+public struct CSteamID
 {
-    public struct CSteamID
-    {
-        public ulong m_SteamID;
-        public CSteamID(ulong id) => m_SteamID = id;
-        public override string ToString() => m_SteamID.ToString();
-    }
+    public ulong m_SteamID;
+    public CSteamID(ulong id) => m_SteamID = id;
+    public override string ToString() => m_SteamID.ToString();
+}
 
-    public static class SteamUser
-    {
-        /// <summary>The signed-in user: a fixed local id.</summary>
-        public static CSteamID GetSteamID() { SteamGuard.Check(); return new CSteamID(76561198000000001UL); }
-    }
+public static class SteamUser
+{
+    public static CSteamID GetSteamID() { SteamGuard.Check(); return new CSteamID(76561198000000001UL); }
+}
 
-    public static class SteamUtils
-    {
-        public static string GetSteamUILanguage() { SteamGuard.Check(); return "english"; }
-    }
+public static class SteamUtils
+{
+    public static string GetSteamUILanguage() { SteamGuard.Check(); return "english"; }
+}
 
-    /// <summary>Achievements are recorded for the run and printed as "[steam]" lines.</summary>
-    public static class SteamUserStats
-    {
-        static readonly HashSet<string> s_Achieved = new();
-        static SteamUserStats() => Engine.Resetting += s_Achieved.Clear;
+/// <summary>Achievements are recorded for the run and printed as "[steam]" lines.</summary>
+public static class SteamUserStats
+{
+    static readonly HashSet<string> s_Achieved = new();
+    static SteamUserStats() => Engine.Resetting += s_Achieved.Clear;
 
-        public static bool RequestCurrentStats() { SteamGuard.Check(); return true; }
-        public static bool SetAchievement(string pchName)
-        {
-            SteamGuard.Check();
-            if (s_Achieved.Add(pchName)) Engine.Print($"[steam] achievement {pchName} unlocked");
-            return true;
-        }
-        public static bool GetAchievement(string pchName, out bool pbAchieved) { SteamGuard.Check(); pbAchieved = s_Achieved.Contains(pchName); return true; }
-        public static bool StoreStats() { SteamGuard.Check(); Engine.Print("[steam] stats stored"); return true; }
-    }
-
-    static class SteamGuard
+    public static bool RequestCurrentStats() { SteamGuard.Check(); return true; }
+    public static bool SetAchievement(string pchName)
     {
-        internal static void Check() { if (!SteamManager.Initialized) throw new InvalidOperationException("Steamworks is not initialized."); }
+        SteamGuard.Check();
+        if (s_Achieved.Add(pchName)) Engine.Print($"[steam] achievement {pchName} unlocked");
+        return true;
     }
+    public static bool GetAchievement(string pchName, out bool pbAchieved) { SteamGuard.Check(); pbAchieved = s_Achieved.Contains(pchName); return true; }
+    public static bool StoreStats() { SteamGuard.Check(); Engine.Print("[steam] stats stored"); return true; }
+}
+
+static class SteamGuard
+{
+    internal static void Check() { if (!SteamManager.Initialized) throw new InvalidOperationException("Steamworks is not initialized."); }
 }

@@ -2,13 +2,12 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-namespace TMPro
-{
-    public class TMP_Text : MaskableGraphic
-    {
-        [SerializeField] protected string m_text = "";
-        public virtual string text { get => m_text; set => m_text = value ?? ""; }
-    }
+namespace TMPro;
 
-    public class TextMeshProUGUI : TMP_Text { }
+public class TMP_Text : MaskableGraphic
+{
+    [SerializeField] protected string m_text = "";
+    public virtual string text { get => m_text; set => m_text = value ?? ""; }
 }
+
+public class TextMeshProUGUI : TMP_Text { }

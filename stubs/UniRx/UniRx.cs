@@ -6,93 +6,83 @@ using System.Threading;
 using Rx = System.Reactive.Subjects;
 using RxDisposables = System.Reactive.Disposables;
 
-namespace UniRx
+namespace UniRx;
+
+[Serializable]
+public readonly struct Unit : IEquatable<Unit>
 {
-    [Serializable]
-    public readonly struct Unit : IEquatable<Unit>
-    {
-        public static readonly Unit Default = default;
-        public bool Equals(Unit other) => true;
-        public override bool Equals(object obj) => obj is Unit;
-        public override int GetHashCode() => 0;
-        public override string ToString() => "()";
-    }
+    public static readonly Unit Default = default;
+    public bool Equals(Unit other) => true;
+    public override bool Equals(object obj) => obj is Unit;
+    public override int GetHashCode() => 0;
+    public override string ToString() => "()";
+}
 
-    public sealed class Subject<T> : Rx.ISubject<T>, IDisposable
-    {
-        readonly Rx.Subject<T> m_Inner = new();
-        public bool HasObservers => m_Inner.HasObservers;
-        public void OnNext(T value) => m_Inner.OnNext(value);
-        public void OnError(Exception error) => m_Inner.OnError(error);
-        public void OnCompleted() => m_Inner.OnCompleted();
-        public IDisposable Subscribe(IObserver<T> observer) => m_Inner.Subscribe(observer);
-        public void Dispose() => m_Inner.Dispose();
-    }
+public sealed class Subject<T> : Rx.ISubject<T>, IDisposable
+{
+    readonly Rx.Subject<T> m_Inner = new();
+    public bool HasObservers => m_Inner.HasObservers;
+    public void OnNext(T value) => m_Inner.OnNext(value);
+    public void OnError(Exception error) => m_Inner.OnError(error);
+    public void OnCompleted() => m_Inner.OnCompleted();
+    public IDisposable Subscribe(IObserver<T> observer) => m_Inner.Subscribe(observer);
+    public void Dispose() => m_Inner.Dispose();
+}
 
-    /// <summary>Keeps the last value and hands it to subscribers once completed (also when they come later).</summary>
-    public sealed class AsyncSubject<T> : Rx.ISubject<T>, IDisposable
-    {
-        readonly Rx.AsyncSubject<T> m_Inner = new();
-        public bool IsCompleted => m_Inner.IsCompleted;
-        public T Value => m_Inner.GetResult();
-        public void OnNext(T value) => m_Inner.OnNext(value);
-        public void OnError(Exception error) => m_Inner.OnError(error);
-        public void OnCompleted() => m_Inner.OnCompleted();
-        public IDisposable Subscribe(IObserver<T> observer) => m_Inner.Subscribe(observer);
-        public Rx.AsyncSubject<T> GetAwaiter() => m_Inner;
-        public void Dispose() => m_Inner.Dispose();
-    }
+public sealed class AsyncSubject<T> : Rx.ISubject<T>, IDisposable
+{
+    readonly Rx.AsyncSubject<T> m_Inner = new();
+    public void OnNext(T value) => m_Inner.OnNext(value);
+    public void OnError(Exception error) => m_Inner.OnError(error);
+    public void OnCompleted() => m_Inner.OnCompleted();
+    public IDisposable Subscribe(IObserver<T> observer) => m_Inner.Subscribe(observer);
+    public Rx.AsyncSubject<T> GetAwaiter() => m_Inner;
+    public void Dispose() => m_Inner.Dispose();
+}
 
-    public interface IReadOnlyReactiveProperty<T> : IObservable<T> { T Value { get; } }
-    public interface IReactiveProperty<T> : IReadOnlyReactiveProperty<T> { new T Value { get; set; } }
+public interface IReadOnlyReactiveProperty<T> : IObservable<T> { T Value { get; } }
 
-    /// <summary>A value that notifies its subscribers of the current value and of each change.</summary>
-    [Serializable]
-    public class ReactiveProperty<T> : IReactiveProperty<T>, IDisposable
+[Serializable]
+public class ReactiveProperty<T> : IReadOnlyReactiveProperty<T>, IDisposable
+{
+    readonly Rx.BehaviorSubject<T> m_Subject;
+    public ReactiveProperty() : this(default) { }
+    public ReactiveProperty(T initialValue) => m_Subject = new Rx.BehaviorSubject<T>(initialValue);
+    public T Value
     {
-        readonly Rx.BehaviorSubject<T> m_Subject;
-        public ReactiveProperty() : this(default) { }
-        public ReactiveProperty(T initialValue) => m_Subject = new Rx.BehaviorSubject<T>(initialValue);
-        public T Value
-        {
-            get => m_Subject.Value;
-            set { if (!EqualityComparer<T>.Default.Equals(m_Subject.Value, value)) m_Subject.OnNext(value); }
-        }
-        public void SetValueAndForceNotify(T value) => m_Subject.OnNext(value);
-        public IDisposable Subscribe(IObserver<T> observer) => m_Subject.Subscribe(observer);
-        public void Dispose() { m_Subject.OnCompleted(); m_Subject.Dispose(); }
-        public override string ToString() => Value?.ToString() ?? "null";
+        get => m_Subject.Value;
+        set { if (!EqualityComparer<T>.Default.Equals(m_Subject.Value, value)) m_Subject.OnNext(value); }
     }
+    public IDisposable Subscribe(IObserver<T> observer) => m_Subject.Subscribe(observer);
+    public void Dispose() { m_Subject.OnCompleted(); m_Subject.Dispose(); }
+    public override string ToString() => Value?.ToString() ?? "null";
+}
 
-    public sealed class CompositeDisposable : ICollection<IDisposable>, IDisposable
-    {
-        readonly RxDisposables.CompositeDisposable m_Inner = new();
-        public bool IsDisposed => m_Inner.IsDisposed;
-        public int Count => m_Inner.Count;
-        public bool IsReadOnly => false;
-        public void Add(IDisposable item) => m_Inner.Add(item);
-        public bool Remove(IDisposable item) => m_Inner.Remove(item);
-        public void Clear() => m_Inner.Clear();
-        public bool Contains(IDisposable item) => m_Inner.Contains(item);
-        public void CopyTo(IDisposable[] array, int arrayIndex) => m_Inner.CopyTo(array, arrayIndex);
-        public IEnumerator<IDisposable> GetEnumerator() => m_Inner.GetEnumerator();
-        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
-        public void Dispose() => m_Inner.Dispose();
-    }
+public sealed class CompositeDisposable : ICollection<IDisposable>, IDisposable
+{
+    readonly RxDisposables.CompositeDisposable m_Inner = new();
+    public int Count => m_Inner.Count;
+    public bool IsReadOnly => false;
+    public void Add(IDisposable item) => m_Inner.Add(item);
+    public bool Remove(IDisposable item) => m_Inner.Remove(item);
+    public void Clear() => m_Inner.Clear();
+    public bool Contains(IDisposable item) => m_Inner.Contains(item);
+    public void CopyTo(IDisposable[] array, int arrayIndex) => m_Inner.CopyTo(array, arrayIndex);
+    public IEnumerator<IDisposable> GetEnumerator() => m_Inner.GetEnumerator();
+    IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+    public void Dispose() => m_Inner.Dispose();
+}
 
-    public sealed class CancellationDisposable : IDisposable
-    {
-        readonly RxDisposables.CancellationDisposable m_Inner;
-        public CancellationDisposable() => m_Inner = new RxDisposables.CancellationDisposable();
-        public CancellationDisposable(CancellationTokenSource cts) => m_Inner = new RxDisposables.CancellationDisposable(cts);
-        public CancellationToken Token => m_Inner.Token;
-        public bool IsDisposed => m_Inner.IsDisposed;
-        public void Dispose() => m_Inner.Dispose();
-    }
+public sealed class CancellationDisposable : IDisposable
+{
+    readonly RxDisposables.CancellationDisposable m_Inner;
+    public CancellationDisposable() => m_Inner = new RxDisposables.CancellationDisposable();
+    public CancellationToken Token => m_Inner.Token;
+    public void Dispose() => m_Inner.Dispose();
+}
 
-    public static class Disposable
-    {
-        public static readonly IDisposable Empty = RxDisposables.Disposable.Empty;
-        public static IDisposable Create(Action disposeAction) => RxDisposables.Disposable.Create(disposeAction);
-    }
+public static class Disposable
+{
+    public static readonly IDisposable Empty = RxDisposables.Disposable.Empty;
+    public static IDisposable Create(Action disposeAction) => RxDisposables.Disposable.Create(disposeAction);
 }

@@ -3,118 +3,116 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-namespace UnityEngine
+namespace UnityEngine;
+
+/// <summary>
+/// Plays the states its prefab lists: the first state is entered when the animator starts, a trigger
+/// enters the state of the same name, a state's timed events are sent to the object's components, and a
+/// state that reaches its length goes on to "next" or leaves the animator idle. Behaviours hear each
+/// enter and exit. Parameters are kept; no transition reads them.
+/// </summary>
+public class Animator : Behaviour
 {
-    /// <summary>
-    /// Plays the states its prefab lists: the first state is entered when the animator starts, a trigger
-    /// enters the state of the same name, a state's timed events are sent to the object's components, and a
-    /// state that reaches its length goes on to "next" or leaves the animator idle. Behaviours hear each
-    /// enter and exit. Parameters are kept; no transition reads them.
-    /// </summary>
-    public class Animator : Behaviour
+    [Serializable] public class State { public string name; public float length; public Event[] events; public string next; }
+    [Serializable] public class Event { public float time; public string function; }
+
+    [SerializeField] State[] states = Array.Empty<State>();
+    State m_State;
+    float m_Time;
+    int m_NextEvent;
+    bool m_Entered;
+    readonly Dictionary<string, object> m_Parameters = new();
+    readonly HashSet<string> m_Triggers = new();
+    readonly List<StateMachineBehaviour> m_Behaviours = new();
+
+    public float speed { get; set; } = 1f;
+    public bool keepAnimatorControllerStateOnDisable { get; set; }
+
+    internal override void OnMessage(int message)
     {
-        [Serializable] public class State { public string name; public float length; public Event[] events; public string next; }
-        [Serializable] public class Event { public float time; public string function; }
-
-        [SerializeField] State[] states = Array.Empty<State>();
-        State m_State;
-        float m_Time;
-        int m_NextEvent;
-        bool m_Entered;
-        readonly Dictionary<string, object> m_Parameters = new();
-        readonly HashSet<string> m_Triggers = new();
-        readonly List<StateMachineBehaviour> m_Behaviours = new();
-
-        public float speed { get; set; } = 1f;
-        public bool keepAnimatorControllerStateOnDisable { get; set; }
-
-        internal override void OnMessage(int message)
+        if (message == 1 && !m_Entered) { m_Entered = true; Enter(states.FirstOrDefault()); }
+        else if (message == 3) Tick();
+        else if (message == 5 && !keepAnimatorControllerStateOnDisable)
         {
-            if (message == 1 && !m_Entered) { m_Entered = true; Enter(states.FirstOrDefault()); }
-            else if (message == 3) Tick();
-            else if (message == 5 && !keepAnimatorControllerStateOnDisable)
-            {
-                m_Entered = false; m_State = null;
-                m_Parameters.Clear(); m_Triggers.Clear();
-            }
+            m_Entered = false; m_State = null;
+            m_Parameters.Clear(); m_Triggers.Clear();
         }
-
-        State Find(string stateName) => states.FirstOrDefault(s => s.name == stateName);
-
-        void Tick()
-        {
-            foreach (var t in m_Triggers.ToArray())
-                if (Find(t) is State s) { m_Triggers.Remove(t); Enter(s); break; }
-            var state = m_State;
-            if (state == null) return;
-            m_Time += Time.deltaTime * speed;
-            var events = state.events ?? Array.Empty<Event>();
-            while (m_State == state && m_NextEvent < events.Length && events[m_NextEvent].time <= m_Time)
-                gameObject.SendMessage(events[m_NextEvent++].function);
-            if (m_State != state) return;
-            foreach (var b in m_Behaviours.ToArray()) Life.Guard(() => b.OnStateUpdate(this, Info(), 0));
-            if (m_Time >= state.length) Enter(state.next == null ? null : Find(state.next));
-        }
-
-        void Enter(State state)
-        {
-            if (m_State != null)
-            {
-                var exit = Info();
-                m_State = null;
-                foreach (var b in m_Behaviours.ToArray()) Life.Guard(() => b.OnStateExit(this, exit, 0));
-            }
-            if (state == null) return;
-            m_State = state;
-            m_Time = 0;
-            m_NextEvent = 0;
-            if (state.events != null) state.events = state.events.OrderBy(e => e.time).ToArray();
-            var enter = Info();
-            foreach (var b in m_Behaviours.ToArray()) Life.Guard(() => b.OnStateEnter(this, enter, 0));
-        }
-
-        AnimatorStateInfo Info() => new AnimatorStateInfo(m_State?.name, m_State == null ? 0 : m_State.length > 0 ? m_Time / m_State.length : 1, m_State?.length ?? 0);
-
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => Info();
-        public bool IsInTransition(int layerIndex) => false;
-        public void Play(string stateName, int layer = -1, float normalizedTime = 0f)
-        {
-            if (Find(stateName) is State s) Enter(s);
-            else Engine.Print($"[warning] Animator on {name}: no state named {stateName}");
-        }
-        public void SetTrigger(string name) => m_Triggers.Add(name);
-        public void ResetTrigger(string name) => m_Triggers.Remove(name);
-        public void SetBool(string name, bool value) => m_Parameters[name] = value;
-        public bool GetBool(string name) => m_Parameters.TryGetValue(name, out var v) && (bool)v;
-        public void SetInteger(string name, int value) => m_Parameters[name] = value;
-        public int GetInteger(string name) => m_Parameters.TryGetValue(name, out var v) ? (int)v : 0;
-        public void SetFloat(string name, float value) => m_Parameters[name] = value;
-        public float GetFloat(string name) => m_Parameters.TryGetValue(name, out var v) ? (float)v : 0f;
-
-        /// <summary>The controller carries every behaviour the code asks for: one is attached on first request.</summary>
-        public T GetBehaviour<T>() where T : StateMachineBehaviour
-        {
-            var b = m_Behaviours.OfType<T>().FirstOrDefault();
-            if (b == null) m_Behaviours.Add(b = ScriptableObject.CreateInstance<T>());
-            return b;
-        }
-        public T[] GetBehaviours<T>() where T : StateMachineBehaviour => m_Behaviours.OfType<T>().ToArray();
     }
 
-    public struct AnimatorStateInfo
+    State Find(string stateName) => states.FirstOrDefault(s => s.name == stateName);
+
+    void Tick()
     {
-        readonly string m_Name;
-        internal AnimatorStateInfo(string name, float normalizedTime, float length) => (m_Name, this.normalizedTime, this.length) = (name, normalizedTime, length);
-        public float normalizedTime { get; }
-        public float length { get; }
-        public bool IsName(string name) => m_Name != null && (name == m_Name || name == "Base Layer." + m_Name);
-        public override string ToString() => m_Name ?? "(idle)";
+        foreach (var t in m_Triggers.ToArray())
+            if (Find(t) is State s) { m_Triggers.Remove(t); Enter(s); break; }
+        var state = m_State;
+        if (state == null) return;
+        m_Time += Time.deltaTime * speed;
+        var events = state.events ?? Array.Empty<Event>();
+        while (m_State == state && m_NextEvent < events.Length && events[m_NextEvent].time <= m_Time)
+            gameObject.SendMessage(events[m_NextEvent++].function);
+        if (m_State != state) return;
+        foreach (var b in m_Behaviours.ToArray()) Life.Guard(() => b.OnStateUpdate(this, Info(), 0));
+        if (m_Time >= state.length) Enter(state.next == null ? null : Find(state.next));
     }
 
-    public abstract class StateMachineBehaviour : ScriptableObject
+    void Enter(State state)
     {
-        public virtual void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
-        public virtual void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
-        public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
+        if (m_State != null)
+        {
+            var exit = Info();
+            m_State = null;
+            foreach (var b in m_Behaviours.ToArray()) Life.Guard(() => b.OnStateExit(this, exit, 0));
+        }
+        if (state == null) return;
+        m_State = state;
+        m_Time = 0;
+        m_NextEvent = 0;
+        if (state.events != null) state.events = state.events.OrderBy(e => e.time).ToArray();
+        var enter = Info();
+        foreach (var b in m_Behaviours.ToArray()) Life.Guard(() => b.OnStateEnter(this, enter, 0));
     }
+
+    AnimatorStateInfo Info() => new AnimatorStateInfo(m_State?.name, m_State == null ? 0 : m_State.length > 0 ? m_Time / m_State.length : 1, m_State?.length ?? 0);
+
+    public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => Info();
+    public void Play(string stateName, int layer = -1, float normalizedTime = 0f)
+    {
+        if (Find(stateName) is State s) Enter(s);
+        else Engine.Print($"[warning] Animator on {name}: no state named {stateName}");
+    }
+    public void SetTrigger(string name) => m_Triggers.Add(name);
+    public void ResetTrigger(string name) => m_Triggers.Remove(name);
+    public void SetBool(string name, bool value) => m_Parameters[name] = value;
+    public bool GetBool(string name) => m_Parameters.TryGetValue(name, out var v) && (bool)v;
+    public void SetInteger(string name, int value) => m_Parameters[name] = value;
+    public int GetInteger(string name) => m_Parameters.TryGetValue(name, out var v) ? (int)v : 0;
+    public void SetFloat(string name, float value) => m_Parameters[name] = value;
+    public float GetFloat(string name) => m_Parameters.TryGetValue(name, out var v) ? (float)v : 0f;
+
+    /// <summary>The controller carries every behaviour the code asks for: one is attached on first request.</summary>
+    public T GetBehaviour<T>() where T : StateMachineBehaviour
+    {
+        var b = m_Behaviours.OfType<T>().FirstOrDefault();
+        if (b == null) m_Behaviours.Add(b = ScriptableObject.CreateInstance<T>());
+        return b;
+    }
+    public T[] GetBehaviours<T>() where T : StateMachineBehaviour => m_Behaviours.OfType<T>().ToArray();
+}
+
+public struct AnimatorStateInfo
+{
+    readonly string m_Name;
+    internal AnimatorStateInfo(string name, float normalizedTime, float length) => (m_Name, this.normalizedTime, this.length) = (name, normalizedTime, length);
+    public float normalizedTime { get; }
+    public float length { get; }
+    public bool IsName(string name) => m_Name != null && (name == m_Name || name == "Base Layer." + m_Name);
+    public override string ToString() => m_Name ?? "(idle)";
+}
+
+public abstract class StateMachineBehaviour : ScriptableObject
+{
+    public virtual void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
+    public virtual void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
+    public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
 }

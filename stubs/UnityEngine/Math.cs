@@ -1,183 +1,128 @@
 // Stand-in for Unity's math types: Vector2, Vector2Int, Vector3, Quaternion, Color, Rect, Mathf and Random (Unity is not available here).
 using System;
 
-namespace UnityEngine
+namespace UnityEngine;
+
+[Serializable]
+public struct Vector2
 {
-    [Serializable]
-    public struct Vector2
+    public float x, y;
+    public Vector2(float x, float y) { this.x = x; this.y = y; }
+    public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
+    public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y, 0);
+}
+
+[Serializable]
+public struct Vector2Int
+{
+    public int x, y;
+    public Vector2Int(int x, int y) { this.x = x; this.y = y; }
+    public override string ToString() => $"({x}, {y})";
+}
+
+[Serializable]
+public struct Vector3
+{
+    public float x, y, z;
+    public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
+    public static Vector3 zero => default;
+    public static Vector3 one => new Vector3(1, 1, 1);
+    public static Vector3 up => new Vector3(0, 1, 0);
+    public static Vector3 right => new Vector3(1, 0, 0);
+    public static Vector3 forward => new Vector3(0, 0, 1);
+    public float magnitude => MathF.Sqrt(x * x + y * y + z * z);
+    public Vector3 normalized => magnitude > 1e-5f ? this / magnitude : zero;
+    public static Vector3 Lerp(Vector3 a, Vector3 b, float t) => a + (b - a) * Mathf.Clamp01(t);
+    public static Vector3 Cross(Vector3 a, Vector3 b) => new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
+    public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
+    public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
+    public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
+    public static Vector3 operator /(Vector3 a, float d) => new Vector3(a.x / d, a.y / d, a.z / d);
+    public static bool operator ==(Vector3 a, Vector3 b) => (a - b).magnitude < 1e-5f;
+    public static bool operator !=(Vector3 a, Vector3 b) => !(a == b);
+    public override bool Equals(object o) => o is Vector3 v && v.x == x && v.y == y && v.z == z;
+    public override int GetHashCode() => HashCode.Combine(x, y, z);
+    public override string ToString() => $"({x:F2}, {y:F2}, {z:F2})";
+}
+
+[Serializable]
+public struct Quaternion
+{
+    public float x, y, z, w;
+    public Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
+    public static Quaternion identity => new Quaternion(0, 0, 0, 1);
+
+    /// <summary>Rotation by z, then x, then y degrees (Unity's order).</summary>
+    public static Quaternion Euler(float x, float y, float z)
     {
-        public float x, y;
-        public Vector2(float x, float y) { this.x = x; this.y = y; }
-        public static Vector2 zero => default;
-        public static Vector2 one => new Vector2(1, 1);
-        public float magnitude => Mathf.Sqrt(x * x + y * y);
-        public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.x + b.x, a.y + b.y);
-        public static Vector2 operator -(Vector2 a, Vector2 b) => new Vector2(a.x - b.x, a.y - b.y);
-        public static Vector2 operator *(Vector2 a, float d) => new Vector2(a.x * d, a.y * d);
-        public static bool operator ==(Vector2 a, Vector2 b) => a.x == b.x && a.y == b.y;
-        public static bool operator !=(Vector2 a, Vector2 b) => !(a == b);
-        public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
-        public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y, 0);
-        public override bool Equals(object o) => o is Vector2 v && v == this;
-        public override int GetHashCode() => HashCode.Combine(x, y);
-        public override string ToString() => $"({x:F2}, {y:F2})";
+        static Quaternion Axis(float deg, Vector3 a) { float h = deg * Mathf.Deg2Rad / 2, s = MathF.Sin(h); return new Quaternion(a.x * s, a.y * s, a.z * s, MathF.Cos(h)); }
+        return Axis(y, Vector3.up) * Axis(x, Vector3.right) * Axis(z, Vector3.forward);
     }
 
-    [Serializable]
-    public struct Vector2Int
+    /// <summary>Faces forward with no roll: upwards is taken as the world's up.</summary>
+    public static Quaternion LookRotation(Vector3 forward, Vector3 upwards)
     {
-        public int x, y;
-        public Vector2Int(int x, int y) { this.x = x; this.y = y; }
-        public static bool operator ==(Vector2Int a, Vector2Int b) => a.x == b.x && a.y == b.y;
-        public static bool operator !=(Vector2Int a, Vector2Int b) => !(a == b);
-        public override bool Equals(object o) => o is Vector2Int v && v == this;
-        public override int GetHashCode() => HashCode.Combine(x, y);
-        public override string ToString() => $"({x}, {y})";
+        var f = forward.normalized;
+        return Euler(-MathF.Asin(f.y) / Mathf.Deg2Rad, MathF.Atan2(f.x, f.z) / Mathf.Deg2Rad, 0);
     }
+    public static Quaternion Inverse(Quaternion q) => new Quaternion(-q.x, -q.y, -q.z, q.w);
 
-    [Serializable]
-    public struct Vector3
+    public static Quaternion operator *(Quaternion a, Quaternion b) => new Quaternion(
+        a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y,
+        a.w * b.y - a.x * b.z + a.y * b.w + a.z * b.x,
+        a.w * b.z + a.x * b.y - a.y * b.x + a.z * b.w,
+        a.w * b.w - a.x * b.x - a.y * b.y - a.z * b.z);
+    public static Vector3 operator *(Quaternion q, Vector3 v)
     {
-        public float x, y, z;
-        public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
-        public static Vector3 zero => default;
-        public static Vector3 one => new Vector3(1, 1, 1);
-        public static Vector3 up => new Vector3(0, 1, 0);
-        public static Vector3 down => new Vector3(0, -1, 0);
-        public static Vector3 right => new Vector3(1, 0, 0);
-        public static Vector3 left => new Vector3(-1, 0, 0);
-        public static Vector3 forward => new Vector3(0, 0, 1);
-        public static Vector3 back => new Vector3(0, 0, -1);
-        public float magnitude => Mathf.Sqrt(x * x + y * y + z * z);
-        public Vector3 normalized => magnitude > 1e-5f ? this / magnitude : zero;
-        public static float Dot(Vector3 a, Vector3 b) => a.x * b.x + a.y * b.y + a.z * b.z;
-        public static Vector3 Cross(Vector3 a, Vector3 b) => new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
-        public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
-        public static Vector3 Lerp(Vector3 a, Vector3 b, float t) => a + (b - a) * Mathf.Clamp01(t);
-        public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
-        public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
-        public static Vector3 operator -(Vector3 a) => new Vector3(-a.x, -a.y, -a.z);
-        public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
-        public static Vector3 operator *(float d, Vector3 a) => a * d;
-        public static Vector3 operator /(Vector3 a, float d) => new Vector3(a.x / d, a.y / d, a.z / d);
-        public static bool operator ==(Vector3 a, Vector3 b) => (a - b).magnitude < 1e-5f;
-        public static bool operator !=(Vector3 a, Vector3 b) => !(a == b);
-        public override bool Equals(object o) => o is Vector3 v && v.x == x && v.y == y && v.z == z;
-        public override int GetHashCode() => HashCode.Combine(x, y, z);
-        public override string ToString() => $"({x:F2}, {y:F2}, {z:F2})";
+        var u = new Vector3(q.x, q.y, q.z);
+        var t = Vector3.Cross(u, v) * 2;
+        return v + t * q.w + Vector3.Cross(u, t);
     }
+    public override string ToString() => $"({x:F3}, {y:F3}, {z:F3}, {w:F3})";
+}
 
-    [Serializable]
-    public struct Quaternion
-    {
-        public float x, y, z, w;
-        public Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
-        public static Quaternion identity => new Quaternion(0, 0, 0, 1);
+[Serializable]
+public struct Color
+{
+    public float r, g, b, a;
+    public Color(float r, float g, float b, float a = 1f) { this.r = r; this.g = g; this.b = b; this.a = a; }
+    public static Color white => new Color(1, 1, 1);
+    public static Color black => new Color(0, 0, 0);
+    public static Color clear => new Color(0, 0, 0, 0);
+    public override string ToString() => $"RGBA({r:F3}, {g:F3}, {b:F3}, {a:F3})";
+}
 
-        /// <summary>Rotation by z, then x, then y degrees (Unity's order).</summary>
-        public static Quaternion Euler(float x, float y, float z)
-        {
-            static Quaternion Axis(float deg, Vector3 a) { float h = deg * Mathf.Deg2Rad / 2, s = MathF.Sin(h); return new Quaternion(a.x * s, a.y * s, a.z * s, MathF.Cos(h)); }
-            return Axis(y, Vector3.up) * Axis(x, Vector3.right) * Axis(z, Vector3.forward);
-        }
+[Serializable]
+public struct Rect
+{
+    public float x, y, width, height;
+    public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
+}
 
-        public static Quaternion LookRotation(Vector3 forward, Vector3 upwards)
-        {
-            var f = forward.normalized;
-            if (f == Vector3.zero) return identity;
-            var r = Vector3.Cross(upwards, f).normalized;
-            if (r == Vector3.zero) r = Vector3.Cross(Vector3.forward, f).normalized;
-            var u = Vector3.Cross(f, r);
-            float trace = r.x + u.y + f.z;
-            if (trace > 0) { float s = MathF.Sqrt(trace + 1) * 2; return new Quaternion((u.z - f.y) / s, (f.x - r.z) / s, (r.y - u.x) / s, s / 4); }
-            if (r.x > u.y && r.x > f.z) { float s = MathF.Sqrt(1 + r.x - u.y - f.z) * 2; return new Quaternion(s / 4, (u.x + r.y) / s, (f.x + r.z) / s, (u.z - f.y) / s); }
-            if (u.y > f.z) { float s = MathF.Sqrt(1 + u.y - r.x - f.z) * 2; return new Quaternion((u.x + r.y) / s, s / 4, (f.y + u.z) / s, (f.x - r.z) / s); }
-            float t = MathF.Sqrt(1 + f.z - r.x - u.y) * 2;
-            return new Quaternion((f.x + r.z) / t, (f.y + u.z) / t, t / 4, (r.y - u.x) / t);
-        }
-        public static Quaternion LookRotation(Vector3 forward) => LookRotation(forward, Vector3.up);
-        public static Quaternion Inverse(Quaternion q) => new Quaternion(-q.x, -q.y, -q.z, q.w);
+public struct Mathf
+{
+    public const float Deg2Rad = MathF.PI / 180f;
+    public static int Abs(int v) => Math.Abs(v);
+    public static float Abs(float v) => Math.Abs(v);
+    public static int Min(int a, int b) => Math.Min(a, b);
+    public static float Min(float a, float b) => Math.Min(a, b);
+    public static int Max(int a, int b) => Math.Max(a, b);
+    public static float Max(float a, float b) => Math.Max(a, b);
+    public static int Clamp(int v, int min, int max) => v < min ? min : v > max ? max : v;
+    public static float Clamp(float v, float min, float max) => v < min ? min : v > max ? max : v;
+    public static float Clamp01(float v) => Clamp(v, 0f, 1f);
+    public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
+    public static bool Approximately(float a, float b) => Math.Abs(b - a) < Math.Max(1e-6f * Math.Max(Math.Abs(a), Math.Abs(b)), 1.1e-44f);
+    public static int RoundToInt(float v) => (int)MathF.Round(v, MidpointRounding.ToEven);
+    public static int FloorToInt(float v) => (int)MathF.Floor(v);
+}
 
-        public Vector3 eulerAngles
-        {
-            get
-            {
-                float sx = 2 * (w * x - y * z);
-                float ex = MathF.Abs(sx) >= 1 ? MathF.CopySign(90, sx) : MathF.Asin(sx) * Mathf.Rad2Deg;
-                float ey = MathF.Atan2(2 * (w * y + x * z), 1 - 2 * (x * x + y * y)) * Mathf.Rad2Deg;
-                float ez = MathF.Atan2(2 * (w * z + x * y), 1 - 2 * (x * x + z * z)) * Mathf.Rad2Deg;
-                static float Wrap(float a) => (a % 360 + 360) % 360;
-                return new Vector3(Wrap(ex), Wrap(ey), Wrap(ez));
-            }
-        }
-
-        public static Quaternion operator *(Quaternion a, Quaternion b) => new Quaternion(
-            a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y,
-            a.w * b.y - a.x * b.z + a.y * b.w + a.z * b.x,
-            a.w * b.z + a.x * b.y - a.y * b.x + a.z * b.w,
-            a.w * b.w - a.x * b.x - a.y * b.y - a.z * b.z);
-        public static Vector3 operator *(Quaternion q, Vector3 v)
-        {
-            var u = new Vector3(q.x, q.y, q.z);
-            var t = Vector3.Cross(u, v) * 2;
-            return v + t * q.w + Vector3.Cross(u, t);
-        }
-        public override string ToString() => $"({x:F3}, {y:F3}, {z:F3}, {w:F3})";
-    }
-
-    [Serializable]
-    public struct Color
-    {
-        public float r, g, b, a;
-        public Color(float r, float g, float b, float a = 1f) { this.r = r; this.g = g; this.b = b; this.a = a; }
-        public static Color white => new Color(1, 1, 1);
-        public static Color black => new Color(0, 0, 0);
-        public static Color clear => new Color(0, 0, 0, 0);
-        public static Color Lerp(Color x, Color y, float t) { t = Mathf.Clamp01(t); return new Color(x.r + (y.r - x.r) * t, x.g + (y.g - x.g) * t, x.b + (y.b - x.b) * t, x.a + (y.a - x.a) * t); }
-        public override string ToString() => $"RGBA({r:F3}, {g:F3}, {b:F3}, {a:F3})";
-    }
-
-    [Serializable]
-    public struct Rect
-    {
-        public float x, y, width, height;
-        public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
-    }
-
-    public struct Mathf
-    {
-        public const float PI = MathF.PI, Deg2Rad = MathF.PI / 180f, Rad2Deg = 180f / MathF.PI, Epsilon = float.Epsilon, Infinity = float.PositiveInfinity;
-        public static int Abs(int v) => Math.Abs(v);
-        public static float Abs(float v) => Math.Abs(v);
-        public static int Min(int a, int b) => Math.Min(a, b);
-        public static float Min(float a, float b) => Math.Min(a, b);
-        public static int Max(int a, int b) => Math.Max(a, b);
-        public static float Max(float a, float b) => Math.Max(a, b);
-        public static int Clamp(int v, int min, int max) => v < min ? min : v > max ? max : v;
-        public static float Clamp(float v, float min, float max) => v < min ? min : v > max ? max : v;
-        public static float Clamp01(float v) => Clamp(v, 0f, 1f);
-        public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
-        public static float InverseLerp(float a, float b, float v) => a != b ? Clamp01((v - a) / (b - a)) : 0f;
-        public static bool Approximately(float a, float b) => Math.Abs(b - a) < Math.Max(1e-6f * Math.Max(Math.Abs(a), Math.Abs(b)), 1.1e-44f);
-        public static float Sqrt(float v) => MathF.Sqrt(v);
-        public static float Sign(float v) => v >= 0 ? 1f : -1f;
-        public static float Round(float v) => MathF.Round(v, MidpointRounding.ToEven);
-        public static float Floor(float v) => MathF.Floor(v);
-        public static float Ceil(float v) => MathF.Ceiling(v);
-        public static int RoundToInt(float v) => (int)Round(v);
-        public static int FloorToInt(float v) => (int)MathF.Floor(v);
-        public static int CeilToInt(float v) => (int)MathF.Ceiling(v);
-    }
-
-    public static class Random
-    {
-        static System.Random s_Random = new System.Random(0);
-        internal static void Reset() => InitState(0);
-        public static void InitState(int seed) => s_Random = new System.Random(seed);
-        /// <summary>An integer from min (inclusive) to max (exclusive).</summary>
-        public static int Range(int minInclusive, int maxExclusive) => minInclusive >= maxExclusive ? minInclusive : s_Random.Next(minInclusive, maxExclusive);
-        /// <summary>A float from min to max, both inclusive.</summary>
-        public static float Range(float minInclusive, float maxInclusive) => minInclusive + (maxInclusive - minInclusive) * value;
-        public static float value => (float)s_Random.Next(0, 1 << 24) / ((1 << 24) - 1);
-    }
+public static class Random
+{
+    static System.Random s_Random = new System.Random(0);
+    internal static void Reset() => InitState(0);
+    public static void InitState(int seed) => s_Random = new System.Random(seed);
+    public static int Range(int minInclusive, int maxExclusive) => minInclusive >= maxExclusive ? minInclusive : s_Random.Next(minInclusive, maxExclusive);
+    public static float Range(float minInclusive, float maxInclusive) => minInclusive + (maxInclusive - minInclusive) * value;
+    public static float value => (float)s_Random.Next(0, 1 << 24) / ((1 << 24) - 1);
 }

@@ -1,42 +1,39 @@
 // Stand-in for Unity's renderer side: Camera, CanvasGroup, Renderer, GUIStyle and GUILayout draw nothing here (Unity is not available here).
-namespace UnityEngine
+namespace UnityEngine;
+
+public class Camera : Behaviour
 {
-    public class Camera : Behaviour
-    {
-        public float fieldOfView { get; set; } = 60f;
-        public static Camera main => FindObjectOfType<Camera>();
-    }
+    public float fieldOfView { get; set; } = 60f;
+}
 
-    public class CanvasGroup : Behaviour
-    {
-        [SerializeField] float m_Alpha = 1f;
-        public float alpha { get => m_Alpha; set => m_Alpha = Mathf.Clamp01(value); }
-        public bool interactable { get; set; } = true;
-        public bool blocksRaycasts { get; set; } = true;
-    }
+public class CanvasGroup : Behaviour
+{
+    [SerializeField] float m_Alpha = 1f;
+    public float alpha { get => m_Alpha; set => m_Alpha = Mathf.Clamp01(value); }
+    public bool interactable { get; set; } = true;
+    public bool blocksRaycasts { get; set; } = true;
+}
 
-    public class Renderer : Component
-    {
-        Material m_Material;
-        public bool enabled { get; set; } = true;
-        public Material material { get => m_Material ??= new Material { name = name }; set => m_Material = value; }
-    }
+public class Renderer : Component
+{
+    Material m_Material;
+    public Material material { get => m_Material ??= new Material { name = name }; set => m_Material = value; }
+}
 
-    public class MeshRenderer : Renderer { }
+public class MeshRenderer : Renderer { }
 
-    public class GUIStyle { }
-    public sealed class GUILayoutOption { }
+public class GUIStyle { }
+public sealed class GUILayoutOption { }
 
-    /// <summary>Immediate-mode GUI: nothing is drawn and no GUI button is ever pressed.</summary>
-    public static class GUILayout
-    {
-        public static void BeginArea(Rect screenRect) { }
-        public static void EndArea() { }
-        public static void BeginHorizontal(params GUILayoutOption[] options) { }
-        public static void EndHorizontal() { }
-        public static void FlexibleSpace() { }
-        public static bool Button(string text, GUIStyle style, params GUILayoutOption[] options) => false;
-        public static GUILayoutOption Width(float width) => new GUILayoutOption();
-        public static GUILayoutOption Height(float height) => new GUILayoutOption();
-    }
+/// <summary>Immediate-mode GUI: nothing is drawn and no GUI button is ever pressed.</summary>
+public static class GUILayout
+{
+    public static void BeginArea(Rect screenRect) { }
+    public static void EndArea() { }
+    public static void BeginHorizontal(params GUILayoutOption[] options) { }
+    public static void EndHorizontal() { }
+    public static void FlexibleSpace() { }
+    public static bool Button(string text, GUIStyle style, params GUILayoutOption[] options) => false;
+    public static GUILayoutOption Width(float width) => new GUILayoutOption();
+    public static GUILayoutOption Height(float height) => new GUILayoutOption();
 }

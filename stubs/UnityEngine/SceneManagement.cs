@@ -3,89 +3,82 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-namespace UnityEngine.SceneManagement
+namespace UnityEngine.SceneManagement;
+
+public enum LoadSceneMode { Single, Additive }
+
+internal sealed class SceneData
 {
-    public enum LoadSceneMode { Single, Additive }
+    static int s_NextHandle;
+    internal readonly int Handle = ++s_NextHandle;
+    internal readonly string Name;
+    internal readonly List<GameObject> Roots = new();
+    internal SceneData(string name) => Name = name;
+}
 
-    internal sealed class SceneData
+public struct Scene : IEquatable<Scene>
+{
+    readonly SceneData m_Data;
+    internal Scene(SceneData data) => m_Data = data;
+    public string name => m_Data?.Name;
+    public int handle => m_Data?.Handle ?? 0;
+    public bool IsValid() => m_Data != null;
+    public GameObject[] GetRootGameObjects() => m_Data?.Roots.Where(g => !g.m_Destroyed).ToArray() ?? Array.Empty<GameObject>();
+    public bool Equals(Scene other) => m_Data == other.m_Data;
+    public override bool Equals(object obj) => obj is Scene s && Equals(s);
+    public override int GetHashCode() => handle;
+    public static bool operator ==(Scene a, Scene b) => a.Equals(b);
+    public static bool operator !=(Scene a, Scene b) => !a.Equals(b);
+}
+
+/// <summary>Loading from game code happens at the end of the current frame; the host loads at once.</summary>
+public static class SceneManager
+{
+    static readonly Dictionary<string, Action> s_Builders = new();
+    static readonly List<(string, LoadSceneMode)> s_Requests = new();
+
+    public static event Action<Scene, LoadSceneMode> sceneLoaded;
+    public static Scene GetActiveScene() => new Scene(Life.s_Active);
+
+    public static void LoadScene(string sceneName, LoadSceneMode mode = LoadSceneMode.Single)
     {
-        static int s_NextHandle;
-        internal readonly int Handle = ++s_NextHandle;
-        internal readonly string Name;
-        internal readonly List<GameObject> Roots = new();
-        internal SceneData(string name) => Name = name;
+        if (Engine.Busy) s_Requests.Add((sceneName, mode));
+        else Load(sceneName, mode);
     }
 
-    public struct Scene : IEquatable<Scene>
+    internal static void Register(string name, Action build) => s_Builders[name] = build;
+    internal static IEnumerable<string> Names => s_Builders.Keys.OrderBy(n => n);
+    internal static void Reset() { s_Requests.Clear(); sceneLoaded = null; }
+
+    internal static void LoadRequested()
     {
-        readonly SceneData m_Data;
-        internal Scene(SceneData data) => m_Data = data;
-        public string name => m_Data?.Name;
-        public int handle => m_Data?.Handle ?? 0;
-        public bool isLoaded => m_Data != null && (Life.s_Scenes.Contains(m_Data) || m_Data == Life.s_Ddol);
-        public bool IsValid() => m_Data != null;
-        public GameObject[] GetRootGameObjects() => m_Data?.Roots.Where(g => !g.m_Destroyed).ToArray() ?? Array.Empty<GameObject>();
-        public int rootCount => GetRootGameObjects().Length;
-        public bool Equals(Scene other) => m_Data == other.m_Data;
-        public override bool Equals(object obj) => obj is Scene s && Equals(s);
-        public override int GetHashCode() => handle;
-        public static bool operator ==(Scene a, Scene b) => a.Equals(b);
-        public static bool operator !=(Scene a, Scene b) => !a.Equals(b);
+        var requests = s_Requests.ToArray();
+        s_Requests.Clear();
+        foreach (var (name, mode) in requests) Load(name, mode);
     }
 
-    /// <summary>Loading from game code happens at the end of the current frame; the host loads at once.</summary>
-    public static class SceneManager
+    /// <summary>Builds a scene; its objects get Awake/OnEnable after the builder returns, then sceneLoaded is raised.</summary>
+    internal static bool Load(string name, LoadSceneMode mode)
     {
-        static readonly Dictionary<string, Action> s_Builders = new();
-        static readonly List<(string, LoadSceneMode)> s_Requests = new();
-
-        public static event Action<Scene, LoadSceneMode> sceneLoaded;
-        public static int sceneCount => Life.s_Scenes.Count;
-        public static Scene GetActiveScene() => new Scene(Life.s_Active);
-        public static Scene GetSceneAt(int index) => new Scene(Life.s_Scenes[index]);
-        public static Scene GetSceneByName(string name) => new Scene(Life.s_Scenes.FirstOrDefault(s => s.Name == name));
-        public static bool SetActiveScene(Scene scene) { var d = Life.s_Scenes.FirstOrDefault(s => s.Handle == scene.handle); if (d != null) Life.s_Active = d; return d != null; }
-
-        public static void LoadScene(string sceneName, LoadSceneMode mode = LoadSceneMode.Single)
+        if (!s_Builders.TryGetValue(name, out var build))
         {
-            if (Engine.InFrame) s_Requests.Add((sceneName, mode));
-            else Load(sceneName, mode);
+            Engine.ReportError(new ArgumentException($"Scene '{name}' couldn't be loaded: no scene builder has that name (scenes: {(s_Builders.Count == 0 ? "none" : string.Join(", ", Names))})."));
+            return false;
         }
-
-        internal static void Register(string name, Action build) => s_Builders[name] = build;
-        internal static IEnumerable<string> Names => s_Builders.Keys.OrderBy(n => n);
-        internal static void Reset() { s_Requests.Clear(); sceneLoaded = null; }
-
-        internal static void LoadRequested()
+        var scene = new SceneData(name);
+        if (mode == LoadSceneMode.Single)
         {
-            var requests = s_Requests.ToArray();
-            s_Requests.Clear();
-            foreach (var (name, mode) in requests) Load(name, mode);
+            foreach (var old in Life.s_Scenes.ToArray())
+                foreach (var root in old.Roots.ToArray()) Life.DestroyNow(root);
+            Life.s_Scenes.Clear();
+            Life.s_Active = scene;
         }
-
-        /// <summary>Builds a scene; its objects get Awake/OnEnable after the builder returns, then sceneLoaded is raised.</summary>
-        internal static bool Load(string name, LoadSceneMode mode)
-        {
-            if (!s_Builders.TryGetValue(name, out var build))
-            {
-                Engine.ReportError(new ArgumentException($"Scene '{name}' couldn't be loaded: no scene builder has that name (scenes: {(s_Builders.Count == 0 ? "none" : string.Join(", ", Names))})."));
-                return false;
-            }
-            var scene = new SceneData(name);
-            if (mode == LoadSceneMode.Single)
-            {
-                foreach (var old in Life.s_Scenes.ToArray())
-                    foreach (var root in old.Roots.ToArray()) Life.DestroyNow(root);
-                Life.s_Scenes.Clear();
-                Life.s_Active = scene;
-            }
-            Life.s_Scenes.Add(scene);
-            Life.s_Loading = scene;
-            Life.Suspend();
-            try { Life.Guard(build); }
-            finally { Life.s_Loading = null; Life.Resume(); }
-            Life.Guard(() => sceneLoaded?.Invoke(new Scene(scene), mode));
-            return true;
-        }
+        Life.s_Scenes.Add(scene);
+        Life.s_Loading = scene;
+        Life.Suspend();
+        try { Life.Guard(build); }
+        finally { Life.s_Loading = null; Life.Resume(); }
+        Life.Guard(() => sceneLoaded?.Invoke(new Scene(scene), mode));
+        return true;
     }
 }

@@ -9,189 +9,184 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json.Serialization;
 
-namespace UnityEngine
+namespace UnityEngine;
+
+public static class JsonUtility
 {
-    public static class JsonUtility
+    public static string ToJson(object obj, bool prettyPrint = false) =>
+        obj == null ? "" : JsonConvert.SerializeObject(obj, prettyPrint ? Formatting.Indented : Formatting.None, Serialization.Settings);
+    public static T FromJson<T>(string json) => (T)FromJson(json, typeof(T));
+    public static object FromJson(string json, Type type) =>
+        string.IsNullOrEmpty(json) ? null : JsonConvert.DeserializeObject(json, type, Serialization.Settings);
+    public static void FromJsonOverwrite(string json, object objectToOverwrite) =>
+        JsonConvert.PopulateObject(json, objectToOverwrite, Serialization.Settings);
+}
+
+/// <summary>Unity's rules: public fields and [SerializeField]/[SerializeReference] fields, no properties.</summary>
+internal static class Serialization
+{
+    static readonly Dictionary<Type, FieldInfo[]> s_Fields = new();
+    internal static readonly JsonSerializerSettings Settings = new()
     {
-        public static string ToJson(object obj, bool prettyPrint = false) =>
-            obj == null ? "" : JsonConvert.SerializeObject(obj, prettyPrint ? Formatting.Indented : Formatting.None, Serialization.Settings);
-        public static T FromJson<T>(string json) => (T)FromJson(json, typeof(T));
-        public static object FromJson(string json, Type type) =>
-            string.IsNullOrEmpty(json) ? null : JsonConvert.DeserializeObject(json, type, Serialization.Settings);
-        public static void FromJsonOverwrite(string json, object objectToOverwrite) =>
-            JsonConvert.PopulateObject(json, objectToOverwrite, Serialization.Settings);
+        ContractResolver = new FieldResolver(),
+        Converters = { new ObjectConverter() },
+        ConstructorHandling = ConstructorHandling.AllowNonPublicDefaultConstructor,
+        ObjectCreationHandling = ObjectCreationHandling.Replace,
+    };
+    internal static readonly JsonSerializer Serializer = JsonSerializer.Create(Settings);
+    [ThreadStatic] internal static GameObject s_PrefabRoot;
+
+    internal static FieldInfo[] Fields(Type type)
+    {
+        lock (s_Fields)
+        {
+            if (s_Fields.TryGetValue(type, out var cached)) return cached;
+            var list = new List<FieldInfo>();
+            for (var t = type; t != null && t != typeof(object) && t != typeof(Object); t = t.BaseType)
+                list.InsertRange(0, t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+                    .Where(f => !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute)) && (f.IsPublic || f.IsDefined(typeof(SerializeField)) || f.IsDefined(typeof(SerializeReference)))));
+            return s_Fields[type] = list.ToArray();
+        }
     }
 
-    /// <summary>Unity's rules: public fields and [SerializeField]/[SerializeReference] fields, no properties.</summary>
-    internal static class Serialization
+    internal static FieldInfo FindField(Type type, string name)
     {
-        static readonly Dictionary<Type, FieldInfo[]> s_Fields = new();
-        internal static readonly JsonSerializerSettings Settings = new()
-        {
-            ContractResolver = new FieldResolver(),
-            Converters = { new ObjectConverter() },
-            ConstructorHandling = ConstructorHandling.AllowNonPublicDefaultConstructor,
-            ObjectCreationHandling = ObjectCreationHandling.Replace,
-        };
-        internal static readonly JsonSerializer Serializer = JsonSerializer.Create(Settings);
-        /// <summary>The prefab being loaded: "@path" strings name its objects.</summary>
-        [ThreadStatic] internal static GameObject s_PrefabRoot;
+        for (var t = type; t != null; t = t.BaseType)
+            if (t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly) is FieldInfo f) return f;
+        return null;
+    }
 
-        internal static FieldInfo[] Fields(Type type)
+    static readonly Dictionary<string, Type> s_Types = new();
+    internal static Type FindType(string name)
+    {
+        name = name.Split(',')[0].Trim();
+        lock (s_Types)
+            if (!s_Types.TryGetValue(name, out var t))
+                s_Types[name] = t = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(name)).FirstOrDefault(x => x != null);
+        return s_Types[name] ?? throw new TypeLoadException($"No type named '{name}' is loaded.");
+    }
+
+    internal static object Convert(object value, Type type)
+    {
+        if (value == null || type.IsInstanceOfType(value)) return value;
+        if (value is Component c && type == typeof(GameObject)) return c.gameObject;
+        if ((value is GameObject || value is Component) && (typeof(Component).IsAssignableFrom(type) || type.IsInterface))
         {
-            lock (s_Fields)
+            var owner = value as GameObject ?? ((Component)value).gameObject;
+            return owner.GetComponent(type) ?? throw new ArgumentException($"{owner.name} has no {type.Name}.");
+        }
+        if (value is string s && typeof(Object).IsAssignableFrom(type)) return Resources.Load(s, type);
+        if (value is IEnumerable items && !(value is string) && (type.IsArray || typeof(IList).IsAssignableFrom(type)))
+        {
+            var element = type.IsArray ? type.GetElementType() : type.GetGenericArguments()[0];
+            var converted = items.Cast<object>().Select(x => Convert(x, element)).ToArray();
+            if (type.IsArray) { var a = Array.CreateInstance(element, converted.Length); converted.CopyTo(a, 0); return a; }
+            var list = (IList)Activator.CreateInstance(type);
+            foreach (var x in converted) list.Add(x);
+            return list;
+        }
+        return type.IsEnum ? Enum.ToObject(type, value) : System.Convert.ChangeType(value, type);
+    }
+
+    internal static void Populate(object target, JObject values)
+    {
+        foreach (var p in values.Properties())
+        {
+            if (p.Name == "type") continue;
+            if (p.Name == "enabled" && target is Behaviour b) { b.enabled = (bool)p.Value; continue; }
+            var f = FindField(target.GetType(), p.Name) ?? throw new MissingFieldException(target.GetType().FullName, p.Name);
+            f.SetValue(target, p.Value.ToObject(f.FieldType, Serializer));
+        }
+    }
+
+    static object New(Type type) => type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, Type.EmptyTypes) != null
+        ? Activator.CreateInstance(type, true) : RuntimeHelpers.GetUninitializedObject(type);
+
+    internal static void CopyFields(object source, object target, Dictionary<Object, Object> map)
+    {
+        foreach (var f in Fields(source.GetType())) f.SetValue(target, Copy(f.GetValue(source), map, 0));
+    }
+
+    /// <summary>Copies a serialized value as Instantiate does: references into the cloned tree are remapped, serializable classes copied.</summary>
+    static object Copy(object value, Dictionary<Object, Object> map, int depth)
+    {
+        switch (value)
+        {
+            case null: return null;
+            case Object o: return map.TryGetValue(o, out var m) ? m : o;
+            case string: return value;
+            case Array a:
+                var array = Array.CreateInstance(a.GetType().GetElementType(), a.Length);
+                for (int i = 0; i < a.Length; i++) array.SetValue(Copy(a.GetValue(i), map, depth), i);
+                return array;
+        }
+        var type = value.GetType();
+        if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
+        {
+            var list = (IList)Activator.CreateInstance(type);
+            foreach (var x in (IList)value) list.Add(Copy(x, map, depth));
+            return list;
+        }
+        if (type.IsValueType || depth > 10 || !type.IsDefined(typeof(SerializableAttribute), false) || type.Namespace?.StartsWith("System") == true) return value;
+        var copy = New(type);
+        foreach (var f in Fields(type)) f.SetValue(copy, Copy(f.GetValue(value), map, depth + 1));
+        return copy;
+    }
+
+    internal static Object CopyObject(Object original)
+    {
+        var copy = (Object)New(original.GetType());
+        CopyFields(original, copy, new Dictionary<Object, Object>());
+        copy.name = original.name + "(Clone)";
+        return copy;
+    }
+
+    sealed class FieldResolver : DefaultContractResolver
+    {
+        protected override List<MemberInfo> GetSerializableMembers(Type objectType) => Fields(objectType).Cast<MemberInfo>().ToList();
+        protected override JsonProperty CreateProperty(MemberInfo member, MemberSerialization memberSerialization)
+        {
+            var p = base.CreateProperty(member, memberSerialization);
+            p.Readable = p.Writable = true;
+            return p;
+        }
+    }
+
+    sealed class ObjectConverter : JsonConverter
+    {
+        public override bool CanConvert(Type t) =>
+            typeof(Object).IsAssignableFrom(t) || (t.IsInterface || t.IsAbstract) && !t.IsArray && t.Namespace?.StartsWith("System") != true;
+
+        public override object ReadJson(JsonReader reader, Type type, object existing, JsonSerializer serializer)
+        {
+            var token = JToken.Load(reader);
+            if (token.Type == JTokenType.Null) return null;
+            if (token.Type == JTokenType.String)
             {
-                if (s_Fields.TryGetValue(type, out var cached)) return cached;
-                var list = new List<FieldInfo>();
-                for (var t = type; t != null && t != typeof(object) && t != typeof(Object); t = t.BaseType)
-                    list.InsertRange(0, t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-                        .Where(f => !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute)) && (f.IsPublic || f.IsDefined(typeof(SerializeField)) || f.IsDefined(typeof(SerializeReference)))));
-                return s_Fields[type] = list.ToArray();
-            }
-        }
-
-        internal static FieldInfo FindField(Type type, string name)
-        {
-            for (var t = type; t != null; t = t.BaseType)
-                if (t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly) is FieldInfo f) return f;
-            return null;
-        }
-
-        static readonly Dictionary<string, Type> s_Types = new();
-        internal static Type FindType(string name)
-        {
-            name = name.Split(',')[0].Trim();
-            lock (s_Types)
-                if (!s_Types.TryGetValue(name, out var t))
-                    s_Types[name] = t = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(name)).FirstOrDefault(x => x != null);
-            return s_Types[name] ?? throw new TypeLoadException($"No type named '{name}' is loaded.");
-        }
-
-        /// <summary>Converts a host value for a field: a GameObject or component becomes the component of the field's type, lists convert by element.</summary>
-        internal static object Convert(object value, Type type)
-        {
-            if (value == null || type.IsInstanceOfType(value)) return value;
-            if (value is Component c && type == typeof(GameObject)) return c.gameObject;
-            if ((value is GameObject || value is Component) && (typeof(Component).IsAssignableFrom(type) || type.IsInterface))
-            {
-                var owner = value as GameObject ?? ((Component)value).gameObject;
-                return owner.GetComponent(type) ?? throw new ArgumentException($"{owner.name} has no {type.Name}.");
-            }
-            if (value is string s && typeof(Object).IsAssignableFrom(type)) return Resources.Load(s, type);
-            if (value is IEnumerable items && !(value is string) && (type.IsArray || typeof(IList).IsAssignableFrom(type)))
-            {
-                var element = type.IsArray ? type.GetElementType() : type.GetGenericArguments()[0];
-                var converted = items.Cast<object>().Select(x => Convert(x, element)).ToArray();
-                if (type.IsArray) { var a = Array.CreateInstance(element, converted.Length); converted.CopyTo(a, 0); return a; }
-                var list = (IList)Activator.CreateInstance(type);
-                foreach (var x in converted) list.Add(x);
-                return list;
-            }
-            return type.IsEnum ? Enum.ToObject(type, value) : System.Convert.ChangeType(value, type);
-        }
-
-        /// <summary>Sets serialized fields of a component from the prefab's JSON values.</summary>
-        internal static void Populate(object target, JObject values)
-        {
-            foreach (var p in values.Properties())
-            {
-                if (p.Name == "type") continue;
-                if (p.Name == "enabled" && target is Behaviour b) { b.enabled = (bool)p.Value; continue; }
-                var f = FindField(target.GetType(), p.Name) ?? throw new MissingFieldException(target.GetType().FullName, p.Name);
-                f.SetValue(target, p.Value.ToObject(f.FieldType, Serializer));
-            }
-        }
-
-        internal static void CopyFields(object source, object target, Dictionary<Object, Object> map)
-        {
-            foreach (var f in Fields(source.GetType())) f.SetValue(target, Copy(f.GetValue(source), map, 0));
-        }
-
-        /// <summary>Copies a serialized value as Instantiate does: references into the cloned tree are remapped, serializable classes copied.</summary>
-        static object Copy(object value, Dictionary<Object, Object> map, int depth)
-        {
-            switch (value)
-            {
-                case null: return null;
-                case Object o: return map.TryGetValue(o, out var m) ? m : o;
-                case string: return value;
-                case Array a:
-                    var array = Array.CreateInstance(a.GetType().GetElementType(), a.Length);
-                    for (int i = 0; i < a.Length; i++) array.SetValue(Copy(a.GetValue(i), map, depth), i);
-                    return array;
-            }
-            var type = value.GetType();
-            if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
-            {
-                var list = (IList)Activator.CreateInstance(type);
-                foreach (var x in (IList)value) list.Add(Copy(x, map, depth));
-                return list;
-            }
-            if (type.IsValueType || depth > 10 || !type.IsDefined(typeof(SerializableAttribute), false) || type.Namespace?.StartsWith("System") == true) return value;
-            var copy = type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, Type.EmptyTypes) != null
-                ? Activator.CreateInstance(type, true) : RuntimeHelpers.GetUninitializedObject(type);
-            foreach (var f in Fields(type)) f.SetValue(copy, Copy(f.GetValue(value), map, depth + 1));
-            return copy;
-        }
-
-        /// <summary>Instantiate of an asset that is not a GameObject (a material, a placeholder).</summary>
-        internal static Object CopyObject(Object original)
-        {
-            var copy = (Object)Activator.CreateInstance(original.GetType(), true);
-            CopyFields(original, copy, new Dictionary<Object, Object>());
-            copy.name = original.name + "(Clone)";
-            return copy;
-        }
-
-        sealed class FieldResolver : DefaultContractResolver
-        {
-            protected override List<MemberInfo> GetSerializableMembers(Type objectType) => Fields(objectType).Cast<MemberInfo>().ToList();
-            protected override JsonProperty CreateProperty(MemberInfo member, MemberSerialization memberSerialization)
-            {
-                var p = base.CreateProperty(member, memberSerialization);
-                p.Readable = p.Writable = true;
-                return p;
-            }
-        }
-
-        /// <summary>Unity objects by address or prefab path; interface and abstract values by "$type".</summary>
-        sealed class ObjectConverter : JsonConverter
-        {
-            public override bool CanConvert(Type t) =>
-                typeof(Object).IsAssignableFrom(t) || (t.IsInterface || t.IsAbstract) && !t.IsArray && t.Namespace?.StartsWith("System") != true;
-
-            public override object ReadJson(JsonReader reader, Type type, object existing, JsonSerializer serializer)
-            {
-                var token = JToken.Load(reader);
-                if (token.Type == JTokenType.Null) return null;
-                if (token.Type == JTokenType.String)
+                var s = (string)token;
+                if (s.StartsWith("@") && s_PrefabRoot != null)
                 {
-                    var s = (string)token;
-                    if (s.StartsWith("@") && s_PrefabRoot != null)
-                    {
-                        var t = s.Length == 1 ? s_PrefabRoot.transform : s_PrefabRoot.transform.Find(s.Substring(1));
-                        if (t == null) throw new JsonSerializationException($"Prefab {s_PrefabRoot.name} has no object {s}.");
-                        return Convert(t.gameObject, type);
-                    }
-                    return Resources.Load(s, type == typeof(Object) ? typeof(GameObject) : type);
+                    var t = s.Length == 1 ? s_PrefabRoot.transform : s_PrefabRoot.transform.Find(s.Substring(1));
+                    if (t == null) throw new JsonSerializationException($"Prefab {s_PrefabRoot.name} has no object {s}.");
+                    return Convert(t.gameObject, type);
                 }
-                var jo = (JObject)token;
-                var concrete = jo["$type"] is JToken name ? FindType((string)name) : type;
-                if (concrete.IsAbstract || concrete.IsInterface) throw new JsonSerializationException($"A {type.Name} value needs \"$type\".");
-                var value = concrete.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, Type.EmptyTypes) != null
-                    ? Activator.CreateInstance(concrete, true) : RuntimeHelpers.GetUninitializedObject(concrete);
-                jo.Remove("$type");
-                serializer.Populate(jo.CreateReader(), value);
-                return value;
+                return Resources.Load(s, type == typeof(Object) ? typeof(GameObject) : type);
             }
+            var jo = (JObject)token;
+            var concrete = jo["$type"] is JToken name ? FindType((string)name) : type;
+            if (concrete.IsAbstract || concrete.IsInterface) throw new JsonSerializationException($"A {type.Name} value needs \"$type\".");
+            var value = New(concrete);
+            jo.Remove("$type");
+            serializer.Populate(jo.CreateReader(), value);
+            return value;
+        }
 
-            public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer)
-            {
-                if (value is Object o) { writer.WriteValue(o == null ? null : o.name); return; }
-                var jo = JObject.FromObject(value, serializer);
-                jo.AddFirst(new JProperty("$type", value.GetType().FullName));
-                jo.WriteTo(writer);
-            }
+        public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer)
+        {
+            if (value is Object o) { writer.WriteValue(o == null ? null : o.name); return; }
+            var jo = JObject.FromObject(value, serializer);
+            jo.AddFirst(new JProperty("$type", value.GetType().FullName));
+            jo.WriteTo(writer);
         }
     }
 }

@@ -4,106 +4,97 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 
-namespace UnityEngine
+namespace UnityEngine;
+
+/// <summary>Simulated time: each frame lasts 1/60 s, scaled by timeScale.</summary>
+public static class Time
 {
-    /// <summary>Simulated time: each frame lasts 1/60 s, scaled by timeScale.</summary>
-    public static class Time
+    internal const float c_Frame = 1f / 60f;
+    static float s_TimeScale = 1f;
+    public static float deltaTime { get; private set; }
+    public static float unscaledDeltaTime { get; private set; }
+    public static float time { get; private set; }
+    public static float unscaledTime { get; private set; }
+    public static int frameCount { get; private set; }
+    public static float timeScale
     {
-        internal const float c_Frame = 1f / 60f;
-        static float s_TimeScale = 1f;
-        public static float deltaTime { get; private set; }
-        public static float unscaledDeltaTime { get; private set; }
-        public static float time { get; private set; }
-        public static float unscaledTime { get; private set; }
-        public static float realtimeSinceStartup => unscaledTime;
-        public static int frameCount { get; private set; }
-        public static float timeScale
-        {
-            get => s_TimeScale;
-            set => s_TimeScale = value >= 0 ? value : throw new ArgumentException("Time.timeScale can't be negative.");
-        }
-        internal static void Advance() { frameCount++; unscaledDeltaTime = c_Frame; deltaTime = c_Frame * s_TimeScale; time += deltaTime; unscaledTime += c_Frame; }
-        internal static void Reset() { s_TimeScale = 1f; deltaTime = unscaledDeltaTime = time = unscaledTime = 0; frameCount = 0; }
+        get => s_TimeScale;
+        set => s_TimeScale = value >= 0 ? value : throw new ArgumentException("Time.timeScale can't be negative.");
     }
+    internal static void Advance() { frameCount++; unscaledDeltaTime = c_Frame; deltaTime = c_Frame * s_TimeScale; time += deltaTime; unscaledTime += c_Frame; }
+    internal static void Reset() { s_TimeScale = 1f; deltaTime = unscaledDeltaTime = time = unscaledTime = 0; frameCount = 0; }
+}
 
-    /// <summary>The keys the host holds: down on the first frame, held while kept, up on the frame after.</summary>
-    public static class Input
+public static class Input
+{
+    static HashSet<KeyCode> s_Held = new(), s_Down = new(), s_Up = new();
+    public static bool GetKey(KeyCode key) => s_Held.Contains(key);
+    public static bool GetKeyDown(KeyCode key) => s_Down.Contains(key);
+    public static bool GetKeyUp(KeyCode key) => s_Up.Contains(key);
+    internal static void Advance(ICollection<KeyCode> requested)
     {
-        static HashSet<KeyCode> s_Held = new(), s_Down = new(), s_Up = new();
-        public static bool GetKey(KeyCode key) => s_Held.Contains(key);
-        public static bool GetKeyDown(KeyCode key) => s_Down.Contains(key);
-        public static bool GetKeyUp(KeyCode key) => s_Up.Contains(key);
-        public static bool anyKey => s_Held.Count > 0;
-        public static bool anyKeyDown => s_Down.Count > 0;
-        internal static void Advance(ICollection<KeyCode> requested)
-        {
-            var held = new HashSet<KeyCode>(requested);
-            s_Down = new HashSet<KeyCode>(held.Except(s_Held));
-            s_Up = new HashSet<KeyCode>(s_Held.Except(held));
-            s_Held = held;
-        }
-        internal static void Reset() { s_Held = new(); s_Down = new(); s_Up = new(); }
+        var held = new HashSet<KeyCode>(requested);
+        s_Down = new HashSet<KeyCode>(held.Except(s_Held));
+        s_Up = new HashSet<KeyCode>(s_Held.Except(held));
+        s_Held = held;
     }
+    internal static void Reset() { s_Held = new(); s_Down = new(); s_Up = new(); }
+}
 
-    public enum KeyCode
+public enum KeyCode
+{
+    None = 0, Backspace = 8, Tab = 9, Return = 13, Pause = 19, Escape = 27, Space = 32,
+    Comma = 44, Minus = 45, Period = 46, Slash = 47,
+    Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
+    A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
+    Delete = 127,
+    UpArrow = 273, DownArrow, RightArrow, LeftArrow, Insert, Home, End, PageUp, PageDown,
+    F1 = 282, F2, F3, F4, F5, F6, F7, F8, F9, F10, F11, F12,
+    RightShift = 303, LeftShift, RightControl, LeftControl, RightAlt, LeftAlt,
+    Mouse0 = 323, Mouse1, Mouse2,
+    JoystickButton0 = 330, JoystickButton1, JoystickButton2, JoystickButton3, JoystickButton4, JoystickButton5,
+    JoystickButton6, JoystickButton7, JoystickButton8, JoystickButton9, JoystickButton10, JoystickButton11,
+    JoystickButton12, JoystickButton13, JoystickButton14, JoystickButton15, JoystickButton16, JoystickButton17,
+    JoystickButton18, JoystickButton19,
+}
+
+public static class Application
+{
+    public static int targetFrameRate { get; set; } = -1;
+    public static string persistentDataPath => Engine.PersistentDataPath;
+    public static bool isPlaying => true;
+    public static void Quit()
     {
-        None = 0, Backspace = 8, Tab = 9, Return = 13, Pause = 19, Escape = 27, Space = 32,
-        Comma = 44, Minus = 45, Period = 46, Slash = 47,
-        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        Delete = 127,
-        UpArrow = 273, DownArrow, RightArrow, LeftArrow, Insert, Home, End, PageUp, PageDown,
-        F1 = 282, F2, F3, F4, F5, F6, F7, F8, F9, F10, F11, F12,
-        RightShift = 303, LeftShift, RightControl, LeftControl, RightAlt, LeftAlt,
-        Mouse0 = 323, Mouse1, Mouse2,
-        JoystickButton0 = 330, JoystickButton1, JoystickButton2, JoystickButton3, JoystickButton4, JoystickButton5,
-        JoystickButton6, JoystickButton7, JoystickButton8, JoystickButton9, JoystickButton10, JoystickButton11,
-        JoystickButton12, JoystickButton13, JoystickButton14, JoystickButton15, JoystickButton16, JoystickButton17,
-        JoystickButton18, JoystickButton19,
+        Engine.QuitRequested = true;
+        Engine.Print("[app] quit");
     }
+    internal static void Reset() => targetFrameRate = -1;
+}
 
-    public static class Application
-    {
-        public static int targetFrameRate { get; set; } = -1;
-        public static string persistentDataPath => Engine.PersistentDataPath;
-        public static bool isPlaying => true;
-        /// <summary>Ends the program: the host stops after the current command.</summary>
-        public static void Quit()
-        {
-            Engine.QuitRequested = true;
-            Engine.Print("[app] quit");
-        }
-        internal static void Reset() => targetFrameRate = -1;
-    }
+public struct Resolution
+{
+    public int width { get; set; }
+    public int height { get; set; }
+}
 
-    public struct Resolution
-    {
-        public int width { get; set; }
-        public int height { get; set; }
-        public override string ToString() => $"{width} x {height}";
-    }
+public enum FullScreenMode { ExclusiveFullScreen, FullScreenWindow, MaximizedWindow, Windowed }
 
-    public enum FullScreenMode { ExclusiveFullScreen, FullScreenWindow, MaximizedWindow, Windowed }
+public static class Screen
+{
+    public static int width { get; private set; } = 1920;
+    public static int height { get; private set; } = 1080;
+    public static FullScreenMode fullScreenMode { get; set; } = FullScreenMode.FullScreenWindow;
+    /// <summary>The monitor's resolution.</summary>
+    public static Resolution currentResolution => new Resolution { width = 1920, height = 1080 };
+    public static void SetResolution(int width, int height, bool fullscreen) => SetResolution(width, height, fullscreen ? FullScreenMode.FullScreenWindow : FullScreenMode.Windowed);
+    public static void SetResolution(int width, int height, FullScreenMode mode) { Screen.width = width; Screen.height = height; fullScreenMode = mode; }
+    internal static void Reset() => SetResolution(1920, 1080, FullScreenMode.FullScreenWindow);
+}
 
-    public static class Screen
-    {
-        public static int width { get; private set; } = 1920;
-        public static int height { get; private set; } = 1080;
-        public static FullScreenMode fullScreenMode { get; set; } = FullScreenMode.FullScreenWindow;
-        public static bool fullScreen { get => fullScreenMode != FullScreenMode.Windowed; set => fullScreenMode = value ? FullScreenMode.FullScreenWindow : FullScreenMode.Windowed; }
-        /// <summary>The monitor's resolution.</summary>
-        public static Resolution currentResolution => new Resolution { width = 1920, height = 1080 };
-        public static void SetResolution(int width, int height, bool fullscreen) => SetResolution(width, height, fullscreen ? FullScreenMode.FullScreenWindow : FullScreenMode.Windowed);
-        public static void SetResolution(int width, int height, FullScreenMode mode) { Screen.width = width; Screen.height = height; fullScreenMode = mode; }
-        internal static void Reset() => SetResolution(1920, 1080, FullScreenMode.FullScreenWindow);
-    }
-
-    public static class Debug
-    {
-        public static void Log(object message, Object context = null) => Engine.Print($"[log] {message}");
-        public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
-        public static void LogWarning(object message, Object context = null) => Engine.Print($"[warning] {message}");
-        public static void LogError(object message, Object context = null) => Engine.Print($"[error] {message}");
-        public static void LogException(Exception exception, Object context = null) => Engine.ReportError(exception);
-    }
+public static class Debug
+{
+    public static void Log(object message, Object context = null) => Engine.Print($"[log] {message}");
+    public static void LogWarning(object message, Object context = null) => Engine.Print($"[warning] {message}");
+    public static void LogError(object message, Object context = null) => Engine.Print($"[error] {message}");
+    public static void LogException(Exception exception, Object context = null) => Engine.ReportError(exception);
 }
