@@ -43,9 +43,9 @@ namespace Fensalix
                 ServiceLocator.Resolve<IBgManager>().SetType(m_BackgroundType);
                 SmartPhoneMenuArgs args
                         = SmartPhoneUtil.CreateArgs(m_Args.UserData, m_Args.MessageLog, SmartPhoneOpenMode.RecollectionSelect,
-                                                    isReadOnly: false,
-                                                    isCloseSmartPhoneEnable: false,
-                                                    ignoreLastOpenedMaster: true);
+                                                    isSingleMode: false,
+                                                    isTitleScene: false,
+                                                    isProhibitedToClose: true);
                 args.InitialSelectedRecollection = m_InitialSelectedRecollection;
                 ISmartPhoneMenuPresenter presenter = SmartPhoneUtil.OpenSmartPhone(args);
                 // The presenter and its subscription live in Disposables, so both are released

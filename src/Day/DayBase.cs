@@ -4,7 +4,6 @@ using Fensalix.Coffee.Controller;
 using Fensalix.Recollection.Model;
 using Fensalix.SmartPhone;
 using Fensalix.Talk.Controller;
-using Fensalix.Talk.View;
 using Fensalix.Talk.Model;
 using Fensalix.UI;
 using Fensalix.UserData.Model;
@@ -170,12 +169,12 @@ namespace Fensalix.Day
 
         #region BoardGame
 
-        protected BoardGameState CreateBoardGameState(int recollectionId, int personIndex, int count,
-            bool isTutorial, Func<BoardGame.Animals.Model.ISituationScore, bool> getIsCleared,
+        protected BoardGameState CreateBoardGameState(int recollectionId, int personIndex, int player1CharacterType,
+            bool isBoardGameTutorialVisible, Func<BoardGame.Animals.Model.ISituationScore, bool> getIsCleared,
             IReadOnlyList<BoardGame.Animals.Model.ILeaderSkillMaster> selectableLeaderSkills = null,
             Func<BoardGame.Animals.Model.ILeaderSkillMaster, IViewModel> getLeaderSkillViewModel = null)
         {
-            var state = new BoardGameState(DayArgs, recollectionId, personIndex, count, isTutorial, getIsCleared,
+            var state = new BoardGameState(DayArgs, recollectionId, personIndex, player1CharacterType, isBoardGameTutorialVisible, getIsCleared,
                 GeneralFlags, TopicFlags, selectableLeaderSkills, getLeaderSkillViewModel);
             return state;
         }

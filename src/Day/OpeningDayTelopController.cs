@@ -51,7 +51,7 @@ namespace Fensalix.Day
                         dateTimeChangeObservable = null;
 
                         // Settles on the fixed game-start date once the random dates stop.
-                        m_ViewModel.SetDateTime(s_GameStartDate, playAnimation: true);
+                        m_ViewModel.SetDateTime(s_GameStartDate, isForceJst: true);
 
                         // AsyncSubject replays this completion to subscribers that arrive after
                         // the animation has finished.

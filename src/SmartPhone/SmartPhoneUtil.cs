@@ -30,7 +30,7 @@ namespace Fensalix.SmartPhone
         public static SmartPhoneMenuArgs CreateArgs(
             IModifiableUserData userData,
             IMessageLog messageLog,
-            SmartPhoneOpenMode openMode = SmartPhoneOpenMode.Show,
+            SmartPhoneOpenMode openMode = SmartPhoneOpenMode.Normal,
             bool isSingleMode = false,
             bool isTitleScene = false,
             bool isProhibitedToClose = false

@@ -1,7 +1,5 @@
 using Fensalix.BoardGame.Animals.View;
 using Fensalix.Character;
-using Fensalix.Occurrence.Model;
-using Fensalix.Occurrence.View;
 using Fensalix.Prop;
 using Fensalix.Scene;
 using Cysharp.Threading.Tasks;

@@ -1,5 +1,4 @@
 using Fensalix.Talk.Model;
-using Fensalix.Talk.View;
 
 namespace Fensalix.Talk.Controller.Test
 {

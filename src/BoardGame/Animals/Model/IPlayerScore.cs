@@ -1,0 +1,8 @@
+namespace Fensalix.BoardGame.Animals.Model
+{
+    /// <summary>プレイヤー1人の得点</summary>
+    public interface IPlayerScore
+    {
+        bool IsWin(IPlayerScore other);
+    }
+}

@@ -1,0 +1,7 @@
+namespace Fensalix.BoardGame.Animals.View
+{
+    /// <summary>キャラクターのカード操作モーション</summary>
+    internal interface ICardAnimatorCollection
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace Fensalix.Character
+{
+    /// <summary>登場させるキャラクターのマスタ</summary>
+    public interface ICharacterMaster
+    {
+    }
+}

@@ -1,0 +1,14 @@
+using Cysharp.Threading.Tasks;
+using HeavisideCreations.Time;
+
+namespace Fensalix.Character
+{
+    /// <summary>登場キャラクターの管理</summary>
+    public interface IControllableCharacterCollection : IPausable
+    {
+        UniTask<ICharacter> PopCharacterAsync(ICharacterMaster master);
+        /// <summary>index 0 is the first character popped.</summary>
+        ICharacter GetCharacterFromIndex(int index);
+        void RemoveAllCharacters();
+    }
+}

@@ -1,0 +1,14 @@
+using System;
+using System.Threading;
+using Cysharp.Threading.Tasks;
+using UniRx;
+
+namespace Fensalix.Option
+{
+    /// <summary>開いているオプションメニュー</summary>
+    internal interface IOptionMenu : IDisposable
+    {
+        IObservable<Unit> ExitFinished { get; }
+        UniTask Enter(CancellationToken cancellationToken);
+    }
+}

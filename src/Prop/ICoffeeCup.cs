@@ -1,0 +1,8 @@
+namespace Fensalix.Prop
+{
+    /// <summary>コーヒーカップ</summary>
+    public interface ICoffeeCup
+    {
+        void SetCoffee(bool hasCoffee);
+    }
+}

@@ -1,0 +1,13 @@
+using System;
+
+namespace Fensalix.SmartPhone
+{
+    /// <summary>スマートフォンメニューの生成</summary>
+    internal static class SmartPhoneMenuFactory
+    {
+        public static ISmartPhoneMenuPresenter CreateSmartPhoneMenu(SmartPhoneMenuArgs args)
+        {
+            throw new NotImplementedException();
+        }
+    }
+}

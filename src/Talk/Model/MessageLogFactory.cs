@@ -1,0 +1,13 @@
+using System;
+
+namespace Fensalix.Talk.Model
+{
+    /// <summary>会話のログの生成</summary>
+    public static class MessageLogFactory
+    {
+        public static IMessageLog Create()
+        {
+            throw new NotImplementedException();
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Fensalix.UI.Instruction
+{
+    /// <summary>操作説明の表示</summary>
+    internal interface IInstructionView
+    {
+    }
+}
