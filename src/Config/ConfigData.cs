@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using HeavisideCreations;
 using HeavisideCreations.Input;
-using HeavisideCreations.Message;
 using HeavisideCreations.SaveData;
 using HeavisideCreations.Sound;
 using UnityEngine;

@@ -1,5 +1,3 @@
-using Fensalix.Coffee.Model;
-
 namespace Fensalix.Coffee.Model.Skill
 {
     /// <summary>コーヒースキル</summary>
