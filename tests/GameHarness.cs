@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Runtime.CompilerServices;
 using UnityEngine;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
@@ -17,8 +16,6 @@ namespace Fensalix.Tests;
 /// </summary>
 public sealed class GameHarness : IDisposable
 {
-    static List<(FieldInfo Field, object Value)> s_Statics;
-
     public string DataPath { get; }
     public string Screen => Engine.ScreenText();
     public IReadOnlyList<string> Log => Engine.Log;
@@ -73,21 +70,13 @@ public sealed class GameHarness : IDisposable
     }
 
     /// <summary>
-    /// Statics of the game's own types outlive a test as they would outlive nothing in a fresh process:
-    /// they are put back to the values their types started with (e.g. ResidentDataManager.s_isInitialized).
+    /// Puts the game's statics back as a fresh process has them (e.g. ResidentDataManager.s_isInitialized):
+    /// the mutable statics of every game type without static initializers go back to their defaults.
     /// </summary>
     public static void ResetGameStatics()
     {
-        if (s_Statics == null)
-        {
-            s_Statics = new();
-            foreach (var type in Assembly.Load("Fensalix").GetTypes().Where(t => !t.ContainsGenericParameters))
-            {
-                try { RuntimeHelpers.RunClassConstructor(type.TypeHandle); } catch (TypeInitializationException) { continue; }
-                foreach (var f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (!f.IsLiteral && !f.IsInitOnly) s_Statics.Add((f, f.GetValue(null)));
-            }
-        }
-        foreach (var (field, value) in s_Statics) field.SetValue(null, value);
+        foreach (var type in Assembly.Load("Fensalix").GetTypes().Where(t => t.TypeInitializer == null && !t.ContainsGenericParameters))
+            foreach (var f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
     }
 }

@@ -1,1 +1,0 @@
-namespace Fensalix.Tests { public class Placeholder { [Xunit.Fact] public void Builds() { } } }
