@@ -16,8 +16,8 @@ public sealed class SceneManager : MonoBehaviourEx, ISceneManager
     {
         UnityEngine.Engine.Resetting += () =>
         {
-            s_Args = null;
-            s_HasArgs = s_isChanging = false;
+            TakeArgs();
+            s_isChanging = false;
         };
     }
 
@@ -35,10 +35,14 @@ public sealed class SceneManager : MonoBehaviourEx, ISceneManager
         try
         {
             UnitySceneManager.LoadScene(sceneName);
-            while (!s_isStarted && s_isChanging) await UniTask.DelayFrame(1, PlayerLoopTiming.Update, System.Threading.CancellationToken.None);
+            await UniTask.DelayFrame(1, PlayerLoopTiming.Update, System.Threading.CancellationToken.None);
+            // A scene that failed to load leaves the loading view hidden again.
+            while (!s_isStarted && s_isChanging && UnitySceneManager.GetActiveScene().name == sceneName)
+                await UniTask.DelayFrame(1, PlayerLoopTiming.Update, System.Threading.CancellationToken.None);
         }
         finally
         {
+            TakeArgs();
             s_isChanging = false;
             LoadingView.SetShown(false);
         }
