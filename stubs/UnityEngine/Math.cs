@@ -17,7 +17,6 @@ public struct Vector2Int
 {
     public int x, y;
     public Vector2Int(int x, int y) { this.x = x; this.y = y; }
-    public override string ToString() => $"({x}, {y})";
 }
 
 [Serializable]
@@ -42,7 +41,6 @@ public struct Vector3
     public static bool operator !=(Vector3 a, Vector3 b) => !(a == b);
     public override bool Equals(object o) => o is Vector3 v && v.x == x && v.y == y && v.z == z;
     public override int GetHashCode() => HashCode.Combine(x, y, z);
-    public override string ToString() => $"({x:F2}, {y:F2}, {z:F2})";
 }
 
 [Serializable]
@@ -78,7 +76,6 @@ public struct Quaternion
         var t = Vector3.Cross(u, v) * 2;
         return v + t * q.w + Vector3.Cross(u, t);
     }
-    public override string ToString() => $"({x:F3}, {y:F3}, {z:F3}, {w:F3})";
 }
 
 [Serializable]
@@ -89,7 +86,6 @@ public struct Color
     public static Color white => new Color(1, 1, 1);
     public static Color black => new Color(0, 0, 0);
     public static Color clear => new Color(0, 0, 0, 0);
-    public override string ToString() => $"RGBA({r:F3}, {g:F3}, {b:F3}, {a:F3})";
 }
 
 [Serializable]

@@ -24,7 +24,6 @@ public class Object
     public static implicit operator bool(Object o) => !IsNull(o);
 
     public static Object Instantiate(Object original) => Life.Clone(original, null, null, null);
-    public static Object Instantiate(Object original, Transform parent) => Life.Clone(original, parent, null, null);
     public static T Instantiate<T>(T original) where T : Object => Life.Clone(original, null, null, null);
     public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays = false) where T : Object => Life.Clone(original, parent, null, null);
     public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => Life.Clone(original, null, position, rotation);
@@ -86,6 +85,4 @@ public class MonoBehaviour : Behaviour
             s_Methods[type] = methods = Life.c_Messages.Select(n => Life.FindMethod(type, n, typeof(MonoBehaviour), 0)).ToArray();
         methods[message]?.Invoke(this, null);
     }
-
-    public static void print(object message) => Debug.Log(message);
 }

@@ -56,15 +56,10 @@ internal static class Serialization
         return null;
     }
 
-    static readonly Dictionary<string, Type> s_Types = new();
-    internal static Type FindType(string name)
-    {
-        name = name.Split(',')[0].Trim();
-        lock (s_Types)
-            if (!s_Types.TryGetValue(name, out var t))
-                s_Types[name] = t = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(name)).FirstOrDefault(x => x != null);
-        return s_Types[name] ?? throw new TypeLoadException($"No type named '{name}' is loaded.");
-    }
+    /// <summary>A type by full name in any loaded assembly, or by assembly-qualified name.</summary>
+    internal static Type FindType(string name) =>
+        Type.GetType(name) ?? AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(name.Split(',')[0].Trim())).FirstOrDefault(t => t != null)
+        ?? throw new TypeLoadException($"No type named '{name}' is loaded.");
 
     internal static object Convert(object value, Type type)
     {
