@@ -1,27 +1,41 @@
-using System;
 using Fensalix.Recollection.Model;
 using HeavisideCreations;
+using HeavisideCreations.Time;
 using UniRx;
+using UnityEngine;
+using UnityEngine.UI;
 
 namespace Fensalix.Bg
 {
-    /// <summary>背景マネージャ (Cafe シーン)</summary>
+    /// <summary>背景マネージャ (Cafe シーン)。停止中は車も止まる</summary>
     internal sealed class BgManager : MonoBehaviourEx, IBgManager
     {
-        public IReadOnlyReactiveProperty<bool> IsPausing => throw new NotImplementedException();
+        [SerializeField] private Text m_Text;
+        [SerializeField] private CarController m_CarController;
+
+        private readonly ReactiveProperty<bool> m_IsPausing = new ReactiveProperty<bool>(false);
+
+        public IReadOnlyReactiveProperty<bool> IsPausing => m_IsPausing;
+
+        private void Awake()
+        {
+            ServiceLocator.Register<IBgManager>(this).AddTo(this);
+            IPausableExtensions.Subscribe(this, m_CarController).AddTo(this);
+        }
+
         public void SetType(BackgroundType backgroundType)
         {
-            throw new NotImplementedException();
+            m_Text.text = $"Background: {backgroundType}";
         }
 
         public void Pause()
         {
-            throw new NotImplementedException();
+            m_IsPausing.Value = true;
         }
 
         public void Resume()
         {
-            throw new NotImplementedException();
+            m_IsPausing.Value = false;
         }
     }
 }

@@ -1,4 +1,3 @@
-using System;
 using Cysharp.Threading.Tasks;
 using HeavisideCreations.Graphics.Camera;
 using UnityEngine;
@@ -33,9 +32,22 @@ namespace Fensalix.Day
             }
         }
 
+        /// <summary>Camera position and field of view of each board-game situation, by the situation's value.</summary>
+        private static readonly (Vector3 Position, float Fov)[] s_BoardGameCameraStates =
+        {
+            (new Vector3(0f, 1.6f, 0.6f), 45f), // PartnerTurn
+        };
+
+        /// <summary>
+        /// Detaches the camera from its locator and places it for the situation (plus offset), then
+        /// changes the field of view over duration seconds.
+        /// </summary>
         public static UniTask ChangeCameraState(ICamera camera, BoardGameSituation situation, float duration, Vector3 offset)
         {
-            throw new NotImplementedException();
+            var state = s_BoardGameCameraStates[(int)situation];
+            camera.LocatorBinder.Bind(null);
+            if (camera is Component component) { component.transform.position = state.Position + offset; }
+            return camera.ChangeFov(state.Fov, duration);
         }
     }
 }

@@ -10,6 +10,8 @@ namespace Fensalix.Prop
     public interface IControllablePropCollection : IPropCollection, IPausable
     {
         void RegisterProp(string name, IDisposableAsset<GameObject> asset);
+        /// <summary>Disposes the prop's asset and unregisters the name.</summary>
+        void DisposeProp(string name);
         UniTask InitializePropsAsync(Transform root, CancellationToken cancellationToken);
     }
 }

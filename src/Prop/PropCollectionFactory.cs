@@ -1,5 +1,3 @@
-using System;
-
 namespace Fensalix.Prop
 {
     /// <summary>小道具の管理の生成</summary>
@@ -7,7 +5,7 @@ namespace Fensalix.Prop
     {
         public static IControllablePropCollection CreatePropCollection()
         {
-            throw new NotImplementedException();
+            return new PropCollection();
         }
     }
 }

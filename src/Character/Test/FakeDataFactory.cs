@@ -1,5 +1,3 @@
-using System;
-
 namespace Fensalix.Character.Test
 {
     /// <summary>キャラクターマスタの仮データ (0 = 店員)</summary>
@@ -7,7 +5,17 @@ namespace Fensalix.Character.Test
     {
         public static ICharacterMaster GetCharacterMaster(int personIndex)
         {
-            throw new NotImplementedException();
+            return new FakeCharacterMaster(personIndex);
+        }
+
+        private sealed class FakeCharacterMaster : ICharacterMaster
+        {
+            public int PersonIndex { get; }
+
+            public FakeCharacterMaster(int personIndex)
+            {
+                PersonIndex = personIndex;
+            }
         }
     }
 }
