@@ -1,5 +1,3 @@
-using System;
-
 namespace Fensalix.SmartPhone
 {
     /// <summary>スマートフォンメニューの生成</summary>
@@ -7,7 +5,7 @@ namespace Fensalix.SmartPhone
     {
         public static ISmartPhoneMenuPresenter CreateSmartPhoneMenu(SmartPhoneMenuArgs args)
         {
-            throw new NotImplementedException();
+            return new SmartPhoneMenuPresenter(args);
         }
     }
 }
