@@ -1,5 +1,3 @@
-using System;
-
 namespace Fensalix.Talk.Model
 {
     /// <summary>会話のログの生成</summary>
@@ -7,7 +5,7 @@ namespace Fensalix.Talk.Model
     {
         public static IMessageLog Create()
         {
-            throw new NotImplementedException();
+            return new MessageLog();
         }
     }
 }
