@@ -1,25 +1,92 @@
 using System;
+using System.Linq;
 using HeavisideCreations;
 using HeavisideCreations.Input;
+using HeavisideCreations.UI.Menu;
+using UniRx;
+using UnityEngine;
+using UnityEngine.UI;
 
 namespace Fensalix.UI.Dialog
 {
-    /// <summary>ダイアログの表示 (System/DialogManager)</summary>
+    /// <summary>ダイアログの表示 (System/DialogManager)。開いている間は他の入力を受け付けない</summary>
     internal sealed class DialogManager : MonoBehaviourEx, IDialogManager
     {
+        /// <summary>メニューより先に入力を受ける優先度</summary>
+        private const int c_Priority = 100;
+
+        private static readonly KeyCode[] s_KeyCodes = (KeyCode[])Enum.GetValues(typeof(KeyCode));
+
+        /// <summary>ダイアログの窓 (閉じている間は非表示)</summary>
+        [SerializeField]
+        private GameObject m_WindowObject;
+        [SerializeField]
+        private Text m_MessageText;
+        /// <summary>選択肢1行の雛形 (非表示、MenuItemとText)</summary>
+        [SerializeField]
+        private GameObject m_ChoiceObject;
+
+        /// <summary>開いているダイアログの入力と選択肢</summary>
+        private IDisposable m_Dialog;
+
+        private void Awake()
+        {
+            DontDestroyOnLoad(gameObject);
+            ServiceLocator.Register<IDialogManager>(this).AddTo(this);
+        }
+
         public IObservable<int> CreateChoiceDialog(string message, string[] choices, int cancelIndex)
         {
-            throw new NotImplementedException();
+            var result = new Subject<int>();
+            Open(message);
+            var rows = choices.Select(choice =>
+            {
+                var row = Instantiate(m_ChoiceObject, m_ChoiceObject.transform.parent);
+                row.GetComponent<Text>().text = choice;
+                row.SetActive(true);
+                return row;
+            }).ToArray();
+            var menu = MenuPresenterFactory.CreateMenuPresenter(c_Priority, 0,
+                MenuViewFactory.CreateMenuView(rows.Select(row => row.GetComponent<IMenuItem>()).ToArray(), null), null, null, null);
+            m_Dialog = new CompositeDisposable
+            {
+                menu,
+                menu.Decided.Subscribe(result.OnNext),
+                menu.Cancelled.Subscribe(_ => result.OnNext(cancelIndex)),
+                Disposable.Create(() => Array.ForEach(rows, row => Destroy(row))),
+            };
+            menu.Enter(0);
+            return result;
         }
 
         public IObservable<KeyBindCode> CreateKeyBindChangeDialog(int keyType, string label)
         {
-            throw new NotImplementedException();
+            var result = new Subject<KeyBindCode>();
+            Open(label);
+            // Every input goes to the dialog; the first key pressed is the new bind.
+            var inputtable = InputtableFactory.CreateInputtable(c_Priority, 0, (input, deltaSeconds, unscaledDeltaSeconds) =>
+            {
+                var keyCode = s_KeyCodes.FirstOrDefault(Input.GetKeyDown);
+                if (keyCode != KeyCode.None) result.OnNext(new KeyBindCode(keyCode));
+                return true;
+            });
+            inputtable.IsInputEnabled = true;
+            m_Dialog = inputtable;
+            return result;
         }
 
         public void ExitDialog()
         {
-            throw new NotImplementedException();
+            m_Dialog?.Dispose();
+            m_Dialog = null;
+            m_WindowObject.SetActive(false);
+        }
+
+        private void Open(string message)
+        {
+            ExitDialog();
+            m_MessageText.text = message;
+            m_WindowObject.SetActive(true);
         }
     }
 }
