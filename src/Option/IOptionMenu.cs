@@ -9,6 +9,8 @@ namespace Fensalix.Option
     internal interface IOptionMenu : IDisposable
     {
         IObservable<Unit> ExitFinished { get; }
+        /// <summary>設定メニューのSaveGameTriggeredをまとめたもの</summary>
+        IObservable<Unit> SaveGameTriggered { get; }
         UniTask Enter(CancellationToken cancellationToken);
     }
 }

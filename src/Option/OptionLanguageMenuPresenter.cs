@@ -63,7 +63,7 @@ namespace Fensalix.Option
                     .Subscribe(_ => ChangeMenuCancelled(index)).AddTo(this);
                 ChangeMenuPresenters[i].Decided
                     .Subscribe(value => ChangeMenuDecided(index, value)).AddTo(this);
-                ChangeMenuPresenters[i].Enter(GetValue(index));
+                ChangeMenuPresenters[i].Enter(GetValue(index), false);
             }
         }
 

@@ -1,4 +1,5 @@
-using System;
+using Fensalix.Asset;
+using HeavisideCreations;
 
 namespace Fensalix.Option
 {
@@ -7,7 +8,7 @@ namespace Fensalix.Option
     {
         public IOptionMenu OpenOptionMenu()
         {
-            throw new NotImplementedException();
+            return ServiceLocator.Resolve<IAssetCache>().Instantiate<IOptionMenu>("Option/OptionMenu");
         }
     }
 }

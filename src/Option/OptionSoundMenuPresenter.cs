@@ -72,7 +72,7 @@ namespace Fensalix.Option
                 ChangeMenuPresenters[i].FocusingIndex
                     .Where(x => x >= 0)
                     .Subscribe(x => SetVolume(index, x)).AddTo(this);
-                ChangeMenuPresenters[i].Enter(GetVolume(i));
+                ChangeMenuPresenters[i].Enter(GetVolume(i), false);
             }
         }
 

@@ -44,6 +44,7 @@ namespace Fensalix.Option
         {
             ConfigManager = ServiceLocator.Resolve<IConfigManager>();
             SelectMenuPresenter = m_SelectMenuObject.GetComponent<IMenuPresenter>();
+            (SelectMenuPresenter as IOptionSelectMenuPresenter)?.Reset.Subscribe(_ => OnReset()).AddTo(this);
         }
 
         /// <summary>
