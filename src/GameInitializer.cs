@@ -1,3 +1,4 @@
+using System;
 using System.Runtime.CompilerServices;
 using CriWare;
 using HeavisideCreations.Core;
@@ -70,7 +71,11 @@ namespace Fensalix
             s_InputFacilitator = targetObject.AddComponent<HeavisideCreations.Core.InputFacilitator>();
             s_InputFacilitator.Initialize(ResidentDataManager.InputDeviceController);
 
-            targetObject.AddComponent<Asset.AssetCacheLoader>();
+            Asset.IAssetCacheLoader assetCacheLoader = targetObject.AddComponent<Asset.AssetCacheLoader>();
+            // The menus read from the UI prefab cache are queued and loaded before any scene reads them.
+            assetCacheLoader.TryAddTaskUIPrefab("Credit");
+            assetCacheLoader.TryAddTaskUIPrefab("Option/OptionMenu");
+            assetCacheLoader.StartLoad().Subscribe();
 
             targetObject.AddComponent<HeavisideCreations.Core.SceneManager>();
         }
