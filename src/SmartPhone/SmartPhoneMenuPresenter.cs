@@ -248,7 +248,7 @@ namespace Fensalix.SmartPhone
                            .Select(skill => $"{skill["Name"]}: {skill["Description"]}");
                     break;
                 default:
-                    rows = new string[0];
+                    rows = m_Args.MessageLog.Entries.Select(entry => string.IsNullOrEmpty(entry.Name) ? entry.Text : $"{entry.Name}: {entry.Text}");
                     break;
             }
             return rows.ToArray();
@@ -269,6 +269,9 @@ namespace Fensalix.SmartPhone
             m_Hub.Presenter.SetEnabled(false);
             m_Blocker.IsInputEnabled = false;
             var option = m_Args.OptionMenuFactory.OpenOptionMenu().AddTo(m_Disposables);
+            option.SaveGameTriggered
+                  .Subscribe(_ => ServiceLocator.Resolve<IUserDataManager>().SaveUserData(0, m_Args.UserData))
+                  .AddTo(m_Disposables);
             option.ExitFinished
                   .Subscribe(_ =>
                   {
