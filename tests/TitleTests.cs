@@ -87,6 +87,23 @@ namespace Fensalix.Tests
         }
 
         [Fact]
+        public void LoadGameOpensTheLoadPhoneWhoseCancelReturnsToTheMenu()
+        {
+            StartTitle((3, 30));
+            m_Game.Press(DownArrow, DownArrow, Return);
+            Assert.Contains("ロード\n  オート  空きスロット (-)", m_Game.Screen);
+            Assert.DoesNotContain("[Return] 決定", m_Game.Screen);
+            m_Game.Press(Escape);
+            Assert.EndsWith("> ロード\n  オプション\n  クレジット\n  終了\n[Up/Down] 選択\n[Return] 決定", m_Game.Screen);
+            m_Game.Press(UpArrow, DownArrow, Return, Return);
+            m_Game.Run(1f);
+
+            var (scene, args) = Assert.Single(m_SceneRequests);
+            Assert.Equal(("Main", 30), (scene, args.UserData.GeneralFlags[1]));
+            Assert.Equal("Main", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+        }
+
+        [Fact]
         public void CreditShowsTheCreditsUntilDecideOrCancel()
         {
             StartTitle();
