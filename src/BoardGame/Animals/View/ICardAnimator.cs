@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Threading;
 using Cysharp.Threading.Tasks;
 using HeavisideCreations.Graphics.Locator;
@@ -11,5 +12,7 @@ namespace Fensalix.BoardGame.Animals.View
             CancellationToken cancellationToken);
         UniTask ChangeCard(ILocatorBinder outCard, ILocatorBinder inCard, ILocatorBinder[] hand, int fromHandIndex,
             int fieldIndex, int toHandIndex, CancellationToken cancellationToken);
+        /// <summary>cards: key = stock, value = (slot, card)</summary>
+        UniTask HandToStock(ILookup<int, (int, ILocatorBinder)> cards, CancellationToken cancellationToken);
     }
 }
