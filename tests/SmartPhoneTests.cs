@@ -98,13 +98,13 @@ namespace Fensalix.Tests
         public void ListsShowWhatThePlayProduced()
         {
             var data = AfterClearing(48000);
-            data.AddCoffeeLog(new CoffeeLog(1, new CoffeeTaste(), 12, new PreInfusionResult(), new PouringResult()));
+            data.AddCoffeeLog(new CoffeeLog(1, new CoffeeTaste(), 2, new PreInfusionResult(), new PouringResult()));
             data.ModifiableCoffeeSkillStatus.LearnSkill(0);
             OpenTitleLoad((1, data));
             m_Game.Press(KeyCode.Return);
             m_Game.WaitFor("[Tab] スマートフォン");
             m_Game.Press(KeyCode.Tab, KeyCode.DownArrow, KeyCode.DownArrow, KeyCode.Return);
-            Assert.Equal(new[] { "> 豆2 12g 品質0.00 果実味0.00 酸味0.00 苦味0.00 コク0.00" }, Rows("コーヒーログ"));
+            Assert.Equal(new[] { "> 豆2 2杯 品質0.00 果実味0.00 酸味0.00 苦味0.00 コク0.00" }, Rows("コーヒーログ"));
             m_Game.Press(KeyCode.Escape, KeyCode.DownArrow, KeyCode.DownArrow, KeyCode.Return);
             Assert.Equal(new[] { "> 豆の目利き: 豆1のレベルが1上がる" }, Rows("コーヒースキル"));
             m_Game.Press(KeyCode.Escape, KeyCode.DownArrow, KeyCode.Return);
