@@ -24,9 +24,9 @@ namespace Fensalix
         {
             m_PauseInputtable =
                 HeavisideCreations.Input.InputtableFactory.CreateInputtable(29,
-                    0, ProcessInput);
+                    0, ProcessInput).AddTo(this);
             m_ResumeInputtable =
-                HeavisideCreations.Input.InputtableFactory.CreateInputtable(70, 70, ProcessInput);
+                HeavisideCreations.Input.InputtableFactory.CreateInputtable(70, 70, ProcessInput).AddTo(this);
 
             Cysharp.Threading.Tasks.UniTask.Void(async token =>
             {

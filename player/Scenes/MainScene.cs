@@ -29,6 +29,8 @@ internal sealed class MainScene : ISceneBuilder
             ("m_KeyHelpListView", Wiring.Add<KeyHelpListView>(fastHelp, ("m_Text", Wiring.Add<Text>(fastHelp)))));
         Wiring.Add<FastForwardController>(fastForward, ("m_ViewObject", fastView), ("m_InstructionObject", fastHelp));
 
+        Wiring.Add<SimplePauser>(Wiring.Create("SimplePauser"));
+
         var menuParent = Wiring.Create("MenuParent", canvas.transform);
         var boardGameMenuParent = Wiring.Create("BoardGameMenuParent", canvas.transform);
         var fader = Wiring.Create("GlobalFader", canvas.transform);
