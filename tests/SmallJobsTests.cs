@@ -13,7 +13,7 @@ namespace Fensalix.Tests
     /// <summary>Pause, fast-forward, the trial ending, the empty scene and the Steam achievements.</summary>
     public sealed class SmallJobsTests
     {
-        const string c_TalkWaits = "[Tab] ";
+        const string c_TalkWaits = "[LeftShift] ";
         const string c_SteamId = "76561198000000001";
 
         /// <summary>Starts Main directly and chooses the first recollection, whose conversation then waits for input.</summary>
@@ -23,6 +23,28 @@ namespace Fensalix.Tests
             game.WaitFor("思い出す日を選ぶ");
             game.Press(KeyCode.Return);
             game.WaitFor(c_TalkWaits);
+            return game;
+        }
+
+        /// <summary>
+        /// Saves slot 0 through the game's own manager (these recollections completed, the last one played and cleared,
+        /// these skill rows learned once each) and continues it from the title.
+        /// </summary>
+        static GameHarness Continue(bool steam, int[] completed, params int[] learned)
+        {
+            var game = new GameHarness(steam: steam);
+            MasterData.Initializer.Initialize();
+            var userData = new UserData.UserData(DateTime.Now);
+            foreach (var id in completed) userData.ModifiableRecollectionProgressCollection.SetProgress(id, Completed);
+            foreach (var index in learned) userData.ModifiableCoffeeSkillStatus.LearnSkill(index);
+            userData.ModifiablePresentDayPlayData.SetPreviousRecollection(completed[^1], true, false);
+            userData.ModifiablePresentDayPlayData.SetStartsWithPresentDay(false);
+            var manager = new UserDataManager();
+            manager.LoadMetaData();
+            manager.SaveUserData(0, userData);
+            game.Start("Title");
+            game.WaitFor(steam ? "> Continue" : "> つづきから");
+            game.Press(KeyCode.Return);
             return game;
         }
 
@@ -104,24 +126,35 @@ namespace Fensalix.Tests
         [InlineData(false)]
         public void ClearingTheAchievementRecollectionSetsItsAchievementOnlyUnderSteam(bool steam)
         {
-            using var game = new GameHarness(steam: steam);
-            MasterData.Initializer.Initialize();
-            var userData = new UserData.UserData(DateTime.Now);
-            foreach (var id in new[] { 48000, 40200, 40300, 40400, 40500 }) userData.ModifiableRecollectionProgressCollection.SetProgress(id, Completed);
-            userData.ModifiablePresentDayPlayData.SetPreviousRecollection(40400, true, false);
-            userData.ModifiablePresentDayPlayData.SetStartsWithPresentDay(false);
-            var manager = new UserDataManager();
-            manager.LoadMetaData();
-            manager.SaveUserData(0, userData);
-            game.Start("Title");
-            game.WaitFor(steam ? "> Continue" : "> つづきから");
-            game.Press(KeyCode.Return);
+            using var game = Continue(steam, new[] { 48000, 40200, 40300, 40500, 40400 });
             Advance(game, "> 4/9");
             game.Press(KeyCode.Return);
             Advance(game, "STAFF ROLL");
             Assert.Equal(steam, game.Log.Contains("[steam] achievement RECOLLECTION_CLEARED_40109 unlocked"));
             Assert.Equal(steam, game.Log.Any(l => l.StartsWith("[steam] achievement")));
             Assert.Equal(steam, Directory.Exists(Path.Combine(game.DataPath, c_SteamId)));
+        }
+
+        /// <summary>A won coffee round under Steam: learning the last skill below its max level completes the skills.</summary>
+        [Theory]
+        [InlineData(true, 0, 0, 0, 1, 1)]
+        [InlineData(false, 0, 0, 0)]
+        public void CoffeeRoundThatMaxesTheLastSkillSetsTheSkillAchievement(bool achieved, params int[] learned)
+        {
+            using var game = Continue(true, new[] { 48000 }, learned);
+            Advance(game, "> 4/2");
+            game.Run(1f);
+            game.Press(KeyCode.Return);
+            Advance(game, "Choose the beans");
+            game.Press(KeyCode.DownArrow, KeyCode.Return, KeyCode.DownArrow, KeyCode.Return);
+            game.WaitFor("Pre-infusion 0.0 ml");
+            game.Hold(KeyCode.Return, 2f);
+            game.WaitFor("Pouring 0.0 ml");
+            game.Hold(KeyCode.Return, 6f);
+            Advance(game, "Choose a skill to learn");
+            game.Press(KeyCode.Return);
+            Advance(game, "Choose a day to recall");
+            Assert.Equal(achieved, game.Log.Contains("[steam] achievement COFFEE_SKILL_MAX unlocked"));
         }
     }
 }
