@@ -67,7 +67,7 @@ namespace Fensalix.Tests
             game.Hold(KeyCode.Return, preInfusion);
             game.WaitFor("抽出 0.0ml");
             game.Press(KeyCode.Tab, KeyCode.DownArrow, KeyCode.DownArrow, KeyCode.Return);
-            Assert.Contains($"淹れている途中: 豆{beanRow + 1} {scoops}g", game.Screen);
+            Assert.Contains($"淹れている途中: 豆{beanRow + 1} {scoops}杯", game.Screen);
             game.Press(KeyCode.Escape, KeyCode.Escape);
             game.Hold(KeyCode.Return, pouring);
             game.WaitFor("Cup: coffee");
