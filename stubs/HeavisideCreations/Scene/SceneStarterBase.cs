@@ -16,9 +16,9 @@ public interface ISceneManager
 }
 
 /// <summary>
-/// Starts a scene: in Awake InitializeGame then OnInitializing(args); from the next frame on it loads the
-/// AdditiveScene scenes, then PreloadAsync, then InitializeSceneImpl. A scene started directly (not through
-/// ISceneManager, or with null args) gets m_DefaultArgs.
+/// Starts a scene: in Awake InitializeGame; from the next frame on it loads the AdditiveScene scenes, then
+/// OnInitializing(args) (their objects are there), PreloadAsync, InitializeSceneImpl. A scene started directly
+/// (not through ISceneManager, or with null args) gets m_DefaultArgs.
 /// </summary>
 public abstract class SceneStarterBase<T> : MonoBehaviourEx where T : class
 {
@@ -36,7 +36,6 @@ public abstract class SceneStarterBase<T> : MonoBehaviourEx where T : class
         InitializeGame();
         var args = Core.SceneManager.TakeArgs() as T ?? m_DefaultArgs;
         if (args == null && typeof(T).GetConstructor(Type.EmptyTypes) != null) args = (T)Activator.CreateInstance(typeof(T));
-        OnInitializing(args);
         StartSceneAsync(args, CancellationTokenOnDestroy).Forget();
     }
 
@@ -53,6 +52,7 @@ public abstract class SceneStarterBase<T> : MonoBehaviourEx where T : class
         if (hasAdditiveScene) await UniTask.DelayFrame(1, PlayerLoopTiming.Update, CancellationToken.None);
         var progress = Cysharp.Threading.Tasks.Progress.Create<float>(_ => { });
         if (cancellationToken.IsCancellationRequested) return;
+        OnInitializing(args);
         await PreloadAsync(cancellationToken, progress);
         if (cancellationToken.IsCancellationRequested) return;
         await InitializeSceneImpl(args, cancellationToken, progress);

@@ -50,10 +50,10 @@ public sealed class PositionTweener : TweenerBase
     }
 }
 
-/// <summary>Changes the field of view of the Camera on its object.</summary>
+/// <summary>Changes the field of view of the Camera on its object over duration seconds, after delay seconds (delay comes first).</summary>
 public sealed class FovTweener : TweenerBase
 {
-    public UniTask StartTransition(float to, float duration, float delay, bool isForward = true, CancellationToken cancellationToken = default)
+    public UniTask StartTransition(float to, float delay, float duration, bool isForward = true, CancellationToken cancellationToken = default)
     {
         var camera = GetComponent<UnityEngine.Camera>();
         var from = camera.fieldOfView;
