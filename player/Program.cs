@@ -9,7 +9,7 @@ namespace Player;
 internal static class Program
 {
     const string c_Usage = "usage: Player [Scene] [--data DIR] [--steam]";
-    const string c_Commands = "commands: a key name (Return, Escape, UpArrow, DownArrow, LeftArrow, RightArrow, Space, P, Tab, LeftShift, ...), hold KEY SECONDS, wait SECONDS, click NAME, quit";
+    const string c_Commands = "commands: a key name (Return, Escape, UpArrow, DownArrow, LeftArrow, RightArrow, Space, P, Tab, LeftShift, ...), hold KEY SECONDS, wait SECONDS, click NAME, type FIELD TEXT, quit";
     const float c_AfterCommand = 0.5f;
 
     static int Main(string[] args)
@@ -46,6 +46,11 @@ internal static class Program
                 return true;
             case "hold" when words.Length == 3 && Key(words[1], out var key) && Seconds(words[2], out var held):
                 Engine.Hold(key, held);
+                return true;
+            case "type" when words.Length >= 2:
+                var field = UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.InputField>().FirstOrDefault(f => f.name == words[1] && f.isActiveAndEnabled);
+                if (field == null) Console.WriteLine($"No active input field named '{words[1]}'.");
+                else field.text = string.Join(" ", words.Skip(2));
                 return true;
             case "click" when words.Length >= 2:
                 var name = string.Join(" ", words.Skip(1));

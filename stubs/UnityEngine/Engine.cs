@@ -13,7 +13,7 @@
 //   Press(KeyCode) holds a key for one frame; Hold(KeyCode, float seconds)
 //   bool Click(string objectName): in one frame, clicks the first active object of that name with a pointer handler
 // Reading:
-//   List<string> ScreenLines(), string ScreenText(): text of the active UI.Text / TMP_Text, in hierarchy order
+//   List<string> ScreenLines(), string ScreenText(): text of the active UI.Text / TMP_Text / InputField, in hierarchy order
 //   IReadOnlyList<string> Log ([audio], [log], [steam], [app], [error] lines); IReadOnlyList<Exception> Errors
 //     (thrown by messages, events and continuations; each also printed); bool QuitRequested (Application.Quit)
 // For stand-ins and hosts: Print(string line); ReportError(Exception); SetField(object target, string field, object
@@ -127,7 +127,7 @@ public static class Engine
             foreach (var g in Life.Tree(root, false))
                 foreach (var c in g.m_Components)
                 {
-                    var text = c is UI.Text t && t.enabled ? t.text : c is TMPro.TMP_Text m && m.enabled ? m.text : null;
+                    var text = c is UI.Text t && t.enabled ? t.text : c is TMPro.TMP_Text m && m.enabled ? m.text : c is UI.InputField f && f.enabled ? f.text : null;
                     if (text != null) lines.AddRange(text.Split('\n').Select(l => l.TrimEnd()).Where(l => l.Length > 0));
                 }
         return lines;
