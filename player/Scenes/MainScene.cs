@@ -38,7 +38,7 @@ internal sealed class MainScene : ISceneBuilder
 
         Wiring.Add<MainController>(Wiring.Create("MainController"),
             ("m_DefaultArgs", new MainArgs { Mode = MainArgs.ModeType.Select }),
-            ("m_CoffeeTasteDebugViewObject", Wiring.Create("CoffeeTasteDebugView", null, false)),
+            ("m_CoffeeTasteDebugViewObject", Wiring.Add<Fensalix.Coffee.View.Debug.CoffeeTasteDebugView>(Wiring.Create("CoffeeTasteDebugView", null, false))),
             ("m_CharacterCollectionObject", characters),
             ("m_TalkViewObject", talkView),
             ("m_BoardGameMenuParent", boardGameMenuParent),
