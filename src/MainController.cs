@@ -11,6 +11,7 @@ using Fensalix.Scene;
 using Fensalix.Sound;
 using Fensalix.SmartPhone;
 using Fensalix.Talk.Model;
+using Fensalix.Talk.View;
 using Fensalix.UI.Instruction;
 using Fensalix.UserData.Model;
 using Fensalix.BoardGame.Animals.View;

@@ -4,6 +4,7 @@ using Fensalix.Coffee.Controller;
 using Fensalix.Recollection.Model;
 using Fensalix.SmartPhone;
 using Fensalix.Talk.Controller;
+using Fensalix.Talk.View;
 using Fensalix.Talk.Model;
 using Fensalix.UI;
 using Fensalix.UserData.Model;

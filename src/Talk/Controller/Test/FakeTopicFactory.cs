@@ -1,4 +1,5 @@
 using Fensalix.Talk.Model;
+using Fensalix.Talk.View;
 
 namespace Fensalix.Talk.Controller.Test
 {
