@@ -76,17 +76,8 @@ public class Animator : Behaviour
     AnimatorStateInfo Info() => new AnimatorStateInfo(m_State?.name, m_State == null ? 0 : m_State.length > 0 ? m_Time / m_State.length : 1, m_State?.length ?? 0);
 
     public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => Info();
-    public void Play(string stateName, int layer = -1, float normalizedTime = 0f)
-    {
-        if (Find(stateName) is State s) Enter(s);
-        else Engine.Print($"[warning] Animator on {name}: no state named {stateName}");
-    }
     public void SetTrigger(string name) => m_Triggers.Add(name);
-    public void ResetTrigger(string name) => m_Triggers.Remove(name);
-    public void SetBool(string name, bool value) => m_Parameters[name] = value;
-    public bool GetBool(string name) => m_Parameters.TryGetValue(name, out var v) && (bool)v;
     public void SetInteger(string name, int value) => m_Parameters[name] = value;
-    public int GetInteger(string name) => m_Parameters.TryGetValue(name, out var v) ? (int)v : 0;
     public void SetFloat(string name, float value) => m_Parameters[name] = value;
     public float GetFloat(string name) => m_Parameters.TryGetValue(name, out var v) ? (float)v : 0f;
 
@@ -97,7 +88,6 @@ public class Animator : Behaviour
         if (b == null) m_Behaviours.Add(b = ScriptableObject.CreateInstance<T>());
         return b;
     }
-    public T[] GetBehaviours<T>() where T : StateMachineBehaviour => m_Behaviours.OfType<T>().ToArray();
 }
 
 public struct AnimatorStateInfo

@@ -8,7 +8,7 @@ namespace UnityEngine;
 
 /// <summary>
 /// Loads from the Resources folder next to the assemblies: "path.prefab.json" as a prefab (GameObject),
-/// "path.json" / "path.txt" as a TextAsset. Art and sound are missing: a Sprite, Texture, AudioClip or
+/// "path.json" as a TextAsset. Art and sound are missing: a Sprite, Texture, AudioClip or
 /// Material is a blank placeholder named by its path.
 /// </summary>
 public static class Resources
@@ -27,9 +27,7 @@ public static class Resources
         var file = Path.Combine(Root, path);
         Object asset = null;
         if (type.IsAssignableFrom(typeof(GameObject)) && File.Exists(file + ".prefab.json")) asset = LoadPrefab(file + ".prefab.json", Path.GetFileName(path));
-        else if (type.IsAssignableFrom(typeof(TextAsset)))
-            foreach (var ext in new[] { ".json", ".txt", ".bytes" })
-                if (File.Exists(file + ext)) { asset = new TextAsset(File.ReadAllText(file + ext)); break; }
+        else if (type.IsAssignableFrom(typeof(TextAsset)) && File.Exists(file + ".json")) asset = new TextAsset(File.ReadAllText(file + ".json"));
         if (asset == null && s_Placeholders.Contains(type)) asset = (Object)Activator.CreateInstance(type, true);
         if (asset == null) return null;
         if (!(asset is GameObject)) asset.name = path;
@@ -55,20 +53,16 @@ public static class Resources
         }
         var root = Build(JObject.Parse(File.ReadAllText(file)), null);
         Serialization.s_PrefabRoot = root;
-        try { foreach (var (c, values) in pending) Serialization.Populate(c, values); }
-        catch (Exception e) { throw new InvalidDataException($"{Path.GetFileName(file)}: {e.Message}", e); }
-        finally { Serialization.s_PrefabRoot = null; }
+        foreach (var (c, values) in pending) Serialization.Populate(c, values);
+        Serialization.s_PrefabRoot = null;
         return root;
     }
 }
 
 public class TextAsset : Object
 {
-    public TextAsset() : this("") { }
     public TextAsset(string text) => this.text = text;
     public string text { get; }
-    public byte[] bytes => System.Text.Encoding.UTF8.GetBytes(text);
-    public override string ToString() => text;
 }
 
 public class Sprite : Object { }

@@ -1,11 +1,8 @@
 // Stand-in for UnityEngine.AudioSource and AudioClip: there is no sound device, playing prints "[audio]" lines (Unity is not available here).
 namespace UnityEngine;
 
-/// <summary>A blank clip named by its address (the sound files are missing): it lasts no time.</summary>
-public class AudioClip : Object
-{
-    public float length => 0f;
-}
+/// <summary>A blank clip named by its address (the sound files are missing).</summary>
+public class AudioClip : Object { }
 
 public class AudioSource : Behaviour
 {
@@ -34,5 +31,4 @@ public class AudioSource : Behaviour
     }
     public void Pause() { if (isPlaying) { m_Paused = true; Engine.Print($"[audio] pause {Describe(m_Clip)}"); } }
     public void UnPause() { if (m_Paused) { m_Paused = false; Engine.Print($"[audio] resume {Describe(m_Clip)}"); } }
-    public void PlayOneShot(AudioClip clip, float volumeScale = 1f) => Engine.Print($"[audio] play {Describe(clip)} (one shot)");
 }

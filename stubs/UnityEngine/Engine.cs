@@ -1,23 +1,4 @@
 // Host API of the engine stand-in: the frame loop, keys, screen and log that play Unity's part here (not a Unity API).
-// Settings, kept by Reset:
-//   Action<string> Output: where log lines go as they happen (default Console.WriteLine; null = silent)
-//   string PersistentDataPath (Application.persistentDataPath); bool SteamEnabled (SteamManager.Initialized)
-//   RegisterScene(string name, Action build): objects the builder creates wake after it returns; SceneNames
-// State:
-//   Reset(): a fresh process: all objects destroyed (DontDestroyOnLoad too); keys, log, errors, time, timeScale,
-//     screen and caches cleared; raises event Action Resetting for the stand-ins' statics
-//   bool LoadScene(string name): loads a scene at once (single); false, and an error, if no builder has the name
-// Loop. A frame: time +1/60 s * timeScale, keys, Start, clicks, Update, EveryUpdate, waits, LateUpdate, destroys,
-// scene loads; continuations posted to the loop run between the steps.
-//   Frame(); Run(float seconds) = seconds * 60 frames; bool RunUntil(Func<bool> condition, float maxSeconds = 60)
-//   Press(KeyCode) holds a key for one frame; Hold(KeyCode, float seconds)
-//   bool Click(string objectName): in one frame, clicks the first active object of that name with a pointer handler
-// Reading:
-//   List<string> ScreenLines(), string ScreenText(): text of the active UI.Text / TMP_Text / InputField, in hierarchy order
-//   IReadOnlyList<string> Log ([audio], [log], [steam], [app], [error] lines); IReadOnlyList<Exception> Errors
-//     (thrown by messages, events and continuations; each also printed); bool QuitRequested (Application.Quit)
-// For stand-ins and hosts: Print(string line); ReportError(Exception); SetField(object target, string field, object
-//   value): a serialized field by name (base classes too); a GameObject becomes the field type's component
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -62,7 +43,7 @@ public static class Engine
         s_Waits.Clear(); s_Updated.Clear(); s_Clicks.Clear(); s_Keys.Clear();
         s_Log.Clear(); s_Errors.Clear();
         QuitRequested = false;
-        Time.Reset(); Input.Reset(); Screen.Reset(); Application.Reset(); Random.Reset(); Resources.Reset(); SceneManager.Reset();
+        Time.Reset(); Input.Reset(); Random.Reset(); Resources.Reset(); SceneManager.Reset();
     });
 
     public static bool LoadScene(string name)
@@ -149,7 +130,7 @@ public static class Engine
 
     public static void SetField(object target, string field, object value)
     {
-        var f = Serialization.FindField(target.GetType(), field) ?? throw new MissingFieldException(target.GetType().FullName, field);
+        var f = Serialization.FindField(target.GetType(), field);
         f.SetValue(target, Serialization.Convert(value, f.FieldType));
     }
 

@@ -11,14 +11,12 @@ public delegate void UnityAction<T0>(T0 arg0);
 public abstract class UnityEventBase
 {
     [NonSerialized] internal List<Delegate> m_Listeners = new();
-    public void RemoveAllListeners() => m_Listeners.Clear();
 }
 
 [Serializable]
 public class UnityEvent : UnityEventBase
 {
     public void AddListener(UnityAction call) => m_Listeners.Add(call);
-    public void RemoveListener(UnityAction call) => m_Listeners.Remove(call);
     public void Invoke() { foreach (UnityAction call in m_Listeners.ToArray()) call(); }
 }
 
@@ -26,6 +24,5 @@ public class UnityEvent : UnityEventBase
 public class UnityEvent<T0> : UnityEventBase
 {
     public void AddListener(UnityAction<T0> call) => m_Listeners.Add(call);
-    public void RemoveListener(UnityAction<T0> call) => m_Listeners.Remove(call);
     public void Invoke(T0 arg0) { foreach (UnityAction<T0> call in m_Listeners.ToArray()) call(arg0); }
 }

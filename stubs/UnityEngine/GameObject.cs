@@ -26,9 +26,7 @@ public sealed class GameObject : Object
         if (!asset) (m_Scene = Life.TargetScene).Roots.Add(this);
     }
 
-    public bool activeSelf => m_ActiveSelf;
     public bool activeInHierarchy => m_ActiveSelf && !m_Destroyed && (transform.m_Parent == null || transform.m_Parent.m_GameObject.activeInHierarchy);
-    public Scene scene => new Scene(transform.root.m_GameObject.m_Scene);
     internal void OnDestroyed(Action action) { if (m_Destroyed) action(); else (m_OnDestroyed ??= new()).Add(action); }
     internal void RunOnDestroyed() { var actions = m_OnDestroyed; m_OnDestroyed = null; actions?.ForEach(Life.Guard); }
 
@@ -43,10 +41,6 @@ public sealed class GameObject : Object
     public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
     public Component AddComponent(Type type)
     {
-        if (type == typeof(Transform)) return transform;
-        foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
-            foreach (var t in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
-                if (t != null && GetComponent(t) == null) AddComponent(t);
         var c = AddRaw(type);
         Life.Activate(c);
         return c;
@@ -62,19 +56,11 @@ public sealed class GameObject : Object
 
     public T GetComponent<T>() { foreach (var c in m_Components) if (c is T t) return t; return default; }
     public Component GetComponent(Type type) => m_Components.FirstOrDefault(type.IsInstanceOfType);
-    public bool TryGetComponent<T>(out T component) => (component = GetComponent<T>()) != null;
-    public T[] GetComponents<T>() => m_Components.OfType<T>().ToArray();
     public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
     public T[] GetComponentsInChildren<T>(bool includeInactive = false) =>
         Life.Tree(this, includeInactive).SelectMany(g => g.m_Components).OfType<T>().ToArray();
-    public T GetComponentInParent<T>()
-    {
-        for (var t = transform; t != null; t = t.m_Parent)
-            if (t.m_GameObject.activeInHierarchy && t.m_GameObject.GetComponent<T>() is T c && c != null) return c;
-        return default;
-    }
 
-    public void SendMessage(string methodName, object value = null)
+    public void SendMessage(string methodName)
     {
         bool found = false;
         foreach (var c in m_Components.OfType<MonoBehaviour>().ToArray())
@@ -82,7 +68,7 @@ public sealed class GameObject : Object
             var m = Life.FindMethod(c.GetType(), methodName, typeof(MonoBehaviour), 1);
             if (m == null) continue;
             found = true;
-            Life.Guard(() => m.Invoke(c, m.GetParameters().Length == 0 ? null : new[] { value }));
+            Life.Guard(() => m.Invoke(c, new object[m.GetParameters().Length]));
         }
         if (!found) Engine.Print($"[error] SendMessage {methodName} has no receiver on {name}");
     }
@@ -190,7 +176,6 @@ internal static class Life
 
     internal static T Clone<T>(T original, Transform parent, Vector3? position, Quaternion? rotation) where T : Object
     {
-        if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
         var source = original as GameObject ?? (original as Component)?.m_GameObject;
         if (source == null) return (T)Serialization.CopyObject(original);
         var map = new Dictionary<Object, Object>();
@@ -231,7 +216,6 @@ internal static class Life
     internal static void Destroy(Object obj)
     {
         if (obj == null) return;
-        if (obj is Transform) { Engine.Print("[error] Destroying the transform component is not permitted."); return; }
         if (obj is GameObject g) { if (g.m_IsAsset) return; foreach (var o in Tree(g, true)) foreach (var c in o.m_Components) c.m_Flags |= 8; }
         else if (obj is Component c) c.m_Flags |= 8;
         else { obj.m_Destroyed = true; return; }
@@ -240,7 +224,7 @@ internal static class Life
 
     internal static void ProcessDestroyed()
     {
-        for (int round = 0; s_DestroyQueue.Count > 0 && round < 100; round++)
+        while (s_DestroyQueue.Count > 0)
         {
             var batch = s_DestroyQueue.ToArray();
             s_DestroyQueue.Clear();

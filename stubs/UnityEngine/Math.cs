@@ -9,7 +9,6 @@ public struct Vector2
     public float x, y;
     public Vector2(float x, float y) { this.x = x; this.y = y; }
     public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
-    public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y, 0);
 }
 
 [Serializable]
@@ -37,10 +36,6 @@ public struct Vector3
     public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
     public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
     public static Vector3 operator /(Vector3 a, float d) => new Vector3(a.x / d, a.y / d, a.z / d);
-    public static bool operator ==(Vector3 a, Vector3 b) => (a - b).magnitude < 1e-5f;
-    public static bool operator !=(Vector3 a, Vector3 b) => !(a == b);
-    public override bool Equals(object o) => o is Vector3 v && v.x == x && v.y == y && v.z == z;
-    public override int GetHashCode() => HashCode.Combine(x, y, z);
 }
 
 [Serializable]
@@ -82,10 +77,9 @@ public struct Quaternion
 public struct Color
 {
     public float r, g, b, a;
-    public Color(float r, float g, float b, float a = 1f) { this.r = r; this.g = g; this.b = b; this.a = a; }
+    public Color(float r, float g, float b) { this.r = r; this.g = g; this.b = b; a = 1f; }
     public static Color white => new Color(1, 1, 1);
     public static Color black => new Color(0, 0, 0);
-    public static Color clear => new Color(0, 0, 0, 0);
 }
 
 [Serializable]
@@ -100,17 +94,11 @@ public struct Mathf
     public const float Deg2Rad = MathF.PI / 180f;
     public static int Abs(int v) => Math.Abs(v);
     public static float Abs(float v) => Math.Abs(v);
-    public static int Min(int a, int b) => Math.Min(a, b);
-    public static float Min(float a, float b) => Math.Min(a, b);
     public static int Max(int a, int b) => Math.Max(a, b);
     public static float Max(float a, float b) => Math.Max(a, b);
-    public static int Clamp(int v, int min, int max) => v < min ? min : v > max ? max : v;
     public static float Clamp(float v, float min, float max) => v < min ? min : v > max ? max : v;
     public static float Clamp01(float v) => Clamp(v, 0f, 1f);
     public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
-    public static bool Approximately(float a, float b) => Math.Abs(b - a) < Math.Max(1e-6f * Math.Max(Math.Abs(a), Math.Abs(b)), 1.1e-44f);
-    public static int RoundToInt(float v) => (int)MathF.Round(v, MidpointRounding.ToEven);
-    public static int FloorToInt(float v) => (int)MathF.Floor(v);
 }
 
 public static class Random

@@ -13,24 +13,20 @@ public class Object
     internal bool m_Destroyed;
     string m_Name = "";
 
-    public virtual string name { get => m_Name; set => m_Name = value ?? ""; }
-    public int GetInstanceID() => m_Id;
+    public virtual string name { get => m_Name; set => m_Name = value; }
     public override string ToString() => $"{name} ({GetType().FullName})";
     public override bool Equals(object other) => other is Object o ? this == o : other == null && m_Destroyed;
     public override int GetHashCode() => m_Id;
     static bool IsNull(Object o) => o is null || o.m_Destroyed;
     public static bool operator ==(Object a, Object b) => IsNull(a) || IsNull(b) ? IsNull(a) && IsNull(b) : ReferenceEquals(a, b);
     public static bool operator !=(Object a, Object b) => !(a == b);
-    public static implicit operator bool(Object o) => !IsNull(o);
 
     public static Object Instantiate(Object original) => Life.Clone(original, null, null, null);
     public static T Instantiate<T>(T original) where T : Object => Life.Clone(original, null, null, null);
-    public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays = false) where T : Object => Life.Clone(original, parent, null, null);
-    public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => Life.Clone(original, null, position, rotation);
+    public static T Instantiate<T>(T original, Transform parent) where T : Object => Life.Clone(original, parent, null, null);
     public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => Life.Clone(original, parent, position, rotation);
-    public static void Destroy(Object obj, float t = 0f) => Life.Destroy(obj);
+    public static void Destroy(Object obj) => Life.Destroy(obj);
     public static void DontDestroyOnLoad(Object target) => Life.DontDestroyOnLoad(target);
-    public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
     public static T[] FindObjectsOfType<T>() where T : Object =>
         Life.AllObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.m_Components.Cast<Object>().Prepend(g)).OfType<T>().ToArray();
 }
@@ -50,13 +46,8 @@ public class Component : Object
     public Transform transform => m_GameObject.transform;
     public override string name { get => m_GameObject.name; set => m_GameObject.name = value; }
     public T GetComponent<T>() => m_GameObject.GetComponent<T>();
-    public Component GetComponent(Type type) => m_GameObject.GetComponent(type);
-    public bool TryGetComponent<T>(out T component) => m_GameObject.TryGetComponent(out component);
-    public T[] GetComponents<T>() => m_GameObject.GetComponents<T>();
     public T GetComponentInChildren<T>(bool includeInactive = false) => m_GameObject.GetComponentInChildren<T>(includeInactive);
     public T[] GetComponentsInChildren<T>(bool includeInactive = false) => m_GameObject.GetComponentsInChildren<T>(includeInactive);
-    public T GetComponentInParent<T>() => m_GameObject.GetComponentInParent<T>();
-    public void SendMessage(string methodName, object value = null) => m_GameObject.SendMessage(methodName, value);
 
     internal virtual bool EnabledSelf => true;
     internal virtual void OnMessage(int message) { }

@@ -10,14 +10,12 @@ public class CanvasGroup : Behaviour
 {
     [SerializeField] float m_Alpha = 1f;
     public float alpha { get => m_Alpha; set => m_Alpha = Mathf.Clamp01(value); }
-    public bool interactable { get; set; } = true;
-    public bool blocksRaycasts { get; set; } = true;
 }
 
 public class Renderer : Component
 {
     Material m_Material;
-    public Material material { get => m_Material ??= new Material { name = name }; set => m_Material = value; }
+    public Material material => m_Material ??= new Material { name = name };
 }
 
 public class MeshRenderer : Renderer { }

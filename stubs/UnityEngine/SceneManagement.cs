@@ -9,26 +9,16 @@ public enum LoadSceneMode { Single, Additive }
 
 internal sealed class SceneData
 {
-    static int s_NextHandle;
-    internal readonly int Handle = ++s_NextHandle;
     internal readonly string Name;
     internal readonly List<GameObject> Roots = new();
     internal SceneData(string name) => Name = name;
 }
 
-public struct Scene : IEquatable<Scene>
+public struct Scene
 {
     readonly SceneData m_Data;
     internal Scene(SceneData data) => m_Data = data;
-    public string name => m_Data?.Name;
-    public int handle => m_Data?.Handle ?? 0;
-    public bool IsValid() => m_Data != null;
-    public GameObject[] GetRootGameObjects() => m_Data?.Roots.Where(g => !g.m_Destroyed).ToArray() ?? Array.Empty<GameObject>();
-    public bool Equals(Scene other) => m_Data == other.m_Data;
-    public override bool Equals(object obj) => obj is Scene s && Equals(s);
-    public override int GetHashCode() => handle;
-    public static bool operator ==(Scene a, Scene b) => a.Equals(b);
-    public static bool operator !=(Scene a, Scene b) => !a.Equals(b);
+    public string name => m_Data.Name;
 }
 
 /// <summary>Loading from game code happens at the end of the current frame; the host loads at once.</summary>
@@ -37,7 +27,6 @@ public static class SceneManager
     static readonly Dictionary<string, Action> s_Builders = new();
     static readonly List<(string, LoadSceneMode)> s_Requests = new();
 
-    public static event Action<Scene, LoadSceneMode> sceneLoaded;
     public static Scene GetActiveScene() => new Scene(Life.s_Active);
 
     public static void LoadScene(string sceneName, LoadSceneMode mode = LoadSceneMode.Single)
@@ -48,7 +37,7 @@ public static class SceneManager
 
     internal static void Register(string name, Action build) => s_Builders[name] = build;
     internal static IEnumerable<string> Names => s_Builders.Keys.OrderBy(n => n);
-    internal static void Reset() { s_Requests.Clear(); sceneLoaded = null; }
+    internal static void Reset() => s_Requests.Clear();
 
     internal static void LoadRequested()
     {
@@ -57,12 +46,12 @@ public static class SceneManager
         foreach (var (name, mode) in requests) Load(name, mode);
     }
 
-    /// <summary>Builds a scene; its objects get Awake/OnEnable after the builder returns, then sceneLoaded is raised.</summary>
+    /// <summary>Builds a scene; its objects get Awake/OnEnable after the builder returns.</summary>
     internal static bool Load(string name, LoadSceneMode mode)
     {
         if (!s_Builders.TryGetValue(name, out var build))
         {
-            Engine.ReportError(new ArgumentException($"Scene '{name}' couldn't be loaded: no scene builder has that name (scenes: {(s_Builders.Count == 0 ? "none" : string.Join(", ", Names))})."));
+            Engine.ReportError(new ArgumentException($"Scene '{name}' couldn't be loaded: no scene builder has that name (scenes: {string.Join(", ", Names)})."));
             return false;
         }
         var scene = new SceneData(name);
@@ -76,9 +65,9 @@ public static class SceneManager
         Life.s_Scenes.Add(scene);
         Life.s_Loading = scene;
         Life.Suspend();
-        try { Life.Guard(build); }
-        finally { Life.s_Loading = null; Life.Resume(); }
-        Life.Guard(() => sceneLoaded?.Invoke(new Scene(scene), mode));
+        Life.Guard(build);
+        Life.s_Loading = null;
+        Life.Resume();
         return true;
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for Unity's serializer: JsonUtility, serialized-field copying for Instantiate, and prefab field values (Unity is not available here).
+// Stand-in for Unity's serializer: serialized-field copying for Instantiate, prefab and master data field values (Unity is not available here).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -11,29 +11,17 @@ using Newtonsoft.Json.Serialization;
 
 namespace UnityEngine;
 
-public static class JsonUtility
-{
-    public static string ToJson(object obj, bool prettyPrint = false) =>
-        obj == null ? "" : JsonConvert.SerializeObject(obj, prettyPrint ? Formatting.Indented : Formatting.None, Serialization.Settings);
-    public static T FromJson<T>(string json) => (T)FromJson(json, typeof(T));
-    public static object FromJson(string json, Type type) =>
-        string.IsNullOrEmpty(json) ? null : JsonConvert.DeserializeObject(json, type, Serialization.Settings);
-    public static void FromJsonOverwrite(string json, object objectToOverwrite) =>
-        JsonConvert.PopulateObject(json, objectToOverwrite, Serialization.Settings);
-}
-
 /// <summary>Unity's rules: public fields and [SerializeField]/[SerializeReference] fields, no properties.</summary>
 internal static class Serialization
 {
     static readonly Dictionary<Type, FieldInfo[]> s_Fields = new();
-    internal static readonly JsonSerializerSettings Settings = new()
+    internal static readonly JsonSerializer Serializer = JsonSerializer.Create(new JsonSerializerSettings
     {
         ContractResolver = new FieldResolver(),
         Converters = { new ObjectConverter() },
         ConstructorHandling = ConstructorHandling.AllowNonPublicDefaultConstructor,
         ObjectCreationHandling = ObjectCreationHandling.Replace,
-    };
-    internal static readonly JsonSerializer Serializer = JsonSerializer.Create(Settings);
+    });
     [ThreadStatic] internal static GameObject s_PrefabRoot;
 
     internal static FieldInfo[] Fields(Type type)
@@ -56,10 +44,8 @@ internal static class Serialization
         return null;
     }
 
-    /// <summary>A type by full name in any loaded assembly, or by assembly-qualified name.</summary>
-    internal static Type FindType(string name) =>
-        Type.GetType(name) ?? AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(name.Split(',')[0].Trim())).FirstOrDefault(t => t != null)
-        ?? throw new TypeLoadException($"No type named '{name}' is loaded.");
+    /// <summary>A type by full name in any loaded assembly.</summary>
+    internal static Type FindType(string name) => AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(name)).First(t => t != null);
 
     internal static object Convert(object value, Type type)
     {
@@ -68,7 +54,7 @@ internal static class Serialization
         if ((value is GameObject || value is Component) && (typeof(Component).IsAssignableFrom(type) || type.IsInterface))
         {
             var owner = value as GameObject ?? ((Component)value).gameObject;
-            return owner.GetComponent(type) ?? throw new ArgumentException($"{owner.name} has no {type.Name}.");
+            return owner.GetComponent(type);
         }
         if (value is string s && typeof(Object).IsAssignableFrom(type)) return Resources.Load(s, type);
         if (value is IEnumerable items && !(value is string) && (type.IsArray || typeof(IList).IsAssignableFrom(type)))
@@ -88,14 +74,13 @@ internal static class Serialization
         foreach (var p in values.Properties())
         {
             if (p.Name == "type") continue;
-            if (p.Name == "enabled" && target is Behaviour b) { b.enabled = (bool)p.Value; continue; }
-            var f = FindField(target.GetType(), p.Name) ?? throw new MissingFieldException(target.GetType().FullName, p.Name);
+            var f = FindField(target.GetType(), p.Name);
             f.SetValue(target, p.Value.ToObject(f.FieldType, Serializer));
         }
     }
 
-    static object New(Type type) => type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, Type.EmptyTypes) != null
-        ? Activator.CreateInstance(type, true) : RuntimeHelpers.GetUninitializedObject(type);
+    static bool HasDefaultConstructor(Type type) => type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, Type.EmptyTypes) != null;
+    static object New(Type type) => HasDefaultConstructor(type) ? Activator.CreateInstance(type, true) : RuntimeHelpers.GetUninitializedObject(type);
 
     internal static void CopyFields(object source, object target, Dictionary<Object, Object> map)
     {
@@ -145,6 +130,13 @@ internal static class Serialization
             p.Readable = p.Writable = true;
             return p;
         }
+        /// <summary>An object without a parameterless constructor is made without one.</summary>
+        protected override JsonObjectContract CreateObjectContract(Type type)
+        {
+            var contract = base.CreateObjectContract(type);
+            if (!HasDefaultConstructor(type)) (contract.DefaultCreator, contract.DefaultCreatorNonPublic) = (() => RuntimeHelpers.GetUninitializedObject(type), false);
+            return contract;
+        }
     }
 
     sealed class ObjectConverter : JsonConverter
@@ -160,28 +152,17 @@ internal static class Serialization
             {
                 var s = (string)token;
                 if (s.StartsWith("@") && s_PrefabRoot != null)
-                {
-                    var t = s.Length == 1 ? s_PrefabRoot.transform : s_PrefabRoot.transform.Find(s.Substring(1));
-                    if (t == null) throw new JsonSerializationException($"Prefab {s_PrefabRoot.name} has no object {s}.");
-                    return Convert(t.gameObject, type);
-                }
+                    return Convert((s.Length == 1 ? s_PrefabRoot.transform : s_PrefabRoot.transform.Find(s.Substring(1))).gameObject, type);
                 return Resources.Load(s, type == typeof(Object) ? typeof(GameObject) : type);
             }
             var jo = (JObject)token;
-            var concrete = jo["$type"] is JToken name ? FindType((string)name) : type;
-            if (concrete.IsAbstract || concrete.IsInterface) throw new JsonSerializationException($"A {type.Name} value needs \"$type\".");
-            var value = New(concrete);
+            var value = New(jo["$type"] is JToken name ? FindType((string)name) : type);
             jo.Remove("$type");
             serializer.Populate(jo.CreateReader(), value);
             return value;
         }
 
-        public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer)
-        {
-            if (value is Object o) { writer.WriteValue(o == null ? null : o.name); return; }
-            var jo = JObject.FromObject(value, serializer);
-            jo.AddFirst(new JProperty("$type", value.GetType().FullName));
-            jo.WriteTo(writer);
-        }
+        public override bool CanWrite => false;
+        public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer) => throw new NotSupportedException();
     }
 }

@@ -1,7 +1,6 @@
 // Stand-in for UnityEngine.Time, Input, KeyCode, Application, Screen and Debug (Unity is not available here).
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 
 namespace UnityEngine;
@@ -10,35 +9,28 @@ namespace UnityEngine;
 public static class Time
 {
     internal const float c_Frame = 1f / 60f;
-    static float s_TimeScale = 1f;
     public static float deltaTime { get; private set; }
     public static float unscaledDeltaTime { get; private set; }
     public static float time { get; private set; }
     public static float unscaledTime { get; private set; }
     public static int frameCount { get; private set; }
-    public static float timeScale
-    {
-        get => s_TimeScale;
-        set => s_TimeScale = value >= 0 ? value : throw new ArgumentException("Time.timeScale can't be negative.");
-    }
-    internal static void Advance() { frameCount++; unscaledDeltaTime = c_Frame; deltaTime = c_Frame * s_TimeScale; time += deltaTime; unscaledTime += c_Frame; }
-    internal static void Reset() { s_TimeScale = 1f; deltaTime = unscaledDeltaTime = time = unscaledTime = 0; frameCount = 0; }
+    public static float timeScale { get; set; } = 1f;
+    internal static void Advance() { frameCount++; unscaledDeltaTime = c_Frame; deltaTime = c_Frame * timeScale; time += deltaTime; unscaledTime += c_Frame; }
+    internal static void Reset() { timeScale = 1f; deltaTime = unscaledDeltaTime = time = unscaledTime = 0; frameCount = 0; }
 }
 
 public static class Input
 {
-    static HashSet<KeyCode> s_Held = new(), s_Down = new(), s_Up = new();
+    static HashSet<KeyCode> s_Held = new(), s_Down = new();
     public static bool GetKey(KeyCode key) => s_Held.Contains(key);
     public static bool GetKeyDown(KeyCode key) => s_Down.Contains(key);
-    public static bool GetKeyUp(KeyCode key) => s_Up.Contains(key);
     internal static void Advance(ICollection<KeyCode> requested)
     {
         var held = new HashSet<KeyCode>(requested);
         s_Down = new HashSet<KeyCode>(held.Except(s_Held));
-        s_Up = new HashSet<KeyCode>(s_Held.Except(held));
         s_Held = held;
     }
-    internal static void Reset() { s_Held = new(); s_Down = new(); s_Up = new(); }
+    internal static void Reset() { s_Held = new(); s_Down = new(); }
 }
 
 public enum KeyCode
@@ -60,15 +52,13 @@ public enum KeyCode
 
 public static class Application
 {
-    public static int targetFrameRate { get; set; } = -1;
+    public static int targetFrameRate { get; set; }
     public static string persistentDataPath => Engine.PersistentDataPath;
-    public static bool isPlaying => true;
     public static void Quit()
     {
         Engine.QuitRequested = true;
         Engine.Print("[app] quit");
     }
-    internal static void Reset() => targetFrameRate = -1;
 }
 
 public struct Resolution
@@ -77,24 +67,19 @@ public struct Resolution
     public int height { get; set; }
 }
 
-public enum FullScreenMode { ExclusiveFullScreen, FullScreenWindow, MaximizedWindow, Windowed }
+public enum FullScreenMode { FullScreenWindow = 1 }
 
+/// <summary>Nothing is drawn: a resolution set is not shown anywhere.</summary>
 public static class Screen
 {
-    public static int width { get; private set; } = 1920;
-    public static int height { get; private set; } = 1080;
-    public static FullScreenMode fullScreenMode { get; set; } = FullScreenMode.FullScreenWindow;
     /// <summary>The monitor's resolution.</summary>
     public static Resolution currentResolution => new Resolution { width = 1920, height = 1080 };
-    public static void SetResolution(int width, int height, bool fullscreen) => SetResolution(width, height, fullscreen ? FullScreenMode.FullScreenWindow : FullScreenMode.Windowed);
-    public static void SetResolution(int width, int height, FullScreenMode mode) { Screen.width = width; Screen.height = height; fullScreenMode = mode; }
-    internal static void Reset() => SetResolution(1920, 1080, FullScreenMode.FullScreenWindow);
+    public static void SetResolution(int width, int height, bool fullscreen) { }
+    public static void SetResolution(int width, int height, FullScreenMode mode) { }
 }
 
 public static class Debug
 {
-    public static void Log(object message, Object context = null) => Engine.Print($"[log] {message}");
-    public static void LogWarning(object message, Object context = null) => Engine.Print($"[warning] {message}");
-    public static void LogError(object message, Object context = null) => Engine.Print($"[error] {message}");
-    public static void LogException(Exception exception, Object context = null) => Engine.ReportError(exception);
+    public static void LogWarning(object message) => Engine.Print($"[warning] {message}");
+    public static void LogException(Exception exception) => Engine.ReportError(exception);
 }

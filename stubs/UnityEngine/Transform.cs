@@ -24,7 +24,7 @@ public class Transform : Component, IEnumerable
         set => localRotation = m_Parent == null ? value : Quaternion.Inverse(m_Parent.rotation) * value;
     }
 
-    public Transform parent { get => m_Parent; set => SetParent(value); }
+    public Transform parent => m_Parent;
     public Transform root { get { var t = this; while (t.m_Parent != null) t = t.m_Parent; return t; } }
     public int childCount => m_Children.Count;
     public Transform GetChild(int index) => m_Children[index];

@@ -2,7 +2,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 
@@ -40,8 +39,8 @@ public class MasterDataOrderedDictionary<TRecord, TInterface> : IMasterDataOrder
     /// <summary>Loads the table from the resource at dataPath (e.g. "Data/Message") and registers it.</summary>
     protected static void InitializeImpl(string dataPath)
     {
-        var text = Resources.Load<TextAsset>(dataPath)?.text ?? throw new InvalidOperationException($"Master data '{dataPath}' was not found.");
-        var serializer = SerializedFieldContract.Serializer;
+        var text = Resources.Load<TextAsset>(dataPath).text;
+        var serializer = Serialization.Serializer;
         var constructor = typeof(TRecord).GetConstructors().OrderByDescending(c => c.GetParameters().Length).First();
         var table = new MasterDataOrderedDictionary<TRecord, TInterface>();
         var rows = new List<(int index, TRecord record)>();
@@ -53,10 +52,8 @@ public class MasterDataOrderedDictionary<TRecord, TInterface> : IMasterDataOrder
                 .ToArray();
             var record = (TRecord)constructor.Invoke(arguments);
             serializer.Populate(json.CreateReader(), record);
-            var id = (string)json["m_Id"];
-            if (id == null || !table.m_RecordsById.TryAdd(id, record))
-                throw new InvalidOperationException($"Master data '{dataPath}': missing or duplicate id '{id}'.");
-            rows.Add(((int?)json["m_Index"] ?? rows.Count, record));
+            table.m_RecordsById.Add((string)json["m_Id"], record);
+            rows.Add(((int)json["m_Index"], record));
         }
         table.m_Records.AddRange(rows.OrderBy(row => row.index).Select(row => (TInterface)row.record));
         ServiceLocator.Register<IMasterDataOrderedDictionary<TInterface>>(table);
