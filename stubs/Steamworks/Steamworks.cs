@@ -1,5 +1,4 @@
 // Stand-in for Steamworks.NET's user, stats and utils calls: a local sign-in that records achievements (Steam is not available here).
-using System;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -14,12 +13,12 @@ public struct CSteamID
 
 public static class SteamUser
 {
-    public static CSteamID GetSteamID() { SteamGuard.Check(); return new CSteamID(76561198000000001UL); }
+    public static CSteamID GetSteamID() => new CSteamID(76561198000000001UL);
 }
 
 public static class SteamUtils
 {
-    public static string GetSteamUILanguage() { SteamGuard.Check(); return "english"; }
+    public static string GetSteamUILanguage() => "english";
 }
 
 /// <summary>Achievements are recorded for the run and printed as "[steam]" lines.</summary>
@@ -28,18 +27,11 @@ public static class SteamUserStats
     static readonly HashSet<string> s_Achieved = new();
     static SteamUserStats() => Engine.Resetting += s_Achieved.Clear;
 
-    public static bool RequestCurrentStats() { SteamGuard.Check(); return true; }
+    public static bool RequestCurrentStats() => true;
     public static bool SetAchievement(string pchName)
     {
-        SteamGuard.Check();
         if (s_Achieved.Add(pchName)) Engine.Print($"[steam] achievement {pchName} unlocked");
         return true;
     }
-    public static bool GetAchievement(string pchName, out bool pbAchieved) { SteamGuard.Check(); pbAchieved = s_Achieved.Contains(pchName); return true; }
-    public static bool StoreStats() { SteamGuard.Check(); Engine.Print("[steam] stats stored"); return true; }
-}
-
-static class SteamGuard
-{
-    internal static void Check() { if (!SteamManager.Initialized) throw new InvalidOperationException("Steamworks is not initialized."); }
+    public static bool StoreStats() { Engine.Print("[steam] stats stored"); return true; }
 }

@@ -7,7 +7,7 @@ namespace TMPro;
 public class TMP_Text : MaskableGraphic
 {
     [SerializeField] protected string m_text = "";
-    public virtual string text { get => m_text; set => m_text = value ?? ""; }
+    public string text => m_text;
 }
 
 public class TextMeshProUGUI : TMP_Text { }

@@ -8,7 +8,6 @@ public static class ObservableTriggerExtensions
 {
     public static IObservable<Unit> UpdateAsObservable(this Component component) =>
         (component.GetComponent<ObservableUpdateTrigger>() ?? component.gameObject.AddComponent<ObservableUpdateTrigger>()).UpdateAsObservable();
-
 }
 
 public class ObservableUpdateTrigger : MonoBehaviour

@@ -8,20 +8,14 @@ using RxDisposables = System.Reactive.Disposables;
 
 namespace UniRx;
 
-[Serializable]
-public readonly struct Unit : IEquatable<Unit>
+public readonly struct Unit
 {
     public static readonly Unit Default = default;
-    public bool Equals(Unit other) => true;
-    public override bool Equals(object obj) => obj is Unit;
-    public override int GetHashCode() => 0;
-    public override string ToString() => "()";
 }
 
 public sealed class Subject<T> : Rx.ISubject<T>, IDisposable
 {
     readonly Rx.Subject<T> m_Inner = new();
-    public bool HasObservers => m_Inner.HasObservers;
     public void OnNext(T value) => m_Inner.OnNext(value);
     public void OnError(Exception error) => m_Inner.OnError(error);
     public void OnCompleted() => m_Inner.OnCompleted();
@@ -36,7 +30,6 @@ public sealed class AsyncSubject<T> : Rx.ISubject<T>, IDisposable
     public void OnError(Exception error) => m_Inner.OnError(error);
     public void OnCompleted() => m_Inner.OnCompleted();
     public IDisposable Subscribe(IObserver<T> observer) => m_Inner.Subscribe(observer);
-    public Rx.AsyncSubject<T> GetAwaiter() => m_Inner;
     public void Dispose() => m_Inner.Dispose();
 }
 
@@ -55,7 +48,6 @@ public class ReactiveProperty<T> : IReadOnlyReactiveProperty<T>, IDisposable
     }
     public IDisposable Subscribe(IObserver<T> observer) => m_Subject.Subscribe(observer);
     public void Dispose() { m_Subject.OnCompleted(); m_Subject.Dispose(); }
-    public override string ToString() => Value?.ToString() ?? "null";
 }
 
 public sealed class CompositeDisposable : ICollection<IDisposable>, IDisposable
@@ -83,6 +75,5 @@ public sealed class CancellationDisposable : IDisposable
 
 public static class Disposable
 {
-    public static readonly IDisposable Empty = RxDisposables.Disposable.Empty;
     public static IDisposable Create(Action disposeAction) => RxDisposables.Disposable.Create(disposeAction);
 }

@@ -9,11 +9,7 @@ using UnityEngine;
 
 namespace Cysharp.Threading.Tasks;
 
-public enum PlayerLoopTiming
-{
-    Initialization, LastInitialization, EarlyUpdate, LastEarlyUpdate, FixedUpdate, LastFixedUpdate, PreUpdate, LastPreUpdate,
-    Update, LastUpdate, PreLateUpdate, LastPreLateUpdate, PostLateUpdate, LastPostLateUpdate, TimeUpdate, LastTimeUpdate,
-}
+public enum PlayerLoopTiming { Update }
 
 [AsyncMethodBuilder(typeof(AsyncUniTaskMethodBuilder))]
 public readonly struct UniTask
@@ -27,7 +23,6 @@ public readonly struct UniTask
     /// <summary>Completes once the condition holds, checked every frame after Update; cancelling throws OperationCanceledException.</summary>
     internal static UniTask When(Func<bool> ready, CancellationToken cancellationToken)
     {
-        if (cancellationToken.IsCancellationRequested) return new UniTask(Task.FromCanceled(cancellationToken));
         var source = new TaskCompletionSource<bool>();
         CancellationTokenRegistration registration = default;
         var wait = Engine.When(ready, () => { registration.Dispose(); source.TrySetResult(true); });
@@ -42,7 +37,6 @@ public readonly struct UniTask
         return When(() => Time.frameCount >= frame, cancellationToken);
     }
     public static UniTask WhenAll(IEnumerable<UniTask> tasks) => new UniTask(Task.WhenAll(tasks.Select(t => t.AsTask())));
-    public static UniTask WhenAll(params UniTask[] tasks) => WhenAll((IEnumerable<UniTask>)tasks);
     public static void Void(Func<CancellationToken, UniTaskVoid> asyncAction, CancellationToken cancellationToken) => asyncAction(cancellationToken);
 }
 
@@ -53,16 +47,11 @@ public readonly struct UniTask<T>
     public UniTask(Task<T> task) => m_Task = task;
     public Task<T> AsTask() => m_Task ?? Task.FromResult(default(T));
     public TaskAwaiter<T> GetAwaiter() => AsTask().GetAwaiter();
-    public UniTask AsUniTask() => new UniTask(AsTask());
-    public static implicit operator UniTask(UniTask<T> task) => task.AsUniTask();
 }
 
 /// <summary>A fire-and-forget async method: what it throws is reported to the engine.</summary>
 [AsyncMethodBuilder(typeof(AsyncUniTaskVoidMethodBuilder))]
-public readonly struct UniTaskVoid
-{
-    public void Forget() { }
-}
+public readonly struct UniTaskVoid { }
 
 public static class Progress
 {

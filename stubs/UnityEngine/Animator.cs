@@ -97,7 +97,6 @@ public struct AnimatorStateInfo
     public float normalizedTime { get; }
     public float length { get; }
     public bool IsName(string name) => m_Name != null && (name == m_Name || name == "Base Layer." + m_Name);
-    public override string ToString() => m_Name ?? "(idle)";
 }
 
 public abstract class StateMachineBehaviour : ScriptableObject

@@ -14,7 +14,6 @@ public class Object
     string m_Name = "";
 
     public virtual string name { get => m_Name; set => m_Name = value; }
-    public override string ToString() => $"{name} ({GetType().FullName})";
     public override bool Equals(object other) => other is Object o ? this == o : other == null && m_Destroyed;
     public override int GetHashCode() => m_Id;
     static bool IsNull(Object o) => o is null || o.m_Destroyed;
