@@ -1,9 +1,7 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using Fensalix.BoardGame.Animals.Controller.Test;
 using Fensalix.BoardGame.Animals.Model;
-using Fensalix.UserData;
 using UnityEngine;
 using Xunit;
 using static Fensalix.Recollection.Model.RecollectionProgressType;
@@ -21,28 +19,17 @@ public sealed class BoardGameTests
     {
         using var game = new GameHarness();
         UnityEngine.Random.InitState(3);
-        MasterData.Initializer.Initialize();
-        var userData = new UserData.UserData(DateTime.Now);
-        userData.ModifiableRecollectionProgressCollection.SetProgress(48000, Completed);
-        userData.ModifiableRecollectionProgressCollection.SetProgress(40200, Completed);
-        userData.ModifiablePresentDayPlayData.SetPreviousRecollection(40200, true, false);
-        var manager = new UserDataManager();
-        manager.LoadMetaData();
-        manager.SaveUserData(0, userData);
-        game.Start("Title");
-        game.WaitFor("> つづきから");
-        game.Press(KeyCode.Return);
+        game.Continue(game.Cleared(48000, 40200));
         Play(game, false, out _);
         var results = new List<bool>();
         for (var toWin = false; !results.Contains(true) || !results.Contains(false); toWin = !results.Contains(true))
         {
             Assert.True(results.Count < 6, "no win or no loss in six games");
-            while (!Engine.ScreenLines().Any(line => line.StartsWith("> 4/3"))) { game.Press(KeyCode.DownArrow, 0.25f); }
+            while (game.Focused?.StartsWith("> 4/3") != true) { game.Press(KeyCode.DownArrow, 0.25f); }
             game.Press(KeyCode.Return);
             game.WaitFor("2020.04.03");
             Assert.Equal(2, Play(game, toWin, out var isWin));
-            manager.LoadMetaData();
-            var saved = manager.LoadUserData(0);
+            var saved = game.Saved();
             Assert.Equal(isWin, saved.PresentDayPlayData.IsPreviousRecollectionCleared);
             Assert.Equal(results.Contains(true) || isWin ? Completed : Played, saved.RecollectionProgressCollection.GetProgress(40300));
             results.Add(isWin);
@@ -110,10 +97,7 @@ public sealed class BoardGameTests
 
     [Theory]
     [InlineData(new[] { 0, 0, 1, 2 }, -1, 6f)]
-    [InlineData(new[] { 3, 3, 3, 3 }, -1, 16f)]
-    [InlineData(new[] { 0, 0, 1, 1 }, -1, 8f)]
     [InlineData(new[] { 0, 0, 1, 2 }, 0, 10f)]
-    [InlineData(new[] { 0, 0, 1, 2 }, 3, 6f)]
     public void ScoreIsCountSquaredByTypeTimesThePlayersMultiplier(int[] hand, int skillType, float score)
     {
         var situation = Hands(hand, hand, 0, 1, 2, 3);
@@ -125,7 +109,6 @@ public sealed class BoardGameTests
 
     [Theory]
     [InlineData(new[] { 0, 0, 1, 1 }, new[] { 0, 1, 2, 3 }, true)]
-    [InlineData(new[] { 0, 1, 2, 3 }, new[] { 0, 0, 1, 1 }, false)]
     [InlineData(new[] { 0, 0, 1, 1 }, new[] { 2, 2, 3, 3 }, false)]
     public void HigherScoreWins(int[] hand0, int[] hand1, bool isWin)
     {

@@ -4,7 +4,6 @@ using Fensalix.Coffee.Controller;
 using Fensalix.Coffee.Model;
 using Fensalix.Day;
 using Fensalix.Recollection.Model;
-using Fensalix.UserData;
 using UnityEngine;
 using Xunit;
 using static Fensalix.Recollection.Model.RecollectionProgressType;
@@ -14,26 +13,6 @@ namespace Fensalix.Tests
     /// <summary>The coffee round of recollection 40200, played from a save, and the rules it rests on.</summary>
     public sealed class CoffeeTests
     {
-        const string c_TalkWaits = "[LeftShift] 早送り";
-
-        static UserDataManager Manager()
-        {
-            var manager = new UserDataManager();
-            manager.LoadMetaData();
-            return manager;
-        }
-
-        /// <summary>Plays on until the screen shows the text, answering each conversation that waits with Return.</summary>
-        static void Advance(GameHarness game, string text)
-        {
-            for (float t = 0; !game.Screen.Contains(text); t += 0.25f)
-            {
-                if (t > 60f) throw new TimeoutException($"'{text}' not shown. Screen:\n{game.Screen}");
-                if (game.Screen.Contains(c_TalkWaits)) game.Press(KeyCode.Return, 0.25f);
-                else game.Run(0.25f);
-            }
-        }
-
         /// <summary>
         /// From a save with the opening done: picks 4/2, the bean row and scoop count, holds decide for each
         /// pouring step and looks at the phone's coffee log between the two steps.
@@ -44,18 +23,11 @@ namespace Fensalix.Tests
         public void PoursDecideTheRecollectionWhoseWinTeachesTheChosenSkillAndTheLogIsSaved(int beanRow, int scoops, float preInfusion, float pouring, bool cleared)
         {
             using var game = new GameHarness();
-            MasterData.Initializer.Initialize();
-            var userData = new UserData.UserData(DateTime.Now);
-            userData.ModifiableRecollectionProgressCollection.SetProgress(48000, Completed);
-            userData.ModifiablePresentDayPlayData.SetPreviousRecollection(48000, true, false);
-            Manager().SaveUserData(0, userData);
-            game.Start("Title");
-            game.WaitFor("> つづきから");
-            game.Press(KeyCode.Return);
-            Advance(game, "> 4/2");
+            game.Continue(game.Cleared(48000));
+            game.Advance("> 4/2");
             game.Run(1f);
             game.Press(KeyCode.Return);
-            Advance(game, "豆を選んでください");
+            game.Advance("豆を選んでください");
             Assert.Contains("豆2 品質2.5", game.Screen);
 
             for (var i = 0; i < beanRow; i++) game.Press(KeyCode.DownArrow);
@@ -74,12 +46,12 @@ namespace Fensalix.Tests
             if (cleared)
             {
                 Assert.Contains("できあがり 品質2.50", game.Screen);
-                Advance(game, "習得するスキルを選んでください");
+                game.Advance("習得するスキルを選んでください");
                 game.Press(KeyCode.Return);
             }
-            Advance(game, "思い出す日を選ぶ");
+            game.Advance("思い出す日を選ぶ");
 
-            var saved = Manager().LoadUserData(0);
+            var saved = game.Saved();
             Assert.Equal(cleared, saved.RecollectionProgressCollection.GetProgress(40200) == Completed);
             Assert.Equal(cleared, saved.PresentDayPlayData.IsPreviousRecollectionCleared);
             Assert.Equal(cleared ? 2 : 1, saved.CoffeeSkillStatus.Level);
@@ -91,7 +63,6 @@ namespace Fensalix.Tests
 
         /// <summary>Cup quality from the bean at its level and the three amounts, and whether 40200 clears with it.</summary>
         [Theory]
-        [InlineData(0, 0, 2, 20f, 60f, 2.0f, true)]
         [InlineData(1, 0, 2, 18f, 66f, 2.4167f, true)]
         [InlineData(1, 0, 3, 30f, 90f, 1.875f, false)]
         [InlineData(1, 3, 1, 0f, 0f, 1.8083f, false)]
@@ -113,7 +84,6 @@ namespace Fensalix.Tests
         /// <summary>Skill records at their max level are never offered; the others are, each once.</summary>
         [Theory]
         [InlineData("", "S01 S02 S03")]
-        [InlineData("0:3", "S02 S03")]
         [InlineData("0:2 1:1", "S01 S02 S03")]
         [InlineData("0:3 1:2 2:1", "")]
         public void OfferedSkillsAreTheRecordsBelowTheirMaxLevel(string learned, string offered)

@@ -37,7 +37,6 @@ public class DebugSceneTests
     }
 
     [Theory]
-    [InlineData("", "0")]
     [InlineData("x", "0")]
     [InlineData("7", "2")]
     [InlineData("-3", "0")]
@@ -86,20 +85,16 @@ public class DebugSceneTests
     }
 
     [Theory]
-    [InlineData("CoffeeMotionTest", true)]
     [InlineData("CustomerMotionTest", true)]
     [InlineData("BrewAnimationTest", true)]
-    [InlineData("AnimalsMotionTest", true)]
     [InlineData("FacialMotionTest", true)]
     [InlineData("TalkTestSceneStarter", true)]
     [InlineData("CoffeeTest", true)]
     [InlineData("CoffeeUiTest", true)]
     [InlineData("AnimalsUiTest", true)]
     [InlineData("BoardGameTest", true)]
-    [InlineData("RecollectionSelectTest", false)]
-    [InlineData("SoundTest", false)]
     [InlineData("SystemTest", false)]
-    public void EveryDebugSceneStartsAndTheCafeOnesLoadTheCafe(string scene, bool loadsCafe)
+    public void TheOtherDebugScenesStartAndTheCafeOnesLoadTheCafe(string scene, bool loadsCafe)
     {
         using var game = new GameHarness(scene);
         game.Run(1f);

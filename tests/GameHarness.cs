@@ -4,7 +4,10 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using Fensalix.UserData;
+using Fensalix.UserData.Model;
 using UnityEngine;
+using static Fensalix.Recollection.Model.RecollectionProgressType;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
 
@@ -14,7 +17,7 @@ namespace Fensalix.Tests;
 /// A fresh game per test: engine reset, game statics back to their first values, an empty save folder,
 /// the player's scenes registered. Every step fails the test on an exception the game threw.
 /// </summary>
-public sealed class GameHarness : IDisposable
+internal sealed class GameHarness : IDisposable
 {
     public string DataPath { get; }
     public string Screen => Engine.ScreenText();
@@ -56,12 +59,68 @@ public sealed class GameHarness : IDisposable
         if (!shown) throw new TimeoutException($"'{text}' not shown within {maxSeconds}s. Screen:\n{Screen}");
     }
 
+    /// <summary>Plays on until the screen shows the text, answering each conversation that waits for input with decide.</summary>
+    public void Advance(string text, float maxSeconds = 120f)
+    {
+        for (float t = 0; !Screen.Contains(text); t += 0.25f)
+        {
+            if (t > maxSeconds) throw new TimeoutException($"'{text}' not shown within {maxSeconds}s. Screen:\n{Screen}");
+            if (Screen.Contains("[LeftShift] ")) Press(KeyCode.Return, 0.25f);
+            else Run(0.25f);
+        }
+    }
+
+    /// <summary>Starts Main directly and decides the opening recollection in the select phone; its conversation then waits for input.</summary>
+    public void StartConversation()
+    {
+        Start("Main");
+        WaitFor("思い出す日を選ぶ");
+        Press(KeyCode.Return);
+        WaitFor("[LeftShift] ");
+    }
+
+    /// <summary>The focused menu row, or null.</summary>
+    public string Focused => Engine.ScreenLines().FirstOrDefault(line => line.StartsWith("> "));
+
+    /// <summary>The lines under a title line, e.g. the rows of an open phone screen.</summary>
+    public string[] Rows(string title) => Engine.ScreenLines().SkipWhile(line => line != title).Skip(1).ToArray();
+
+    /// <summary>User data as a play leaves it: these recollections completed, the last one the previous one, cleared.</summary>
+    public UserData.UserData Cleared(params int[] completed)
+    {
+        MasterData.Initializer.Initialize();
+        var data = new UserData.UserData(DateTime.Now);
+        foreach (var id in completed) data.ModifiableRecollectionProgressCollection.SetProgress(id, Completed);
+        data.ModifiablePresentDayPlayData.SetPreviousRecollection(completed[^1], true, false);
+        return data;
+    }
+
+    /// <summary>Saves to the slot through the game's own manager.</summary>
+    public void Save(int slot, IUserData data) => Manager().SaveUserData(slot, data);
+
+    /// <summary>The slot's data as the game loads it.</summary>
+    public IUserData Saved(int slot = 0) => Manager().LoadUserData(slot);
+
+    static UserDataManager Manager()
+    {
+        var manager = new UserDataManager();
+        manager.LoadMetaData();
+        return manager;
+    }
+
+    /// <summary>Saves the data in slot 0, starts the title and continues it.</summary>
+    public void Continue(IUserData data)
+    {
+        Save(0, data);
+        Start("Title");
+        WaitFor("> ");
+        Press(KeyCode.Return);
+    }
+
     public void ThrowOnErrors()
     {
         if (Engine.Errors.Count > 0) throw new AggregateException("The game threw:", Engine.Errors);
     }
-
-    public string ReadSave(string relativePath) => File.ReadAllText(Path.Combine(DataPath, relativePath));
 
     public void Dispose()
     {

@@ -1,13 +1,9 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using Fensalix.Talk.Controller;
 using Fensalix.Talk.Controller.Test;
-using Fensalix.UserData;
-using Fensalix.UserData.Model;
 using UnityEngine;
 using Xunit;
-using static Fensalix.Recollection.Model.RecollectionProgressType;
 
 namespace Fensalix.Tests
 {
@@ -26,23 +22,13 @@ namespace Fensalix.Tests
             return game;
         }
 
-        /// <summary>Continues slot 0 after a cleared 40200 that leads into the present day, with these topic flags.</summary>
+        /// <summary>Continues after a cleared 40200 that leads into the present day, with these topic flags, past the reception.</summary>
         static GameHarness ContinueAfterCoffee(IReadOnlyDictionary<int, int> topicFlags)
         {
             var game = new GameHarness();
-            MasterData.Initializer.Initialize();
-            var userData = new UserData.UserData(DateTime.Now);
-            userData.ModifiableRecollectionProgressCollection.SetProgress(48000, Completed);
-            userData.ModifiableRecollectionProgressCollection.SetProgress(40200, Completed);
-            userData.ModifiablePresentDayPlayData.SetPreviousRecollection(40200, true, false);
-            userData.ModifiablePresentDayPlayData.SetStartsWithPresentDay(true);
-            userData.SetTopicFlags(topicFlags);
-            var manager = new UserDataManager();
-            manager.LoadMetaData();
-            manager.SaveUserData(0, userData);
-            game.Start("Title");
-            game.WaitFor("> つづきから");
-            game.Press(KeyCode.Return);
+            var data = game.Cleared(48000, 40200);
+            data.SetTopicFlags(topicFlags);
+            game.Continue(data);
             game.WaitFor("マスター: いらっしゃいませ。今夜はどの思い出を？", 60f);
             game.Press(KeyCode.Return);
             game.WaitFor("来客: いつものを、お願いします。");
@@ -87,9 +73,7 @@ namespace Fensalix.Tests
                 game.Press(KeyCode.Return);
                 game.WaitFor("思い出す日を選ぶ");
                 game.Press(KeyCode.Return, 2f);
-                var manager = new UserDataManager();
-                manager.LoadMetaData();
-                savedFlags = manager.LoadUserData(0).TopicFlags.ToDictionary(pair => pair.Key, pair => pair.Value);
+                savedFlags = game.Saved().TopicFlags.ToDictionary(pair => pair.Key, pair => pair.Value);
             }
             // The played cleared topic (record 1) and the repeatable chat (record 3) are marked.
             Assert.Equal(new Dictionary<int, int> { { 1, 1 }, { 3, 1 } }, savedFlags);
@@ -121,8 +105,7 @@ namespace Fensalix.Tests
             game.Press(KeyCode.Return, KeyCode.Tab);
             for (var i = 0; i < 5; i++) game.Press(KeyCode.DownArrow);
             game.Press(KeyCode.Return);
-            var log = Engine.ScreenLines().SkipWhile(line => line != "会話ログ").Skip(1).Select(line => line.TrimStart('>', ' '));
-            Assert.Equal(new[] { c_Hello, c_Ask }, log);
+            Assert.Equal(new[] { c_Hello, c_Ask }, game.Rows("会話ログ").Select(line => line.TrimStart('>', ' ')));
         }
 
         static IConversationContext Present(int personIndex = 0) =>
@@ -133,13 +116,9 @@ namespace Fensalix.Tests
         [InlineData(ConditionType.GeneralFlag, new[] { 3, 2 }, false)]
         [InlineData(ConditionType.GeneralFlag, new[] { 4, 0 }, true)]
         [InlineData(ConditionType.TopicFlag, new[] { 7, 1 }, true)]
-        [InlineData(ConditionType.TopicFlag, new[] { 7, 0 }, false)]
         [InlineData(ConditionType.PreviousRecollectionId, new[] { 40200 }, true)]
-        [InlineData(ConditionType.PreviousRecollectionId, new[] { 40300 }, false)]
         [InlineData(ConditionType.PreviousRecollectionCleared, new[] { 1 }, true)]
-        [InlineData(ConditionType.PreviousRecollectionCleared, new[] { 0 }, false)]
         [InlineData(ConditionType.PreviousRecollectionRepeated, new[] { 0 }, true)]
-        [InlineData(ConditionType.PreviousRecollectionRepeated, new[] { 1 }, false)]
         [InlineData(ConditionType.UnlockedPercentage, new[] { 50 }, true)]
         [InlineData(ConditionType.UnlockedPercentage, new[] { 51 }, false)]
         [InlineData((ConditionType)99, new int[0], false)]

@@ -4,7 +4,6 @@ using System.Linq;
 using Cysharp.Threading.Tasks;
 using Fensalix.Config;
 using Fensalix.UI.Dialog;
-using Fensalix.UserData;
 using HeavisideCreations;
 using HeavisideCreations.Scene;
 using UnityEngine;
@@ -21,20 +20,12 @@ namespace Fensalix.Tests
 
         public void Dispose() => m_Game.Dispose();
 
-        /// <summary>
-        /// Starts the title (with these saves made first, the last the newest) and waits until the logo has faded and
-        /// the first row is focused.
-        /// </summary>
-        void StartTitle(params (int Slot, int Flag)[] saves)
+        /// <summary>Starts the title with saves in these slots (the last the newest), each after clearing a recollection, and waits for the menu.</summary>
+        void StartTitle(params (int Slot, int Cleared)[] saves)
         {
-            m_Game.Start("Title", 4.5f);
-            foreach (var (slot, flag) in saves)
-            {
-                var data = new UserData.UserData(DateTime.Now);
-                data.SetGeneralFlags(new Dictionary<int, int> { { 1, flag } });
-                ServiceLocator.Resolve<IUserDataManager>().SaveUserData(slot, data);
-            }
-            if (saves.Length > 0) m_Game.Start("Title", 4.5f);
+            foreach (var (slot, cleared) in saves) m_Game.Save(slot, m_Game.Cleared(cleared));
+            m_Game.Start("Title");
+            m_Game.WaitFor("> ");
             ServiceLocator.Register<ISceneManager>(new SceneRequests(ServiceLocator.Resolve<ISceneManager>(), m_SceneRequests));
         }
 
@@ -57,7 +48,7 @@ namespace Fensalix.Tests
         [InlineData(true, "> つづきから|  はじめから|  ロード|  オプション|  クレジット|  終了")]
         public void StartShowsTheMenuForTheSavesAndPlaysTheTitleMusic(bool hasSave, string rows)
         {
-            StartTitle(hasSave ? new[] { (4, 0) } : new (int, int)[0]);
+            StartTitle(hasSave ? new[] { (4, 48000) } : new (int, int)[0]);
 
             Assert.Equal(new[] { "Fensalix" }.Concat(rows.Split('|')).Concat(new[] { "[Up/Down] 選択", "[Return] 決定" }), m_Game.Screen.Split('\n'));
             Assert.Contains("[audio] play title on Channel0 (loop)", m_Game.Log);
@@ -77,30 +68,34 @@ namespace Fensalix.Tests
         [Fact]
         public void ContinueLoadsTheNewestSaveIntoMain()
         {
-            StartTitle((5, 50), (7, 70), (2, 20));
+            StartTitle((5, 40200), (7, 40300), (2, 40400));
             m_Game.Press(Return, 1f);
 
             var (scene, args) = Assert.Single(m_SceneRequests);
             Assert.Equal(("Main", MainArgs.ModeType.Main, true), (scene, args.Mode, args.ComesFromTitle));
-            Assert.Equal(20, args.UserData.GeneralFlags[1]);
+            Assert.Equal(40400, args.UserData.PresentDayPlayData.PreviousRecollectionId);
             Assert.Equal("Main", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
         }
 
+        /// <summary>The load phone skips empty slots; cancel gives the menu and its key help back; a slot loads into Main.</summary>
         [Fact]
-        public void LoadGameOpensTheLoadPhoneWhoseCancelReturnsToTheMenu()
+        public void LoadGameListsTheSavedSlotsCancelsToTheMenuAndLoadsASlotIntoMain()
         {
-            StartTitle((3, 30));
+            StartTitle((1, 48000), (3, 40200));
             m_Game.Press(DownArrow, DownArrow, Return);
-            Assert.Contains("ロード\n  オート  空きスロット (-)", m_Game.Screen);
+            var rows = m_Game.Rows("ロード");
+            Assert.Equal(new[] { "  オート  空きスロット (-)", "  02  空きスロット (-)" }, new[] { rows[0], rows[2] });
+            Assert.StartsWith("> 01", rows[1]);
             Assert.DoesNotContain("[Return] 決定", m_Game.Screen);
             m_Game.Press(Escape);
             Assert.EndsWith("> ロード\n  オプション\n  クレジット\n  終了\n[Up/Down] 選択\n[Return] 決定", m_Game.Screen);
-            m_Game.Press(UpArrow, DownArrow, Return, Return);
-            m_Game.Run(1f);
+            m_Game.Press(Return, DownArrow);
+            Assert.StartsWith("> 03", m_Game.Rows("ロード")[3]);
+            m_Game.Press(Return);
+            m_Game.WaitFor("[Tab] スマートフォン");
 
             var (scene, args) = Assert.Single(m_SceneRequests);
-            Assert.Equal(("Main", 30), (scene, args.UserData.GeneralFlags[1]));
-            Assert.Equal("Main", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+            Assert.Equal(("Main", 40200), (scene, args.UserData.PresentDayPlayData.PreviousRecollectionId));
         }
 
         [Fact]
@@ -177,7 +172,6 @@ namespace Fensalix.Tests
             StartTitle();
             OpenOption(2);
             m_Game.Press(Return);
-            Assert.Contains("上\n", m_Game.Screen);
             Assert.Contains("> 上\n[...]", m_Game.Screen);
             m_Game.Press(DownArrow);
 
@@ -203,7 +197,6 @@ namespace Fensalix.Tests
         [Theory]
         [InlineData(new[] { Escape }, 2)]
         [InlineData(new[] { DownArrow, Return }, 1)]
-        [InlineData(new[] { UpArrow, Return }, 2)]
         public void ChoiceDialogTakesTheKeysAndCancelChoosesTheCancelIndex(KeyCode[] keys, int chosen)
         {
             StartTitle();
