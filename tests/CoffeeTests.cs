@@ -4,6 +4,9 @@ using Fensalix.Coffee.Controller;
 using Fensalix.Coffee.Model;
 using Fensalix.Day;
 using Fensalix.Recollection.Model;
+using Fensalix.UserData.Model;
+using HeavisideCreations;
+using HeavisideCreations.Message;
 using UnityEngine;
 using Xunit;
 using static Fensalix.Recollection.Model.RecollectionProgressType;
@@ -43,10 +46,12 @@ namespace Fensalix.Tests
             game.Press(KeyCode.Escape, KeyCode.Escape);
             game.Hold(KeyCode.Return, pouring);
             game.WaitFor("Cup: coffee");
+            var chosen = new string[0];
             if (cleared)
             {
                 Assert.Contains("できあがり 品質2.50", game.Screen);
                 game.Advance("習得するスキルを選んでください");
+                chosen = new[] { game.Focused.Substring(2).Split(':')[0] };
                 game.Press(KeyCode.Return);
             }
             game.Advance("思い出す日を選ぶ");
@@ -55,7 +60,9 @@ namespace Fensalix.Tests
             Assert.Equal(cleared, saved.RecollectionProgressCollection.GetProgress(40200) == Completed);
             Assert.Equal(cleared, saved.PresentDayPlayData.IsPreviousRecollectionCleared);
             Assert.Equal(cleared ? 2 : 1, saved.CoffeeSkillStatus.Level);
-            Assert.Equal(cleared ? 1 : 0, saved.CoffeeSkillStatus.SkillLevels.Values.Sum());
+            Assert.Equal(chosen, saved.GetEnableSkillRecords()
+                .Select(p => ServiceLocator.Resolve<IMessageManager>().Get($"MID_COFFEE_SKILL_NAME_{p.Record.Id}_{p.Level}")));
+            Assert.Equal(chosen.Length, saved.CoffeeSkillStatus.SkillLevels.Values.Sum());
             var log = saved.CoffeeLogs.Single();
             Assert.Equal((beanRow, scoops), (log.CoffeeBeanIndex, log.ScoopedAmount));
             Assert.Equal(pouring, log.PouringResult.ElapsedTime * log.PouringResult.WaterAmountAverage / 10f, 1);
