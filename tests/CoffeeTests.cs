@@ -28,7 +28,6 @@ namespace Fensalix.Tests
             using var game = new GameHarness();
             game.Continue(game.Cleared(48000));
             game.Advance("> 4/2");
-            game.Run(1f);
             game.Press(KeyCode.Return);
             game.Advance("豆を選んでください");
             Assert.Contains("豆2 品質2.5", game.Screen);

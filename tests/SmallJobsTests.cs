@@ -108,7 +108,6 @@ namespace Fensalix.Tests
         {
             using var game = Continue(true, new[] { 48000 }, learned);
             game.Advance("> 4/2");
-            game.Run(1f);
             game.Press(KeyCode.Return);
             game.Advance("Choose the beans");
             game.Press(KeyCode.DownArrow, KeyCode.Return, KeyCode.DownArrow, KeyCode.Return);
