@@ -2,7 +2,6 @@
 using System;
 using System.Collections.Generic;
 using HeavisideCreations.MasterData;
-using UniRx;
 
 namespace HeavisideCreations;
 
@@ -22,11 +21,7 @@ public static class ServiceLocator
         });
     }
 
-    public static T Resolve<T>()
-    {
-        if (TryResolve(out T service)) return service;
-        throw new InvalidOperationException($"ServiceLocator: nothing is registered for {typeof(T).FullName}.");
-    }
+    public static T Resolve<T>() => (T)s_Services[typeof(T)];
 
     internal static bool TryResolve<T>(out T service)
     {

@@ -12,9 +12,5 @@ public sealed class InputFacilitator : MonoBehaviour
 
     public void Initialize(IInputDeviceController controller) => m_Controller = controller;
 
-    private void Update()
-    {
-        if (m_Controller == null) return;
-        InputtableFactory.Dispatch(m_Controller.Poll(), UnityEngine.Time.deltaTime, UnityEngine.Time.unscaledDeltaTime);
-    }
+    private void Update() => InputtableFactory.Dispatch(m_Controller.Poll(), UnityEngine.Time.deltaTime, UnityEngine.Time.unscaledDeltaTime);
 }

@@ -69,8 +69,7 @@ public abstract class SoundPlayerBase : MonoBehaviourEx
 
     private bool TryGetSource(string id, out AudioSource source)
     {
-        source = null;
-        if (m_AudioSources != null && m_AudioSources.TryGetValue(id, out source)) return true;
+        if (m_AudioSources.TryGetValue(id, out source)) return true;
         Debug.LogWarning($"No sound effect source named '{id}'.");
         return false;
     }

@@ -88,9 +88,7 @@ public sealed class AsyncState : IState
     private async UniTask RunAsync()
     {
         try { await m_Task(m_Cancellation.Token); }
-        catch (OperationCanceledException) { }
-        catch (Exception e) { UnityEngine.Debug.LogException(e); }
-        IsFinished = true;
+        finally { IsFinished = true; }
     }
 
     public void Dispose() => m_Cancellation.Cancel();

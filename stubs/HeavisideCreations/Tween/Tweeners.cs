@@ -20,10 +20,7 @@ public abstract class TweenerBase : PausableBehaviour
 /// <summary>Fades the CanvasGroup of its object.</summary>
 public sealed class AlphaTweener : TweenerBase
 {
-    [SerializeField] private CanvasGroup m_CanvasGroup;
-
-    private CanvasGroup Group => m_CanvasGroup != null ? m_CanvasGroup
-        : m_CanvasGroup = GetComponent<CanvasGroup>() ?? gameObject.AddComponent<CanvasGroup>();
+    private CanvasGroup Group => GetComponent<CanvasGroup>() ?? gameObject.AddComponent<CanvasGroup>();
 
     public void SetAlpha(float alpha) => Group.alpha = alpha;
 

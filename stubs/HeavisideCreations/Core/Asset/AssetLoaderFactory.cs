@@ -19,18 +19,14 @@ public static class AssetLoaderFactory
     /// <summary>Loads from Resources; the work completes at once.</summary>
     private sealed class ResourcesAssetLoader : IAssetLoader
     {
-        private static T Load<T>(string address) where T : Object =>
-            Resources.Load<T>(address) ?? throw new InvalidOperationException($"No asset at address '{address}'.");
-
-        public async UniTask<IDisposableAsset<GameObject>> InstantiateAsync(string address, Transform parent = null, bool instantiateInWorldSpace = false,
-                                                                            CancellationToken cancellationToken = default)
+        public async UniTask<IDisposableAsset<GameObject>> InstantiateAsync(string address, Transform parent, bool instantiateInWorldSpace, CancellationToken cancellationToken)
         {
-            var instance = Object.Instantiate(Load<GameObject>(address), parent);
+            var instance = Object.Instantiate(Resources.Load<GameObject>(address), parent);
             return new DisposableAsset<GameObject>(instance, () => Object.Destroy(instance));
         }
 
         public async UniTask<IDisposableAsset<T>> LoadAssetAsync<T>(string address, CancellationToken cancellationToken) where T : Object =>
-            new DisposableAsset<T>(Load<T>(address), null);
+            new DisposableAsset<T>(Resources.Load<T>(address), null);
     }
 
     private sealed class DisposableAsset<T> : IDisposableAsset<T>
@@ -67,13 +63,13 @@ public static class AssetLoaderFactory
             for (var i = 0; i < m_Tasks.Count; i++)
             {
                 m_Assets.Add(await m_Tasks[i].LoadAsync(loader));
-                loadedCount?.Report(i + 1);
+                loadedCount.Report(i + 1);
             }
         }
 
         public void Dispose()
         {
-            foreach (var asset in m_Assets) asset?.Dispose();
+            foreach (var asset in m_Assets) asset.Dispose();
             m_Assets.Clear();
         }
     }
@@ -94,7 +90,7 @@ public static class AssetLoaderFactory
         {
             await m_First.PreloadAssetAsync(loader, loadedCount);
             var offset = m_First.PreloadAssetCount;
-            await m_Second.PreloadAssetAsync(loader, Cysharp.Threading.Tasks.Progress.Create<int>(count => loadedCount?.Report(offset + count)));
+            await m_Second.PreloadAssetAsync(loader, Cysharp.Threading.Tasks.Progress.Create<int>(count => loadedCount.Report(offset + count)));
         }
     }
 }
@@ -103,21 +99,12 @@ public static class PreloadTaskFactory
 {
     public static IPreloadTask Create<T>(string address) where T : Object => new PreloadTask<T>(address);
 
-    /// <summary>A missing asset is reported as a warning and skipped, so a scene still starts.</summary>
     private sealed class PreloadTask<T> : IPreloadTask where T : Object
     {
         private readonly string m_Address;
 
         public PreloadTask(string address) { m_Address = address; }
 
-        public async UniTask<IDisposable> LoadAsync(IAssetLoader loader)
-        {
-            try { return await loader.LoadAssetAsync<T>(m_Address, CancellationToken.None); }
-            catch (InvalidOperationException e)
-            {
-                Debug.LogWarning($"Preload skipped: {e.Message}");
-                return null;
-            }
-        }
+        public async UniTask<IDisposable> LoadAsync(IAssetLoader loader) => await loader.LoadAssetAsync<T>(m_Address, CancellationToken.None);
     }
 }

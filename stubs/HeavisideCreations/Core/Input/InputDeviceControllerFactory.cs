@@ -58,13 +58,12 @@ public static class InputDeviceControllerFactory
         {
             for (var i = 0; i < m_Keyboard.Length; i++)
             {
-                m_Keyboard[i] = m_GetKeyBindConfig?.Invoke(DeviceInputType.Keyboard, i) ?? GetDefaultKeyboardBindCode(i);
-                m_Gamepad[i] = m_GetKeyBindConfig?.Invoke(DeviceInputType.Gamepad, i);
+                m_Keyboard[i] = m_GetKeyBindConfig(DeviceInputType.Keyboard, i) ?? GetDefaultKeyboardBindCode(i);
+                m_Gamepad[i] = m_GetKeyBindConfig(DeviceInputType.Gamepad, i);
             }
         }
 
-        public KeyBindCode GetKeyBindCode(int keyType) =>
-            keyType >= 0 && keyType < m_Keyboard.Length ? (InputType == DeviceInputType.Keyboard ? m_Keyboard : m_Gamepad)[keyType] : null;
+        public KeyBindCode GetKeyBindCode(int keyType) => (InputType == DeviceInputType.Keyboard ? m_Keyboard : m_Gamepad)[keyType];
 
         public IDeviceInput Poll()
         {
@@ -76,8 +75,7 @@ public static class InputDeviceControllerFactory
         private static bool IsDown(KeyBindCode code) => code != null && UnityEngine.Input.GetKey(code.KeyCode);
 
         private bool HasKey(int keyType, System.Func<KeyCode, bool> isKey) =>
-            keyType >= 0 && keyType < m_Keyboard.Length
-            && new[] { m_Keyboard[keyType], m_Gamepad[keyType] }.Any(code => code != null && isKey(code.KeyCode));
+            new[] { m_Keyboard[keyType], m_Gamepad[keyType] }.Any(code => code != null && isKey(code.KeyCode));
 
         public bool IsKeyPressing(int keyType) => HasKey(keyType, UnityEngine.Input.GetKey);
         public bool IsKeyTriggered(int keyType) => HasKey(keyType, UnityEngine.Input.GetKeyDown);

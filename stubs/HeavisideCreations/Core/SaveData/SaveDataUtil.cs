@@ -30,9 +30,7 @@ public static class SaveDataUtil
         var path = Path.Combine(Application.persistentDataPath, relativePath);
         if (!File.Exists(path)) return;
         var json = JObject.Parse(File.ReadAllText(path));
-        var fileVersion = (int)json["version"];
-        if (fileVersion > version) throw new InvalidDataException($"{relativePath} has data version {fileVersion}, newer than {version}.");
-        target.Visit(new Visitor((JArray)json["values"], true, fileVersion));
+        target.Visit(new Visitor((JArray)json["values"], true, (int)json["version"]));
     }
 
     private sealed class Visitor : ISaveDataVisitor

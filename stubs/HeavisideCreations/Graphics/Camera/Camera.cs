@@ -17,23 +17,17 @@ public interface ICamera : IPausable
     ILocatorBinder LocatorBinder { get; }
 }
 
-/// <summary>
-/// The game camera: registers ICamera while it exists. m_Camera is the Camera (in its children when unset),
-/// m_LocatorBinder moves the camera (on its object when unset).
-/// </summary>
+/// <summary>The game camera: registers ICamera while it exists; the Camera and the LocatorBinder that moves it are on its object.</summary>
 public sealed class CameraController : TweenerBase, ICamera
 {
-    [SerializeField] private UnityEngine.Camera m_Camera;
-    [SerializeField] private LocatorBinder m_LocatorBinder;
-
-    public ILocatorBinder LocatorBinder => m_LocatorBinder != null ? m_LocatorBinder : m_LocatorBinder = GetComponent<LocatorBinder>();
+    public ILocatorBinder LocatorBinder => GetComponent<LocatorBinder>();
 
     private void Awake() => ServiceLocator.Register<ICamera>(this).AddTo(this);
 
-    public UniTask ChangeFov(float fov, float duration = 0.5f, float delay = 0f)
+    public UniTask ChangeFov(float fov, float duration, float delay)
     {
-        if (m_Camera == null) m_Camera = GetComponentInChildren<UnityEngine.Camera>();
-        var from = m_Camera.fieldOfView;
-        return Tween(duration, delay, default, t => m_Camera.fieldOfView = Mathf.Lerp(from, fov, t));
+        var camera = GetComponent<UnityEngine.Camera>();
+        var from = camera.fieldOfView;
+        return Tween(duration, delay, default, t => camera.fieldOfView = Mathf.Lerp(from, fov, t));
     }
 }

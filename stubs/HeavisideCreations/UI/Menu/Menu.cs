@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using Cysharp.Threading.Tasks;
-using HeavisideCreations.Sts;
 using UniRx;
 using UnityEngine;
 
@@ -16,9 +15,6 @@ public interface IMenuItem : IMenuItemNode, IFocusable
 {
     /// <summary>False for a row that refuses decide (the denied sound plays).</summary>
     bool IsDecidable { get; }
-
-    /// <summary>Where a cursor goes when this row is focused.</summary>
-    Vector2 CursorMoveAnchor { get; }
 
     /// <summary>Pointer entered the row.</summary>
     IObservable<Unit> Focused { get; }

@@ -13,13 +13,9 @@ using UnityEngine.UI;
 
 namespace HeavisideCreations.UI.Menu;
 
-/// <summary>
-/// A menu presenter as a component, around MenuPresenterFactory's presenter. m_MenuViewObject holds the
-/// IMenuView (and its ISink); the own object when unset.
-/// </summary>
+/// <summary>A menu presenter as a component, around MenuPresenterFactory's presenter; its object holds the IMenuView (and its ISink).</summary>
 public sealed class MenuPresenter : MonoBehaviourEx, IMenuPresenter
 {
-    [SerializeField] private GameObject m_MenuViewObject;
     [SerializeField] private int m_Priority = 10;
     [SerializeField] private int m_SubPriority = 10;
     [SerializeField] private bool m_IsPlayEnterSe = true;
@@ -31,7 +27,7 @@ public sealed class MenuPresenter : MonoBehaviourEx, IMenuPresenter
         get
         {
             if (m_Presenter != null) return m_Presenter;
-            var view = (m_MenuViewObject != null ? m_MenuViewObject : gameObject).GetComponent<IMenuView>();
+            var view = GetComponent<IMenuView>();
             return m_Presenter = MenuPresenterFactory.CreateMenuPresenter(m_Priority, m_SubPriority, view, view as ISink, null,
                                                                           new MenuConfig { IsPlayEnterSe = m_IsPlayEnterSe }).AddTo(this);
         }
@@ -52,13 +48,11 @@ public sealed class MenuPresenter : MonoBehaviourEx, IMenuPresenter
 }
 
 /// <summary>
-/// A vertical list of rows: m_MenuItemObjects (the child IMenuItems when unset). As a sink it reads
-/// "MenuItemList" rows with "IsEnabled"; a disabled row is marked disabled and left out of the focusable rows.
+/// A vertical list of its child IMenuItems. As a sink it reads "MenuItemList" rows with "IsEnabled"; a disabled
+/// row is marked disabled and left out of the focusable rows.
 /// </summary>
 public sealed class ListMenuView : MonoBehaviourEx, IMenuView, ISink, IMenuPointerInput
 {
-    [SerializeField] private GameObject[] m_MenuItemObjects;
-
     private bool[] m_EnabledRows;
     private IControllableMenuView m_View;
 
@@ -87,8 +81,7 @@ public sealed class ListMenuView : MonoBehaviourEx, IMenuView, ISink, IMenuPoint
 
     private IControllableMenuView CreateView()
     {
-        var objects = m_MenuItemObjects is { Length: > 0 } ? m_MenuItemObjects
-            : GetComponentsInChildren<IMenuItem>().Select(item => ((Component)item).gameObject).ToArray();
+        var objects = GetComponentsInChildren<IMenuItem>().Select(item => ((Component)item).gameObject).ToArray();
         var items = new List<IMenuItem>();
         for (var i = 0; i < objects.Length; i++)
         {
@@ -116,7 +109,6 @@ public sealed class MenuItem : MonoBehaviourEx, IMenuItem, IEnablable, IPointerC
     private bool m_isFocusing, m_isEnabled = true;
 
     public bool IsDecidable => m_isEnabled;
-    public Vector2 CursorMoveAnchor => transform.position;
     public IObservable<Unit> Focused => m_Focused;
     public IObservable<Unit> Clicked => m_Clicked;
 
@@ -146,17 +138,5 @@ public sealed class MenuItem : MonoBehaviourEx, IMenuItem, IEnablable, IPointerC
         var text = !string.IsNullOrEmpty(m_MessageId) && ServiceLocator.TryResolve(out IMessageManager messages) ? messages.Get(m_MessageId) : m_Text;
         m_Label.text = (m_isFocusing ? "> " : "  ") + text + (m_isEnabled ? "" : " (-)");
         m_Label.color = m_isEnabled ? m_Color : new Color(0.5f, 0.5f, 0.5f);
-    }
-}
-
-/// <summary>Shown at the focused row's CursorMoveAnchor; hidden while nothing is focused or the menu is disabled.</summary>
-public sealed class MenuCursor : MonoBehaviourEx, IMenuCursor
-{
-    public void SetTarget(IMenuItem item)
-    {
-        gameObject.SetActive(item != null);
-        if (item == null) return;
-        var anchor = item.CursorMoveAnchor;
-        transform.position = new Vector3(anchor.x, anchor.y, transform.position.z);
     }
 }
