@@ -16,21 +16,19 @@ public static class DebugConsole
         foreach (var method in methods) Button(parent, method, (UnityAction)Delegate.CreateDelegate(typeof(UnityAction), target, method));
     }
 
-    public static Button Button(Transform parent, string name, UnityAction onClick)
+    public static void Button(Transform parent, string name, UnityAction onClick)
     {
         var g = Wiring.Create(name, parent);
         Wiring.Add<Text>(g, ("m_Text", $"[{name}]"));
-        var button = Wiring.Add<Button>(g);
-        button.onClick.AddListener(onClick);
-        return button;
+        Wiring.Add<Button>(g).onClick.AddListener(onClick);
     }
 
     /// <summary>An input field shown under its name.</summary>
-    public static InputField Field(Transform parent, string name, string text = "")
+    public static InputField Field(Transform parent, string name)
     {
         var g = Wiring.Create(name, parent);
         Wiring.Add<Text>(g, ("m_Text", name + ":"));
-        return Wiring.Add<InputField>(g, ("m_Text", text));
+        return Wiring.Add<InputField>(g);
     }
 
     /// <summary>An animator whose states (one second each) are entered by the triggers of their names.</summary>

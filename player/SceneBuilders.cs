@@ -54,11 +54,9 @@ public static class Wiring
     /// <summary>Places an instance of a project prefab (src/Resources/address.prefab.json), named like the prefab.</summary>
     public static GameObject Prefab(string address, Transform parent = null)
     {
-        var prefab = Resources.Load<GameObject>(address) ?? throw new ArgumentException($"No prefab at '{address}'.");
+        var prefab = Resources.Load<GameObject>(address);
         var g = UnityEngine.Object.Instantiate(prefab, parent);
         g.name = prefab.name;
         return g;
     }
-
-    public static T Prefab<T>(string address, Transform parent = null) => Prefab(address, parent).GetComponent<T>();
 }
