@@ -1,13 +1,8 @@
-// Stand-in for TextMesh Pro's TMP_Text and TextMeshProUGUI: the text is what the host's screen shows (TMPro is not available here).
-using UnityEngine;
+// Stand-in for TextMesh Pro's TMP_Text and TextMeshProUGUI (TMPro is not available here).
 using UnityEngine.UI;
 
 namespace TMPro;
 
-public class TMP_Text : MaskableGraphic
-{
-    [SerializeField] protected string m_text = "";
-    public string text => m_text;
-}
+public class TMP_Text : MaskableGraphic { }
 
 public class TextMeshProUGUI : TMP_Text { }

@@ -108,7 +108,7 @@ public static class Engine
             foreach (var g in Life.Tree(root, false))
                 foreach (var c in g.m_Components)
                 {
-                    var text = c is UI.Text t && t.enabled ? t.text : c is TMPro.TMP_Text m && m.enabled ? m.text : c is UI.InputField f && f.enabled ? f.text : null;
+                    var text = c is UI.Text t && t.enabled ? t.text : c is UI.InputField f && f.enabled ? f.text : null;
                     if (text != null) lines.AddRange(text.Split('\n').Select(l => l.TrimEnd()).Where(l => l.Length > 0));
                 }
         return lines;

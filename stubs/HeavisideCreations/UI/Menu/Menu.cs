@@ -130,7 +130,7 @@ public static class MenuViewFactory
             foreach (var cursor in m_Cursors) cursor.SetTarget(m_isEnabled && m_FocusingIndex >= 0 ? m_Items[m_FocusingIndex] : null);
         }
 
-        public UniTask Enter(bool isInitialEnabled, CancellationToken cancellationToken = default)
+        public UniTask Enter(bool isInitialEnabled, CancellationToken cancellationToken)
         {
             foreach (var item in m_Items) item.SetFocusing(false);
             m_FocusingIndex = -1;
@@ -138,7 +138,7 @@ public static class MenuViewFactory
             return UniTask.CompletedTask;
         }
 
-        public UniTask Exit(CancellationToken cancellationToken = default)
+        public UniTask Exit(CancellationToken cancellationToken)
         {
             ChangeFocus(-1);
             return UniTask.CompletedTask;

@@ -37,11 +37,11 @@ public sealed class MenuPresenter : MonoBehaviourEx, IMenuPresenter
     public IObservable<int> Decided => Presenter.Decided;
     public IObservable<Unit> Cancelled => Presenter.Cancelled;
 
-    public UniTask Enter(int initialFocusIndex, bool isInitialEnabled = true, IReadOnlyDictionary<string, object> args = null,
-                         CancellationToken cancellationToken = default) =>
+    public UniTask Enter(int initialFocusIndex, bool isInitialEnabled, IReadOnlyDictionary<string, object> args,
+                         CancellationToken cancellationToken) =>
         Presenter.Enter(initialFocusIndex, isInitialEnabled, args, cancellationToken);
 
-    public UniTask Exit(CancellationToken cancellationToken = default) => Presenter.Exit(cancellationToken);
+    public UniTask Exit(CancellationToken cancellationToken) => Presenter.Exit(cancellationToken);
     public void SetEnabled(bool isEnabled) => Presenter.SetEnabled(isEnabled);
     public void Focus(int focusIndex) => Presenter.Focus(focusIndex);
     public void Dispose() => Presenter.Dispose();
@@ -71,13 +71,13 @@ public sealed class ListMenuView : MonoBehaviourEx, IMenuView, ISink, IMenuPoint
     public void ChangeFocus(int index) => View.ChangeFocus(index);
     public void SetEnabled(bool isEnabled) => View.SetEnabled(isEnabled);
 
-    public UniTask Enter(bool isInitialEnabled, CancellationToken cancellationToken = default)
+    public UniTask Enter(bool isInitialEnabled, CancellationToken cancellationToken)
     {
         m_View = CreateView();
         return m_View.Enter(isInitialEnabled, cancellationToken);
     }
 
-    public UniTask Exit(CancellationToken cancellationToken = default) => View.Exit(cancellationToken);
+    public UniTask Exit(CancellationToken cancellationToken) => View.Exit(cancellationToken);
 
     private IControllableMenuView CreateView()
     {

@@ -45,8 +45,8 @@ public static class MenuPresenterFactory
         public IObservable<int> Decided => m_Decided;
         public IObservable<Unit> Cancelled => m_Cancelled;
 
-        public UniTask Enter(int initialFocusIndex, bool isInitialEnabled = true, IReadOnlyDictionary<string, object> args = null,
-                             CancellationToken cancellationToken = default)
+        public UniTask Enter(int initialFocusIndex, bool isInitialEnabled, IReadOnlyDictionary<string, object> args,
+                             CancellationToken cancellationToken)
         {
             if (args != null) m_Sink?.ReceiveArgs(args);
             var entering = m_View.Enter(isInitialEnabled, cancellationToken);
@@ -71,7 +71,7 @@ public static class MenuPresenterFactory
             return entering;
         }
 
-        public UniTask Exit(CancellationToken cancellationToken = default)
+        public UniTask Exit(CancellationToken cancellationToken)
         {
             m_Inputtable.IsInputEnabled = false;
             m_PointerSubscription?.Dispose();
