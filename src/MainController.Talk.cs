@@ -1,4 +1,3 @@
-using System;
 using Fensalix.Talk.Model;
 using Fensalix.Talk.View;
 using Fensalix.UserData.Model;

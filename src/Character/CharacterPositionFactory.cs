@@ -26,11 +26,7 @@ namespace Fensalix.Character
             {
                 return CreateClerkPosition(clerkPosition);
             }
-            if (positionId.StartsWith(c_ChairPrefix) && int.TryParse(positionId.Substring(c_ChairPrefix.Length), out int chairIndex))
-            {
-                return CreateChairPosition(chairIndex);
-            }
-            throw new ArgumentException($"Unknown position id '{positionId}'.", nameof(positionId));
+            return CreateChairPosition(int.Parse(positionId.Substring(c_ChairPrefix.Length)));
         }
     }
 }

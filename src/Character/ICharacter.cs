@@ -8,7 +8,6 @@ namespace Fensalix.Character
     public interface ICharacter
     {
         Animator Animator { get; }
-        int PersonIndex { get; }
         UniTask MovePosition(ICharacterPosition position, float delay = 0f, float duration = 0f);
         void AttachCamera(ILocatorBinder cameraLocatorBinder);
     }

@@ -17,7 +17,7 @@ namespace Fensalix.Character
         public Animator Animator => m_Animator;
         public int PersonIndex { get; set; }
 
-        public UniTask MovePosition(ICharacterPosition position, float delay = 0f, float duration = 0f)
+        public UniTask MovePosition(ICharacterPosition position, float delay, float duration)
         {
             return m_PositionTweener.StartTransition(position.Position, true, duration, delay, CancellationTokenOnDestroy);
         }

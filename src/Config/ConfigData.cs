@@ -86,7 +86,6 @@ namespace Fensalix.Config
         /// <summary>With isSwap, the key type that held the code gets this key type's previous code (or none).</summary>
         private static void SetBindCode(Dictionary<int, int> binds, int keyType, KeyBindCode keyBind, bool isSwap)
         {
-            if (keyBind == null) return;
             var holder = binds.Where(pair => pair.Key != keyType && pair.Value == (int)keyBind.KeyCode).Select(pair => (int?)pair.Key).FirstOrDefault();
             if (isSwap && holder.HasValue)
             {

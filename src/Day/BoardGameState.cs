@@ -27,8 +27,8 @@ namespace Fensalix.Day
     {
         private const int c_RuleCount = 2;
         private const int c_TutorialStepCount = 4;
-        private static readonly IKeyHelpViewModel s_SelectHelp = KeyHelpViewModelFactory.Create("MID_HELP_MENU_SELECT", new[] { 0, 1 });
-        private static readonly IKeyHelpViewModel s_DecideHelp = KeyHelpViewModelFactory.Create("MID_HELP_MENU_DECIDE", new[] { 4 });
+        private static readonly IKeyHelpViewModel s_SelectHelp = Coffee.Controller.CoffeeController.s_SelectHelp;
+        private static readonly IKeyHelpViewModel s_DecideHelp = Coffee.Controller.CoffeeController.s_DecideHelp;
         private static readonly IKeyHelpViewModel s_BackHelp = KeyHelpViewModelFactory.Create("MID_SYSTEM_BACK", new[] { 5 });
 
         private readonly DayArgs m_Args;

@@ -17,7 +17,6 @@ namespace Fensalix.Day
         public int TotalExpenditure { get; set; }
         public int AfterBalance { get; set; }
 
-        /// <summary>Holds nothing to release.</summary>
         public void Dispose()
         {
         }

@@ -42,14 +42,14 @@ namespace Fensalix.Option
         public IObservable<int> Decided => Presenter.Decided;
         public IObservable<Unit> Cancelled => Presenter.Cancelled;
 
-        public UniTask Enter(int initialFocusIndex, bool isInitialEnabled = true, IReadOnlyDictionary<string, object> args = null, CancellationToken cancellationToken = default)
+        public UniTask Enter(int initialFocusIndex, bool isInitialEnabled, IReadOnlyDictionary<string, object> args, CancellationToken cancellationToken)
         {
             var entering = Presenter.Enter(initialFocusIndex, isInitialEnabled, args, cancellationToken);
             m_ResetInputtable.IsInputEnabled = isInitialEnabled;
             return entering;
         }
 
-        public UniTask Exit(CancellationToken cancellationToken = default)
+        public UniTask Exit(CancellationToken cancellationToken)
         {
             m_ResetInputtable.IsInputEnabled = false;
             return Presenter.Exit(cancellationToken);

@@ -34,13 +34,13 @@ namespace Fensalix.Option
             Refresh();
         }
 
-        public UniTask Enter(bool isInitialEnabled, CancellationToken cancellationToken = default)
+        public UniTask Enter(bool isInitialEnabled, CancellationToken cancellationToken)
         {
             SetEnabled(isInitialEnabled);
             return UniTask.CompletedTask;
         }
 
-        public UniTask Exit(CancellationToken cancellationToken = default)
+        public UniTask Exit(CancellationToken cancellationToken)
         {
             ChangeFocus(-1);
             return UniTask.CompletedTask;

@@ -55,14 +55,14 @@ namespace Fensalix.SmartPhone
 
         public void SetEnabled(bool isEnabled) => m_View.SetEnabled(isEnabled);
 
-        public UniTask Enter(bool isInitialEnabled, CancellationToken cancellationToken = default)
+        public UniTask Enter(bool isInitialEnabled, CancellationToken cancellationToken)
         {
             m_Title.text = ServiceLocator.Resolve<IMessageManager>().Get(m_TitleMessageId);
             gameObject.SetActive(true);
             return m_View.Enter(isInitialEnabled, cancellationToken);
         }
 
-        public UniTask Exit(CancellationToken cancellationToken = default)
+        public UniTask Exit(CancellationToken cancellationToken)
         {
             gameObject.SetActive(false);
             return m_View.Exit(cancellationToken);

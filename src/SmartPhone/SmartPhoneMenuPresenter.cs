@@ -80,8 +80,8 @@ namespace Fensalix.SmartPhone
         public IObservable<int> Decided => Observable.Never<int>();
         public IReadOnlyReactiveProperty<int> FocusingIndex => m_Top.Presenter.FocusingIndex;
 
-        public async UniTask Enter(int initialFocusIndex, bool isInitialEnabled = true, IReadOnlyDictionary<string, object> args = null,
-                                   CancellationToken cancellationToken = default)
+        public async UniTask Enter(int initialFocusIndex, bool isInitialEnabled, IReadOnlyDictionary<string, object> args,
+                                   CancellationToken cancellationToken)
         {
             m_Phone = await ServiceLocator.Resolve<IAssetLoader>().InstantiateAsync("Menu/SmartPhoneMenu", null, false, cancellationToken);
             m_Blocker.IsInputEnabled = true;
@@ -104,7 +104,7 @@ namespace Fensalix.SmartPhone
             }
         }
 
-        public async UniTask Exit(CancellationToken cancellationToken = default)
+        public async UniTask Exit(CancellationToken cancellationToken)
         {
             m_Blocker.Dispose();
             if (m_Top != null) { await m_Top.Presenter.Exit(cancellationToken); }

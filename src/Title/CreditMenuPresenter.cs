@@ -20,12 +20,12 @@ namespace Fensalix.Title
         public IObservable<int> Decided => Presenter.Decided;
         public IObservable<Unit> Cancelled => Presenter.Cancelled;
 
-        public UniTask Enter(int initialFocusIndex, bool isInitialEnabled = true, IReadOnlyDictionary<string, object> args = null, CancellationToken cancellationToken = default)
+        public UniTask Enter(int initialFocusIndex, bool isInitialEnabled, IReadOnlyDictionary<string, object> args, CancellationToken cancellationToken)
         {
             return Presenter.Enter(initialFocusIndex, isInitialEnabled, args, cancellationToken);
         }
 
-        public UniTask Exit(CancellationToken cancellationToken = default)
+        public UniTask Exit(CancellationToken cancellationToken)
         {
             Destroy(gameObject);
             return Presenter.Exit(cancellationToken);

@@ -4,6 +4,5 @@ namespace Fensalix.Recollection.Model
     public interface IModifiableRecollectionProgressCollection : IRecollectionProgressCollection
     {
         void SetProgress(int recollectionIdInt, RecollectionProgressType progressType);
-        void SetPriorSkillGetFlag(int recollectionIdInt, bool flag);
     }
 }

@@ -8,7 +8,6 @@ namespace Fensalix.Talk.Controller
         string TopicId { get; }
         int SituationIndex { get; }
         int OpponentIndex { get; }
-        bool IsInterruptable { get; }
         bool IsRepeat { get; }
         int RecollectionId { get; }
         int Priority { get; }

@@ -4,6 +4,5 @@ namespace Fensalix.Talk.Model
     public interface ISeCommand : ITalkCommand
     {
         string SeId { get; }
-        float Volume { get; }
     }
 }

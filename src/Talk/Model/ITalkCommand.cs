@@ -5,9 +5,7 @@ namespace Fensalix.Talk.Model
     {
         /// <summary>キャラクター識別番号 (-1 = なし)</summary>
         int PersonIndex { get; }
-        int AnimationIndex { get; }
         bool IsParallel { get; }
         float WaitSeconds { get; }
-        int WindowType { get; }
     }
 }

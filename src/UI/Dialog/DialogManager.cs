@@ -39,15 +39,7 @@ namespace Fensalix.UI.Dialog
         {
             var result = new Subject<int>();
             Open(message);
-            var rows = choices.Select(choice =>
-            {
-                var row = Instantiate(m_ChoiceObject, m_ChoiceObject.transform.parent);
-                row.GetComponent<Text>().text = choice;
-                row.SetActive(true);
-                return row;
-            }).ToArray();
-            var menu = MenuPresenterFactory.CreateMenuPresenter(c_Priority, 0,
-                MenuViewFactory.CreateMenuView(rows.Select(row => row.GetComponent<IMenuItem>()).ToArray(), null), null, null, null);
+            var menu = CreateChoiceMenu(m_ChoiceObject, choices, c_Priority, out var rows);
             m_Dialog = new CompositeDisposable
             {
                 menu,
@@ -57,6 +49,20 @@ namespace Fensalix.UI.Dialog
             };
             menu.Enter(0);
             return result;
+        }
+
+        /// <summary>A menu over copies of the hidden row template (MenuItem and Text), one per choice, beside it.</summary>
+        public static IMenuPresenter CreateChoiceMenu(GameObject template, string[] choices, int priority, out GameObject[] rows)
+        {
+            rows = choices.Select(choice =>
+            {
+                var row = Instantiate(template, template.transform.parent);
+                row.GetComponent<Text>().text = choice;
+                row.SetActive(true);
+                return row;
+            }).ToArray();
+            return MenuPresenterFactory.CreateMenuPresenter(priority, 0,
+                MenuViewFactory.CreateMenuView(rows.Select(row => row.GetComponent<IMenuItem>()).ToArray(), null), null, null, null);
         }
 
         public IObservable<KeyBindCode> CreateKeyBindChangeDialog(int keyType, string label)

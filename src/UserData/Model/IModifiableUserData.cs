@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Fensalix.Glossary.Model;
 using Fensalix.Recollection.Model;
 
 namespace Fensalix.UserData.Model
@@ -9,7 +8,6 @@ namespace Fensalix.UserData.Model
     {
         IModifiablePresentDayPlayData ModifiablePresentDayPlayData { get; }
         IModifiableRecollectionProgressCollection ModifiableRecollectionProgressCollection { get; }
-        IModifiableGlossaryProgressCollection ModifiableGlossaryProgressCollection { get; }
         IModifiableCoffeeSkillStatus ModifiableCoffeeSkillStatus { get; }
         void SetGeneralFlags(IReadOnlyDictionary<int, int> flags);
         void SetTopicFlags(IReadOnlyDictionary<int, int> flags);

@@ -8,7 +8,6 @@ using HeavisideCreations;
 using HeavisideCreations.Graphics.Locator;
 using HeavisideCreations.Input;
 using HeavisideCreations.Message;
-using HeavisideCreations.UI.Menu;
 using UniRx;
 using UnityEngine;
 using UnityEngine.UI;
@@ -71,16 +70,9 @@ namespace Fensalix.BoardGame.Animals.View
 
         public async UniTask<int> ChooseAsync(string[] choices, bool isCancellable, CancellationToken cancellationToken)
         {
-            var rows = choices.Select(choice =>
-            {
-                var row = Instantiate(m_ChoiceObject, m_ChoiceObject.transform.parent);
-                row.GetComponent<Text>().text = choice;
-                row.SetActive(true);
-                return row;
-            }).ToArray();
             var result = -2;
-            using (var menu = MenuPresenterFactory.CreateMenuPresenter(c_Priority, 0,
-                MenuViewFactory.CreateMenuView(rows.Select(row => row.GetComponent<IMenuItem>()).ToArray(), null), null, null, null))
+            GameObject[] rows;
+            using (var menu = UI.Dialog.DialogManager.CreateChoiceMenu(m_ChoiceObject, choices, c_Priority, out rows))
             using (menu.Decided.Subscribe(index => result = index))
             using (menu.Cancelled.Subscribe(_ => result = isCancellable ? -1 : result))
             {
