@@ -28,7 +28,6 @@ public static class SceneBuilders
 /// <summary>What scene builders use to lay out a scene, the way the editor would.</summary>
 public static class Wiring
 {
-    /// <summary>A new object, under a parent if given.</summary>
     public static GameObject Create(string name, Transform parent = null, bool active = true)
     {
         var g = new GameObject(name);

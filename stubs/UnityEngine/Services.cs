@@ -1,5 +1,4 @@
 // Stand-in for UnityEngine.Time, Input, KeyCode, Application, Screen and Debug (Unity is not available here).
-using System;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -72,7 +71,6 @@ public enum FullScreenMode { FullScreenWindow = 1 }
 /// <summary>Nothing is drawn: a resolution set is not shown anywhere.</summary>
 public static class Screen
 {
-    /// <summary>The monitor's resolution.</summary>
     public static Resolution currentResolution => new Resolution { width = 1920, height = 1080 };
     public static void SetResolution(int width, int height, bool fullscreen) { }
     public static void SetResolution(int width, int height, FullScreenMode mode) { }
@@ -81,5 +79,4 @@ public static class Screen
 public static class Debug
 {
     public static void LogWarning(object message) => Engine.Print($"[warning] {message}");
-    public static void LogException(Exception exception) => Engine.ReportError(exception);
 }

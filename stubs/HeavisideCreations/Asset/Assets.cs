@@ -13,7 +13,6 @@ public interface IAssetLoader
     /// <summary>Instantiates the prefab; disposing the handle destroys the instance.</summary>
     UniTask<IDisposableAsset<GameObject>> InstantiateAsync(string address, Transform parent = null, bool instantiateInWorldSpace = false, CancellationToken cancellationToken = default);
 
-    /// <summary>Loads the asset.</summary>
     UniTask<IDisposableAsset<T>> LoadAssetAsync<T>(string address, CancellationToken cancellationToken) where T : UnityEngine.Object;
 }
 

@@ -5,7 +5,7 @@ namespace HeavisideCreations.Core;
 
 /// <summary>
 /// The loading screen (root of the System/LoadingView prefab): kept across scenes, hidden at start, shown by
-/// SceneManager while a scene loads. m_ViewObject is what is shown (the own object when unset).
+/// SceneManager while a scene loads. m_ViewObject is what is shown.
 /// </summary>
 public sealed class LoadingView : MonoBehaviourEx
 {
@@ -13,13 +13,11 @@ public sealed class LoadingView : MonoBehaviourEx
 
     internal static LoadingView Current { get; private set; }
 
-    private GameObject View => m_ViewObject != null ? m_ViewObject : gameObject;
-
     private void Awake()
     {
         Current = this;
         DontDestroyOnLoad(gameObject);
-        View.SetActive(false);
+        m_ViewObject.SetActive(false);
     }
 
     private void OnDestroy()
@@ -29,6 +27,6 @@ public sealed class LoadingView : MonoBehaviourEx
 
     internal static void SetShown(bool isShown)
     {
-        if (Current != null) Current.View.SetActive(isShown);
+        if (Current != null) Current.m_ViewObject.SetActive(isShown);
     }
 }

@@ -34,7 +34,7 @@ public static class KeyHelpViewModelFactory
 }
 
 /// <summary>
-/// Writes one line per help into m_Text (the Text on its object when unset), e.g. "[Up/Down] Select", with
+/// Writes one line per help into m_Text, e.g. "[Up/Down] Select", with
 /// the current key binds and the message in the current language. Hide deactivates the object.
 /// </summary>
 public sealed class KeyHelpListView : MonoBehaviourEx, IKeyHelpListView
@@ -43,12 +43,10 @@ public sealed class KeyHelpListView : MonoBehaviourEx, IKeyHelpListView
 
     public void ShowKeyHelpList(IEnumerable<IKeyHelpViewModel> keyHelps)
     {
-        ServiceLocator.TryResolve(out IKeyBind keyBind);
-        ServiceLocator.TryResolve(out IMessageManager messages);
-        string KeyName(int keyType) => (keyBind?.GetKeyBindCode(keyType) ?? InputDeviceControllerFactory.GetDefaultKeyboardBindCode(keyType))?.ToString() ?? "?";
-        if (m_Text == null) m_Text = GetComponent<Text>();
-        m_Text.text = string.Join("\n", keyHelps.Select(help =>
-            $"[{string.Join("/", help.KeyTypes.Select(KeyName))}] {messages?.Get(help.MessageId) ?? help.MessageId}"));
+        var keyBind = ServiceLocator.Resolve<IKeyBind>();
+        var messages = ServiceLocator.Resolve<IMessageManager>();
+        string KeyName(int keyType) => (keyBind.GetKeyBindCode(keyType) ?? InputDeviceControllerFactory.GetDefaultKeyboardBindCode(keyType))?.ToString() ?? "?";
+        m_Text.text = string.Join("\n", keyHelps.Select(help => $"[{string.Join("/", help.KeyTypes.Select(KeyName))}] {messages.Get(help.MessageId)}"));
         gameObject.SetActive(true);
     }
 

@@ -16,8 +16,6 @@ namespace HeavisideCreations.UI.Menu;
 /// <summary>A menu presenter as a component, around MenuPresenterFactory's presenter; its object holds the IMenuView (and its ISink).</summary>
 public sealed class MenuPresenter : MonoBehaviourEx, IMenuPresenter
 {
-    [SerializeField] private int m_Priority = 10;
-    [SerializeField] private int m_SubPriority = 10;
     [SerializeField] private bool m_IsPlayEnterSe = true;
 
     private IMenuPresenter m_Presenter;
@@ -28,7 +26,7 @@ public sealed class MenuPresenter : MonoBehaviourEx, IMenuPresenter
         {
             if (m_Presenter != null) return m_Presenter;
             var view = GetComponent<IMenuView>();
-            return m_Presenter = MenuPresenterFactory.CreateMenuPresenter(m_Priority, m_SubPriority, view, view as ISink, null,
+            return m_Presenter = MenuPresenterFactory.CreateMenuPresenter(10, 10, view, view as ISink, null,
                                                                           new MenuConfig { IsPlayEnterSe = m_IsPlayEnterSe }).AddTo(this);
         }
     }
