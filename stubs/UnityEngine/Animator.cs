@@ -9,7 +9,7 @@ namespace UnityEngine;
 /// Plays the states its prefab lists: the first state is entered when the animator starts, a trigger
 /// enters the state of the same name, a state's timed events are sent to the object's components, and a
 /// state that reaches its length goes on to "next" or leaves the animator idle. Behaviours hear each
-/// enter and exit. Parameters are kept; no transition reads them.
+/// exit. Parameters are kept; no transition reads them.
 /// </summary>
 public class Animator : Behaviour
 {
@@ -52,7 +52,6 @@ public class Animator : Behaviour
         while (m_State == state && m_NextEvent < events.Length && events[m_NextEvent].time <= m_Time)
             gameObject.SendMessage(events[m_NextEvent++].function);
         if (m_State != state) return;
-        foreach (var b in m_Behaviours.ToArray()) Life.Guard(() => b.OnStateUpdate(this, Info(), 0));
         if (m_Time >= state.length) Enter(state.next == null ? null : Find(state.next));
     }
 
@@ -69,8 +68,6 @@ public class Animator : Behaviour
         m_Time = 0;
         m_NextEvent = 0;
         if (state.events != null) state.events = state.events.OrderBy(e => e.time).ToArray();
-        var enter = Info();
-        foreach (var b in m_Behaviours.ToArray()) Life.Guard(() => b.OnStateEnter(this, enter, 0));
     }
 
     AnimatorStateInfo Info() => new AnimatorStateInfo(m_State?.name, m_State == null ? 0 : m_State.length > 0 ? m_Time / m_State.length : 1, m_State?.length ?? 0);
@@ -101,7 +98,5 @@ public struct AnimatorStateInfo
 
 public abstract class StateMachineBehaviour : ScriptableObject
 {
-    public virtual void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
-    public virtual void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
     public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
 }
