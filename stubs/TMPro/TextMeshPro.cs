@@ -1,8 +1,6 @@
-// Stand-in for TextMesh Pro's TMP_Text and TextMeshProUGUI (TMPro is not available here).
+// Stand-in for TextMesh Pro's TextMeshProUGUI (TMPro is not available here).
 using UnityEngine.UI;
 
 namespace TMPro;
 
-public class TMP_Text : MaskableGraphic { }
-
-public class TextMeshProUGUI : TMP_Text { }
+public class TextMeshProUGUI : Graphic { }

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Resources and the asset types TextAsset, Sprite, Texture, Material, GUISkin (Unity is not available here).
+// Stand-in for UnityEngine.Resources and the asset types TextAsset, Sprite, Material, GUISkin (Unity is not available here).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -8,13 +8,12 @@ namespace UnityEngine;
 
 /// <summary>
 /// Loads from the Resources folder next to the assemblies: "path.prefab.json" as a prefab (GameObject),
-/// "path.json" as a TextAsset. Art and sound are missing: a Sprite, Texture, AudioClip or
-/// Material is a blank placeholder named by its path.
+/// "path.json" as a TextAsset. Art and sound are missing: a Sprite or AudioClip is a blank placeholder named by its path.
 /// </summary>
 public static class Resources
 {
     static readonly Dictionary<(string, Type), Object> s_Cache = new();
-    static readonly HashSet<Type> s_Placeholders = new() { typeof(Sprite), typeof(Texture), typeof(Texture2D), typeof(AudioClip), typeof(Material), typeof(GUISkin) };
+    static readonly HashSet<Type> s_Placeholders = new() { typeof(Sprite), typeof(AudioClip) };
     internal static string Root => Path.Combine(AppContext.BaseDirectory, "Resources");
 
     public static Object Load(string path) => Load(path, typeof(Object));
@@ -66,7 +65,5 @@ public class TextAsset : Object
 }
 
 public class Sprite : Object { }
-public class Texture : Object { }
-public class Texture2D : Texture { }
-public class Material : Object { public Color color { get; set; } = Color.white; }
+public class Material : Object { public Color color { get; set; } }
 public class GUISkin : ScriptableObject { public GUIStyle GetStyle(string styleName) => new GUIStyle(); }

@@ -1,4 +1,4 @@
-// Stand-in for Unity's renderer side: Camera, CanvasGroup, Renderer, GUIStyle and GUILayout draw nothing here (Unity is not available here).
+// Stand-in for Unity's renderer side: Camera, CanvasGroup, MeshRenderer, GUIStyle and GUILayout draw nothing here (Unity is not available here).
 namespace UnityEngine;
 
 public class Camera : Behaviour
@@ -12,13 +12,11 @@ public class CanvasGroup : Behaviour
     public float alpha { get => m_Alpha; set => m_Alpha = Mathf.Clamp01(value); }
 }
 
-public class Renderer : Component
+public class MeshRenderer : Component
 {
     Material m_Material;
     public Material material => m_Material ??= new Material { name = name };
 }
-
-public class MeshRenderer : Renderer { }
 
 public class GUIStyle { }
 public sealed class GUILayoutOption { }

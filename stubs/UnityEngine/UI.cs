@@ -5,25 +5,21 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI;
 
-public class Graphic : UIBehaviour
+public class Graphic : MonoBehaviour
 {
     [SerializeField] Color m_Color = Color.white;
     public virtual Color color { get => m_Color; set => m_Color = value; }
 }
 
-public class MaskableGraphic : Graphic { }
-
-public class Text : MaskableGraphic
+public class Text : Graphic
 {
     [SerializeField] string m_Text = "";
     public virtual string text { get => m_Text; set => m_Text = value ?? ""; }
 }
 
-public class Image : MaskableGraphic { }
+public class Image : Graphic { }
 
-public class Selectable : UIBehaviour { }
-
-public class Button : Selectable, IPointerClickHandler
+public class Button : MonoBehaviour, IPointerClickHandler
 {
     [Serializable] public class ButtonClickedEvent : UnityEvent { }
     [SerializeField] ButtonClickedEvent m_OnClick = new();
@@ -31,7 +27,7 @@ public class Button : Selectable, IPointerClickHandler
     public virtual void OnPointerClick(PointerEventData eventData) { if (isActiveAndEnabled) m_OnClick.Invoke(); }
 }
 
-public class Slider : Selectable
+public class Slider : MonoBehaviour
 {
     [Serializable] public class SliderEvent : UnityEvent<float> { }
     [SerializeField] float m_MaxValue = 1f, m_Value;
@@ -48,9 +44,9 @@ public class Slider : Selectable
     }
 }
 
-public class Toggle : Selectable { }
+public class Toggle : MonoBehaviour { }
 
-public class InputField : Selectable
+public class InputField : MonoBehaviour
 {
     [SerializeField] string m_Text = "";
     public string text { get => m_Text; set => m_Text = value ?? ""; }
