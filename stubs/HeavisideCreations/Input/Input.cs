@@ -1,7 +1,6 @@
 // Stand-in for the HeavisideCreations framework's input contracts and inputtables (the framework is not available here).
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using UnityEngine;
 
 namespace HeavisideCreations.Input;
@@ -55,8 +54,8 @@ public interface IControllableInputtable : IDisposable
 
 public static class InputtableFactory
 {
+    /// <summary>In dispatch order: priority, then subPriority, then the newest first.</summary>
     private static readonly List<Inputtable> s_Inputtables = new();
-    private static long s_Created;
 
     static InputtableFactory() { UnityEngine.Engine.Resetting += s_Inputtables.Clear; }
 
@@ -66,16 +65,16 @@ public static class InputtableFactory
     /// </summary>
     public static IControllableInputtable CreateInputtable(int priority, int subPriority, Func<IDeviceInput, double, double, bool> process)
     {
-        var inputtable = new Inputtable { Priority = priority, SubPriority = subPriority, Created = ++s_Created, Process = process };
-        s_Inputtables.Add(inputtable);
+        var inputtable = new Inputtable { Priority = priority, SubPriority = subPriority, Process = process };
+        var index = s_Inputtables.FindIndex(x => x.Priority < priority || x.Priority == priority && x.SubPriority <= subPriority);
+        s_Inputtables.Insert(index < 0 ? s_Inputtables.Count : index, inputtable);
         return inputtable;
     }
 
     /// <summary>Offers the input to the enabled inputtables that exist now, in order, until one handles it.</summary>
     internal static void Dispatch(IDeviceInput input, double deltaSeconds, double unscaledDeltaSeconds)
     {
-        var ordered = s_Inputtables.OrderByDescending(x => x.Priority).ThenByDescending(x => x.SubPriority).ThenByDescending(x => x.Created).ToArray();
-        foreach (var inputtable in ordered)
+        foreach (var inputtable in s_Inputtables.ToArray())
         {
             if (inputtable.IsInputEnabled && s_Inputtables.Contains(inputtable) && inputtable.Process(input, deltaSeconds, unscaledDeltaSeconds)) return;
         }
@@ -84,7 +83,6 @@ public static class InputtableFactory
     private sealed class Inputtable : IControllableInputtable
     {
         public int Priority, SubPriority;
-        public long Created;
         public Func<IDeviceInput, double, double, bool> Process;
 
         public bool IsInputEnabled { get; set; }
