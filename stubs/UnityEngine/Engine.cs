@@ -93,7 +93,7 @@ public static class Engine
 
     public static bool Click(string objectName)
     {
-        var target = Life.AllObjects().FirstOrDefault(g => g.name == objectName && g.activeInHierarchy &&
+        var target = Life.ActiveObjects().FirstOrDefault(g => g.name == objectName &&
             g.m_Components.Any(c => c is IPointerClickHandler || c is IPointerEnterHandler));
         if (target == null) return false;
         s_Clicks.Add(target);
@@ -104,13 +104,12 @@ public static class Engine
     public static List<string> ScreenLines()
     {
         var lines = new List<string>();
-        foreach (var root in Life.Roots())
-            foreach (var g in Life.Tree(root, false))
-                foreach (var c in g.m_Components)
-                {
-                    var text = c is UI.Text t && t.enabled ? t.text : c is UI.InputField f && f.enabled ? f.text : null;
-                    if (text != null) lines.AddRange(text.Split('\n').Select(l => l.TrimEnd()).Where(l => l.Length > 0));
-                }
+        foreach (var g in Life.ActiveObjects())
+            foreach (var c in g.m_Components)
+            {
+                var text = c is UI.Text t && t.enabled ? t.text : c is UI.InputField f && f.enabled ? f.text : null;
+                if (text != null) lines.AddRange(text.Split('\n').Select(l => l.TrimEnd()).Where(l => l.Length > 0));
+            }
         return lines;
     }
     public static string ScreenText() => string.Join("\n", ScreenLines());

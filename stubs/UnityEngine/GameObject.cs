@@ -159,7 +159,7 @@ internal static class Life
 
     internal static IEnumerable<GameObject> Roots() =>
         s_Scenes.Append(s_Ddol).Where(s => s != null).SelectMany(s => s.Roots).OrderBy(g => g.m_Id).ToArray();
-    internal static IEnumerable<GameObject> AllObjects() => Roots().SelectMany(r => Tree(r, true));
+    internal static IEnumerable<GameObject> ActiveObjects() => Roots().SelectMany(r => Tree(r, false));
 
     internal static void Suspend() => s_Suspend++;
     /// <summary>Ends a suspension; the outermost one sends Awake/OnEnable to what was created meanwhile, by execution order.</summary>

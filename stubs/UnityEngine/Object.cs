@@ -27,7 +27,7 @@ public class Object
     public static void Destroy(Object obj) => Life.Destroy(obj);
     public static void DontDestroyOnLoad(Object target) => Life.DontDestroyOnLoad(target);
     public static T[] FindObjectsOfType<T>() where T : Object =>
-        Life.AllObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.m_Components.Cast<Object>().Prepend(g)).OfType<T>().ToArray();
+        Life.ActiveObjects().SelectMany(g => g.m_Components.Cast<Object>().Prepend(g)).OfType<T>().ToArray();
 }
 
 public class ScriptableObject : Object
