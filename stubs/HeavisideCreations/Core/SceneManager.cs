@@ -10,7 +10,7 @@ namespace HeavisideCreations.Core;
 public sealed class SceneManager : MonoBehaviourEx, ISceneManager
 {
     private static object s_Args;
-    private static bool s_HasArgs, s_isChanging, s_isStarted;
+    private static bool s_isChanging, s_isStarted;
 
     static SceneManager()
     {
@@ -29,7 +29,6 @@ public sealed class SceneManager : MonoBehaviourEx, ISceneManager
         if (s_isChanging) return;
         s_isChanging = true;
         s_Args = args;
-        s_HasArgs = true;
         s_isStarted = false;
         LoadingView.SetShown(true);
         try
@@ -51,9 +50,8 @@ public sealed class SceneManager : MonoBehaviourEx, ISceneManager
     /// <summary>The args handed to the scene being loaded (null when it was started directly).</summary>
     internal static object TakeArgs()
     {
-        var args = s_HasArgs ? s_Args : null;
+        var args = s_Args;
         s_Args = null;
-        s_HasArgs = false;
         return args;
     }
 
