@@ -42,11 +42,12 @@ public class MasterDataOrderedDictionary<TRecord, TInterface> : IMasterDataOrder
         var text = Resources.Load<TextAsset>(dataPath).text;
         var serializer = Serialization.Serializer;
         var constructor = typeof(TRecord).GetConstructors().OrderByDescending(c => c.GetParameters().Length).First();
+        var parameters = constructor.GetParameters();
         var table = new MasterDataOrderedDictionary<TRecord, TInterface>();
         var rows = new List<(int index, TRecord record)>();
         foreach (JObject json in JArray.Parse(text))
         {
-            var arguments = constructor.GetParameters()
+            var arguments = parameters
                 .Select(p => json["m_" + char.ToUpperInvariant(p.Name[0]) + p.Name.Substring(1)]?.ToObject(p.ParameterType, serializer)
                              ?? (p.ParameterType.IsValueType ? Activator.CreateInstance(p.ParameterType) : null))
                 .ToArray();
