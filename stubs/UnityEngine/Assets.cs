@@ -45,7 +45,7 @@ public static class Resources
             foreach (JObject c in node["components"] ?? new JArray())
             {
                 var type = Serialization.FindType((string)c["type"]);
-                pending.Add((type == typeof(Transform) ? g.transform : g.GetComponent(type) ?? g.AddRaw(type), c));
+                pending.Add((type == typeof(Transform) ? g.transform : g.GetComponent(type) ?? g.AddComponent(type), c));
             }
             foreach (JObject child in node["children"] ?? new JArray()) Build(child, g.transform);
             return g;

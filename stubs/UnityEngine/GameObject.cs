@@ -41,16 +41,11 @@ public sealed class GameObject : Object
     public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
     public Component AddComponent(Type type)
     {
-        var c = AddRaw(type);
-        Life.Activate(c);
-        return c;
-    }
-    internal Component AddRaw(Type type)
-    {
         var c = (Component)Activator.CreateInstance(type, true);
         c.m_GameObject = this;
         c.m_Order = type.GetCustomAttribute<DefaultExecutionOrder>(true)?.order ?? 0;
         m_Components.Add(c);
+        Life.Activate(c);
         return c;
     }
 
@@ -204,10 +199,9 @@ internal static class Life
         foreach (var c in source.m_Components)
             if (!(c is Transform))
             {
-                var n = copy.AddRaw(c.GetType());
+                var n = copy.AddComponent(c.GetType());
                 if (c is Behaviour b) ((Behaviour)n).enabled = b.enabled;
                 map[c] = n;
-                Activate(n);
             }
         foreach (var child in s.m_Children.ToArray()) CloneTree(child.m_GameObject, d, map);
         return copy;
