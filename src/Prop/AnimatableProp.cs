@@ -17,7 +17,16 @@ namespace Fensalix.Prop
         /// <summary>The prop's own state; null shows the label alone.</summary>
         protected virtual string State => null;
 
-        private void LateUpdate()
+        private void Awake() => ShowState();
+
+        /// <summary>Sets a state field and shows the new state.</summary>
+        protected void SetState<T>(ref T field, T value)
+        {
+            field = value;
+            ShowState();
+        }
+
+        private void ShowState()
         {
             m_Text.text = State == null ? m_Label : $"{m_Label}: {State}";
         }

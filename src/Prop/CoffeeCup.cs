@@ -7,6 +7,6 @@ namespace Fensalix.Prop
 
         protected override string State => m_hasCoffee ? "coffee" : "empty";
 
-        public void SetCoffee(bool hasCoffee) => m_hasCoffee = hasCoffee;
+        public void SetCoffee(bool hasCoffee) => SetState(ref m_hasCoffee, hasCoffee);
     }
 }

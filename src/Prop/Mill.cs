@@ -7,6 +7,6 @@ namespace Fensalix.Prop
 
         protected override string State => m_hasPowder ? "ground coffee" : "empty";
 
-        public void SetPowder(bool hasPowder) => m_hasPowder = hasPowder;
+        public void SetPowder(bool hasPowder) => SetState(ref m_hasPowder, hasPowder);
     }
 }
