@@ -30,7 +30,8 @@ public class Animator : Behaviour
 
     internal override void OnMessage(int message)
     {
-        if (message == 1 && !m_Entered) { m_Entered = true; Enter(states.FirstOrDefault()); }
+        if (message == 0) foreach (var s in states) s.events = (s.events ?? Array.Empty<Event>()).OrderBy(e => e.time).ToArray();
+        else if (message == 1 && !m_Entered) { m_Entered = true; Enter(states.FirstOrDefault()); }
         else if (message == 3) Tick();
         else if (message == 5 && !keepAnimatorControllerStateOnDisable)
         {
@@ -48,7 +49,7 @@ public class Animator : Behaviour
         var state = m_State;
         if (state == null) return;
         m_Time += Time.deltaTime * speed;
-        var events = state.events ?? Array.Empty<Event>();
+        var events = state.events;
         while (m_State == state && m_NextEvent < events.Length && events[m_NextEvent].time <= m_Time)
             gameObject.SendMessage(events[m_NextEvent++].function);
         if (m_State != state) return;
@@ -67,7 +68,6 @@ public class Animator : Behaviour
         m_State = state;
         m_Time = 0;
         m_NextEvent = 0;
-        if (state.events != null) state.events = state.events.OrderBy(e => e.time).ToArray();
     }
 
     AnimatorStateInfo Info() => new AnimatorStateInfo(m_State?.name, m_State == null ? 0 : m_State.length > 0 ? m_Time / m_State.length : 1, m_State?.length ?? 0);
