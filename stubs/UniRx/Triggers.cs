@@ -22,13 +22,11 @@ public class ObservableStateMachineTrigger : StateMachineBehaviour
 {
     public class OnStateInfo
     {
-        public OnStateInfo(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) => (Animator, StateInfo, LayerIndex) = (animator, stateInfo, layerIndex);
-        public Animator Animator { get; }
+        public OnStateInfo(AnimatorStateInfo stateInfo) => StateInfo = stateInfo;
         public AnimatorStateInfo StateInfo { get; }
-        public int LayerIndex { get; }
     }
 
     Subject<OnStateInfo> m_Exit;
-    public override void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) => m_Exit?.OnNext(new OnStateInfo(animator, stateInfo, layerIndex));
+    public override void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) => m_Exit?.OnNext(new OnStateInfo(stateInfo));
     public IObservable<OnStateInfo> OnStateExitAsObservable() => m_Exit ??= new Subject<OnStateInfo>();
 }

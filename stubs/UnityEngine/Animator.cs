@@ -70,7 +70,7 @@ public class Animator : Behaviour
         m_NextEvent = 0;
     }
 
-    AnimatorStateInfo Info() => new AnimatorStateInfo(m_State?.name, m_State == null ? 0 : m_State.length > 0 ? m_Time / m_State.length : 1, m_State?.length ?? 0);
+    AnimatorStateInfo Info() => new AnimatorStateInfo(m_State?.name);
 
     public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => Info();
     public void SetTrigger(string name) => m_Triggers.Add(name);
@@ -90,9 +90,7 @@ public class Animator : Behaviour
 public struct AnimatorStateInfo
 {
     readonly string m_Name;
-    internal AnimatorStateInfo(string name, float normalizedTime, float length) => (m_Name, this.normalizedTime, this.length) = (name, normalizedTime, length);
-    public float normalizedTime { get; }
-    public float length { get; }
+    internal AnimatorStateInfo(string name) => m_Name = name;
     public bool IsName(string name) => m_Name != null && (name == m_Name || name == "Base Layer." + m_Name);
 }
 

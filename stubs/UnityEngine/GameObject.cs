@@ -193,7 +193,7 @@ internal static class Life
         var copy = new GameObject(source.name) { m_ActiveSelf = source.m_ActiveSelf };
         if (parent != null) copy.transform.SetParent(parent, false);
         var (s, d) = (source.transform, copy.transform);
-        (d.localPosition, d.localRotation, d.localScale) = (s.localPosition, s.localRotation, s.localScale);
+        (d.localPosition, d.localRotation) = (s.localPosition, s.localRotation);
         map[source] = copy;
         map[s] = d;
         foreach (var c in source.m_Components)

@@ -11,11 +11,10 @@ public static class Time
     public static float deltaTime { get; private set; }
     public static float unscaledDeltaTime { get; private set; }
     public static float time { get; private set; }
-    public static float unscaledTime { get; private set; }
     public static int frameCount { get; private set; }
     public static float timeScale { get; set; } = 1f;
-    internal static void Advance() { frameCount++; unscaledDeltaTime = c_Frame; deltaTime = c_Frame * timeScale; time += deltaTime; unscaledTime += c_Frame; }
-    internal static void Reset() { timeScale = 1f; deltaTime = unscaledDeltaTime = time = unscaledTime = 0; frameCount = 0; }
+    internal static void Advance() { frameCount++; unscaledDeltaTime = c_Frame; deltaTime = c_Frame * timeScale; time += deltaTime; }
+    internal static void Reset() { timeScale = 1f; deltaTime = unscaledDeltaTime = time = 0; frameCount = 0; }
 }
 
 public static class Input

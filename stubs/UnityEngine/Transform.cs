@@ -12,7 +12,6 @@ public class Transform : Component, IEnumerable
 
     public Vector3 localPosition { get; set; }
     public Quaternion localRotation { get; set; } = Quaternion.identity;
-    public Vector3 localScale { get; set; } = Vector3.one;
     public Vector3 position
     {
         get => m_Parent == null ? localPosition : m_Parent.position + m_Parent.rotation * localPosition;
