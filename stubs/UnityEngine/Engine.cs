@@ -39,7 +39,7 @@ public static class Engine
     {
         Life.Reset();
         Life.Guard(() => Resetting?.Invoke());
-        while (s_Context.Queue.TryDequeue(out _)) { }
+        s_Context.Queue.Clear();
         s_Waits.Clear(); s_Updated.Clear(); s_Clicks.Clear(); s_Keys.Clear();
         s_Log.Clear(); s_Errors.Clear();
         QuitRequested = false;
