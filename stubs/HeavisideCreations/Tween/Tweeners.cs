@@ -27,8 +27,9 @@ public sealed class AlphaTweener : TweenerBase
     /// <summary>Moves alpha from its current value to `to` over duration seconds, after delay seconds.</summary>
     public UniTask StartTransition(float to, float duration, float delay, bool isForward = true, CancellationToken cancellationToken = default)
     {
-        var from = Group.alpha;
-        return Tween(duration, delay, cancellationToken, t => Group.alpha = Mathf.Lerp(from, to, t));
+        var group = Group;
+        var from = group.alpha;
+        return Tween(duration, delay, cancellationToken, t => group.alpha = Mathf.Lerp(from, to, t));
     }
 }
 
