@@ -79,13 +79,13 @@ public sealed class ListMenuView : MonoBehaviourEx, IMenuView, ISink, IMenuPoint
 
     private IControllableMenuView CreateView()
     {
-        var objects = GetComponentsInChildren<IMenuItem>().Select(item => ((Component)item).gameObject).ToArray();
+        var rows = GetComponentsInChildren<IMenuItem>();
         var items = new List<IMenuItem>();
-        for (var i = 0; i < objects.Length; i++)
+        for (var i = 0; i < rows.Length; i++)
         {
             var isEnabled = m_EnabledRows == null || i >= m_EnabledRows.Length || m_EnabledRows[i];
-            objects[i].GetComponent<IEnablable>()?.SetEnabled(isEnabled);
-            if (isEnabled) items.Add(objects[i].GetComponent<IMenuItem>());
+            ((Component)rows[i]).GetComponent<IEnablable>()?.SetEnabled(isEnabled);
+            if (isEnabled) items.Add(rows[i]);
         }
         return MenuViewFactory.CreateMenuView(items.ToArray(), MenuViewUtil.GetCursors(this));
     }
