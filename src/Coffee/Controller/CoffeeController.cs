@@ -7,6 +7,7 @@ using Fensalix.Asset;
 using Fensalix.Coffee.Model;
 using Fensalix.Day;
 using Fensalix.Prop;
+using Fensalix.UI.Dialog;
 using HeavisideCreations;
 using HeavisideCreations.Input;
 using HeavisideCreations.Message;
@@ -74,25 +75,13 @@ namespace Fensalix.Coffee.Controller
                                Bitterness = bean.Bitterness * rate, Body = bean.Body * rate };
         }
 
-        /// <summary>Shows UI/Coffee/CoffeeMenu with the title and rows under the parent and returns the decided row (-1 when cancelled).</summary>
+        /// <summary>Shows UI/Coffee/CoffeeMenu (the title, its Row template) with the rows under the parent and returns the decided row (-1 when cancelled).</summary>
         public static async UniTask<int> SelectAsync(Transform parent, string title, IReadOnlyList<string> labels, CancellationToken token)
         {
-            var menu = ServiceLocator.Resolve<IAssetCache>().InstantiateMenu("Coffee/CoffeeMenu", parent);
-            var root = ((Component)menu).transform;
-            root.GetChild(0).GetComponent<Text>().text = title;
-            for (var i = 1; i < root.childCount; i++)
-            {
-                root.GetChild(i).gameObject.SetActive(i <= labels.Count);
-                if (i <= labels.Count) { root.GetChild(i).GetComponent<Text>().text = labels[i - 1]; }
-            }
-            var decided = -1;
-            using (menu.Decided.Subscribe(index => decided = index))
-            {
-                await menu.Enter(0);
-                while (decided < 0 && !token.IsCancellationRequested) { await UniTask.DelayFrame(1); }
-            }
-            menu.Dispose();
-            Object.Destroy(root.gameObject);
+            var menu = ServiceLocator.Resolve<IAssetCache>().Instantiate<Text>("Coffee/CoffeeMenu", parent);
+            menu.text = title;
+            var decided = await DialogManager.ChooseAsync(menu.transform.Find("Row").gameObject, labels, false, token);
+            Object.Destroy(menu.gameObject);
             return decided;
         }
 

@@ -1,17 +1,15 @@
 using System.Collections.Generic;
 using System.Threading;
 using Cysharp.Threading.Tasks;
+using Fensalix.UI.Dialog;
 using HeavisideCreations;
-using HeavisideCreations.UI.Menu;
-using UniRx;
 using UnityEngine;
 using UnityEngine.UI;
 
 namespace Fensalix.Talk.View
 {
     /// <summary>
-    /// 会話ウィンドウ。Each choice is a fresh copy of the inactive menu template, whose rows (MenuItem + Text)
-    /// take the candidates; rows beyond them stay hidden. Missing art: an image shows as its address.
+    /// 会話ウィンドウ。A choice shows one copy of the row template per candidate. Missing art: an image shows as its address.
     /// </summary>
     public sealed class TalkView : MonoBehaviourEx, ITalkView
     {
@@ -19,7 +17,8 @@ namespace Fensalix.Talk.View
         [SerializeField] private Text m_MessageText;
         [SerializeField] private GameObject m_ImageObject;
         [SerializeField] private Text m_ImageText;
-        [SerializeField] private GameObject m_ChoiceMenuTemplate;
+        /// <summary>選択肢1行の雛形 (非表示、MenuItemとText)</summary>
+        [SerializeField] private GameObject m_ChoiceObject;
 
         public void ShowMessage(string name, string text)
         {
@@ -27,25 +26,9 @@ namespace Fensalix.Talk.View
             m_WindowObject.SetActive(true);
         }
 
-        public async UniTask<int> ChooseAsync(IReadOnlyList<string> candidates, CancellationToken cancellationToken)
+        public UniTask<int> ChooseAsync(IReadOnlyList<string> candidates, CancellationToken cancellationToken)
         {
-            var menuObject = Instantiate(m_ChoiceMenuTemplate, m_ChoiceMenuTemplate.transform.parent);
-            var rows = menuObject.GetComponentsInChildren<Text>(true);
-            for (var i = 0; i < rows.Length; i++)
-            {
-                rows[i].text = i < candidates.Count ? candidates[i] : "";
-                rows[i].gameObject.SetActive(i < candidates.Count);
-            }
-            menuObject.SetActive(true);
-            var menu = menuObject.GetComponent<IMenuPresenter>();
-            var decidedIndex = -1;
-            using (menu.Decided.Subscribe(index => decidedIndex = index))
-            {
-                await menu.Enter(0);
-                while (decidedIndex < 0 && !cancellationToken.IsCancellationRequested) { await UniTask.DelayFrame(1); }
-            }
-            Destroy(menuObject);
-            return decidedIndex;
+            return DialogManager.ChooseAsync(m_ChoiceObject, candidates, false, cancellationToken);
         }
 
         public void ShowImage(string imageAddress)

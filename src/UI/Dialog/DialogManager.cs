@@ -1,5 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
+using Cysharp.Threading.Tasks;
 using HeavisideCreations;
 using HeavisideCreations.Input;
 using HeavisideCreations.UI.Menu;
@@ -14,6 +17,8 @@ namespace Fensalix.UI.Dialog
     {
         /// <summary>メニューより先に入力を受ける優先度</summary>
         private const int c_Priority = 100;
+        /// <summary>ChooseAsync のメニューの優先度 (other menus')</summary>
+        private const int c_MenuPriority = 10;
 
         private static readonly KeyCode[] s_KeyCodes = (KeyCode[])Enum.GetValues(typeof(KeyCode));
 
@@ -51,8 +56,28 @@ namespace Fensalix.UI.Dialog
             return result;
         }
 
+        /// <summary>
+        /// Shows a choice menu over copies of the row template until a row is decided and returns it; -1 when the cancel
+        /// key is pressed (only if cancellable) or the token is cancelled.
+        /// </summary>
+        public static async UniTask<int> ChooseAsync(GameObject template, IReadOnlyList<string> choices, bool isCancellable,
+            CancellationToken cancellationToken)
+        {
+            var result = -2;
+            var menu = CreateChoiceMenu(template, choices, c_MenuPriority, out var rows);
+            using (menu)
+            using (menu.Decided.Subscribe(index => result = index))
+            using (menu.Cancelled.Subscribe(_ => result = isCancellable ? -1 : result))
+            {
+                await menu.Enter(0);
+                while (result < -1 && !cancellationToken.IsCancellationRequested) { await UniTask.DelayFrame(1); }
+            }
+            foreach (var row in rows) { Destroy(row); }
+            return Math.Max(result, -1);
+        }
+
         /// <summary>A menu over copies of the hidden row template (MenuItem and Text), one per choice, beside it.</summary>
-        public static IMenuPresenter CreateChoiceMenu(GameObject template, string[] choices, int priority, out GameObject[] rows)
+        private static IMenuPresenter CreateChoiceMenu(GameObject template, IEnumerable<string> choices, int priority, out GameObject[] rows)
         {
             rows = choices.Select(choice =>
             {

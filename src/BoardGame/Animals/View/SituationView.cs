@@ -8,7 +8,6 @@ using HeavisideCreations;
 using HeavisideCreations.Graphics.Locator;
 using HeavisideCreations.Input;
 using HeavisideCreations.Message;
-using UniRx;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -68,19 +67,9 @@ namespace Fensalix.BoardGame.Animals.View
             }
         }
 
-        public async UniTask<int> ChooseAsync(string[] choices, bool isCancellable, CancellationToken cancellationToken)
+        public UniTask<int> ChooseAsync(string[] choices, bool isCancellable, CancellationToken cancellationToken)
         {
-            var result = -2;
-            GameObject[] rows;
-            using (var menu = UI.Dialog.DialogManager.CreateChoiceMenu(m_ChoiceObject, choices, c_Priority, out rows))
-            using (menu.Decided.Subscribe(index => result = index))
-            using (menu.Cancelled.Subscribe(_ => result = isCancellable ? -1 : result))
-            {
-                await menu.Enter(0);
-                while (result < -1 && !cancellationToken.IsCancellationRequested) { await UniTask.DelayFrame(1); }
-            }
-            foreach (var row in rows) { Destroy(row); }
-            return result;
+            return UI.Dialog.DialogManager.ChooseAsync(m_ChoiceObject, choices, isCancellable, cancellationToken);
         }
 
         public void Hide()
