@@ -132,9 +132,12 @@ namespace Fensalix.Day
         {
             var messages = ServiceLocator.Resolve<IMessageManager>();
             var levels = m_Args.UserData.CoffeeSkillStatus.SkillLevels;
-            var labels = offered.Select(record => $"MID_COFFEE_SKILL_{{0}}_{record.Id}_{levels.GetValueOrDefault(record.Index) + 1}")
-                                .Select(id => messages.Get(string.Format(id, "NAME")) + ": " + messages.Get(string.Format(id, "DESCRIPTION")))
-                                .ToArray();
+            var labels = offered.Select(record =>
+            {
+                var level = levels.GetValueOrDefault(record.Index) + 1;
+                var skill = new CoffeeSkillListViewModel(record.Id, level, record.GetRarity(level)).ExposeArgs();
+                return $"{skill["Name"]}: {skill["Description"]}";
+            }).ToArray();
             m_Args.InstructionView.Show(Coffee.Controller.CoffeeController.s_SelectHelp, Coffee.Controller.CoffeeController.s_DecideHelp);
             var index = await Coffee.Controller.CoffeeController.SelectAsync(m_Args.MenuParent, messages.Get("MID_COFFEE_SKILL_MENU"), labels, token);
             m_Args.InstructionView.Hide();
