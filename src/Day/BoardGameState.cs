@@ -7,6 +7,7 @@ using Fensalix.BoardGame.Animals.Model;
 using Fensalix.BoardGame.Animals.View;
 using Fensalix.Character;
 using Fensalix.Talk.Controller;
+using Fensalix.UI.Instruction;
 using HeavisideCreations;
 using HeavisideCreations.Graphics.Camera;
 using HeavisideCreations.Graphics.Locator;
@@ -27,8 +28,6 @@ namespace Fensalix.Day
     {
         private const int c_RuleCount = 2;
         private const int c_TutorialStepCount = 4;
-        private static readonly IKeyHelpViewModel s_SelectHelp = Coffee.Controller.CoffeeController.s_SelectHelp;
-        private static readonly IKeyHelpViewModel s_DecideHelp = Coffee.Controller.CoffeeController.s_DecideHelp;
         private static readonly IKeyHelpViewModel s_BackHelp = KeyHelpViewModelFactory.Create("MID_SYSTEM_BACK", new[] { 5 });
 
         private readonly DayArgs m_Args;
@@ -194,14 +193,16 @@ namespace Fensalix.Day
         private async UniTask ShowMessageAsync(string text, CancellationToken token)
         {
             View.ShowMessage(text);
-            m_Args.InstructionView.Show(s_DecideHelp);
+            m_Args.InstructionView.Show(MenuKeyHelp.s_DecideHelp);
             await View.WaitDecideAsync(token);
             m_Args.InstructionView.Hide();
         }
 
         private async UniTask<int> ChooseAsync(string[] choices, bool isCancellable, CancellationToken token)
         {
-            m_Args.InstructionView.Show(isCancellable ? new[] { s_SelectHelp, s_DecideHelp, s_BackHelp } : new[] { s_SelectHelp, s_DecideHelp });
+            m_Args.InstructionView.Show(isCancellable
+                ? new[] { MenuKeyHelp.s_SelectHelp, MenuKeyHelp.s_DecideHelp, s_BackHelp }
+                : new[] { MenuKeyHelp.s_SelectHelp, MenuKeyHelp.s_DecideHelp });
             var index = await View.ChooseAsync(choices, isCancellable, token);
             m_Args.InstructionView.Hide();
             return index;

@@ -9,6 +9,7 @@ using Fensalix.Coffee.Model;
 using Fensalix.Coffee.Model.Skill;
 using Fensalix.Recollection.Model;
 using Fensalix.Talk.Controller;
+using Fensalix.UI.Instruction;
 using Fensalix.UserData.Model;
 using HeavisideCreations;
 using HeavisideCreations.Asset;
@@ -138,7 +139,7 @@ namespace Fensalix.Day
                 var skill = new CoffeeSkillListViewModel(record.Id, level, record.GetRarity(level)).ExposeArgs();
                 return $"{skill["Name"]}: {skill["Description"]}";
             }).ToArray();
-            m_Args.InstructionView.Show(Coffee.Controller.CoffeeController.s_SelectHelp, Coffee.Controller.CoffeeController.s_DecideHelp);
+            m_Args.InstructionView.Show(MenuKeyHelp.s_SelectHelp, MenuKeyHelp.s_DecideHelp);
             var index = await Coffee.Controller.CoffeeController.SelectAsync(m_Args.MenuParent, messages.Get("MID_COFFEE_SKILL_MENU"), labels, token);
             m_Args.InstructionView.Hide();
             if (index >= 0) { SelectedSkillMasterDataRecordIndex = offered[index].Index; }

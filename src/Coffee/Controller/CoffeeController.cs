@@ -8,6 +8,7 @@ using Fensalix.Coffee.Model;
 using Fensalix.Day;
 using Fensalix.Prop;
 using Fensalix.UI.Dialog;
+using Fensalix.UI.Instruction;
 using HeavisideCreations;
 using HeavisideCreations.Input;
 using HeavisideCreations.Message;
@@ -33,8 +34,6 @@ namespace Fensalix.Coffee.Controller
         /// <summary>Below menus, as the conversation's input.</summary>
         private const int c_InputPriority = 5;
 
-        internal static readonly IKeyHelpViewModel s_SelectHelp = KeyHelpViewModelFactory.Create("MID_HELP_MENU_SELECT", new[] { 0, 1 });
-        internal static readonly IKeyHelpViewModel s_DecideHelp = KeyHelpViewModelFactory.Create("MID_HELP_MENU_DECIDE", new[] { 4 });
         private static readonly IKeyHelpViewModel s_PourHelp = KeyHelpViewModelFactory.Create("MID_COFFEE_POUR", new[] { 4 });
         private static readonly IKeyHelpViewModel s_SmartPhoneHelp = KeyHelpViewModelFactory.Create("MID_OPTION_INPUT_SMARTPHONE", new[] { 9 });
 
@@ -109,7 +108,7 @@ namespace Fensalix.Coffee.Controller
         {
             var props = m_Args.PropCollection;
             props.GetProp<ICoffeeCup>("Cup").SetCoffee(false);
-            m_Args.InstructionView.Show(s_SelectHelp, s_DecideHelp, s_SmartPhoneHelp);
+            m_Args.InstructionView.Show(MenuKeyHelp.s_SelectHelp, MenuKeyHelp.s_DecideHelp, s_SmartPhoneHelp);
             var bean = await SelectAsync(m_Args.MenuParent, m_Messages.Get("MID_COFFEE_BEAN_MENU"),
                                          m_Beans.Select(x => Format("MID_COFFEE_BEAN", x.Index + 1, x.Quality)).ToArray(), token);
             if (token.IsCancellationRequested) { return; }
