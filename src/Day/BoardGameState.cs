@@ -147,17 +147,16 @@ namespace Fensalix.Day
             var hand = m_Situation.GetHand(player).Select(card => m_Cards[card.Index]).ToArray();
             var inCard = m_Cards[m_Situation.Field[move.FieldIndex].Index];
             var cardAnimator = View.SituationCardView.GetCardAnimator(player);
-            if (m_Situation.CanTake(player))
+            var isTaking = m_Situation.CanTake(player);
+            m_Situation.Play(player, move);
+            View.ShowSituation(m_Situation);
+            if (isTaking)
             {
-                m_Situation.Play(player, move);
-                View.ShowSituation(m_Situation);
                 await cardAnimator.MakeHand(inCard, hand, move.FieldIndex, hand.Length, hand.Length, token);
                 await RefillAsync(token);
             }
             else
             {
-                m_Situation.Play(player, move);
-                View.ShowSituation(m_Situation);
                 await cardAnimator.ChangeCard(hand[move.HandIndex], inCard, hand, move.HandIndex, move.FieldIndex, move.HandIndex, token);
             }
         }
