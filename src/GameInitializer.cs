@@ -75,6 +75,8 @@ namespace Fensalix
             // The menus read from the UI prefab cache are queued and loaded before any scene reads them.
             assetCacheLoader.TryAddTaskUIPrefab("Credit");
             assetCacheLoader.TryAddTaskUIPrefab("Option/OptionMenu");
+            assetCacheLoader.TryAddTaskUIPrefab("Coffee/CoffeeMenu");
+            assetCacheLoader.TryAddTaskUIPrefab("Coffee/CoffeeStatus");
             assetCacheLoader.StartLoad().Subscribe();
 
             targetObject.AddComponent<HeavisideCreations.Core.SceneManager>();
