@@ -1,13 +1,17 @@
 using System.IO;
 using System.Linq;
+using System.Threading;
+using Cysharp.Threading.Tasks;
 using HeavisideCreations;
+using HeavisideCreations.Asset;
 using HeavisideCreations.Sound;
+using UniRx;
 using UnityEngine;
 using Xunit;
 
 namespace Fensalix.Tests
 {
-    /// <summary>Pause, fast-forward, the trial ending, the empty scene and the Steam achievements.</summary>
+    /// <summary>Pause, fast-forward, music requests, the trial ending, the empty scene and the Steam achievements.</summary>
     public sealed class SmallJobsTests
     {
         const string c_SteamId = "76561198000000001";
@@ -77,6 +81,40 @@ namespace Fensalix.Tests
             game.Press(KeyCode.Return, 2.5f);
             Assert.Contains("[audio] stop BensoundRomantic01 on Channel0", game.Log);
             game.WaitFor("はじめから", 5f);
+        }
+
+        [Fact]
+        public void ANewerMusicRequestStopsTheOneStillLoadingAfterAnOlderOneWasCancelled()
+        {
+            using var game = new GameHarness("Title");
+            game.WaitFor("> ");
+            ServiceLocator.Register<IAssetLoader>(new SlowLoader(ServiceLocator.Resolve<IAssetLoader>()));
+            var player = ServiceLocator.Resolve<ISoundPlayer>();
+            Observable.EveryUpdate().First().Subscribe(_ => { player.PlayBgm("evening", 0f); player.PlayBgm("BensoundRomantic01", 0f); });
+            game.Run(0.05f);
+            Observable.EveryUpdate().First().Subscribe(_ => player.PlayBgm("Master_Pandetica_0408_48kHz24bit", 0f));
+            game.Run(1f);
+            Assert.Equal(new[] { "[audio] play Master_Pandetica_0408_48kHz24bit on Channel0 (loop)" }, game.Log.Where(l => l.StartsWith("[audio] play")).Skip(1));
+        }
+
+        /// <summary>Loads through the game's loader ten frames later; a load cancelled meanwhile throws at its next frame, as an asset system's does.</summary>
+        sealed class SlowLoader : IAssetLoader
+        {
+            readonly IAssetLoader m_Inner;
+            public SlowLoader(IAssetLoader inner) => m_Inner = inner;
+
+            public UniTask<IDisposableAsset<GameObject>> InstantiateAsync(string address, Transform parent, bool instantiateInWorldSpace, CancellationToken cancellationToken) =>
+                m_Inner.InstantiateAsync(address, parent, instantiateInWorldSpace, cancellationToken);
+
+            public async UniTask<IDisposableAsset<T>> LoadAssetAsync<T>(string address, CancellationToken cancellationToken) where T : UnityEngine.Object
+            {
+                for (var i = 0; i < 10; i++)
+                {
+                    await UniTask.DelayFrame(1);
+                    cancellationToken.ThrowIfCancellationRequested();
+                }
+                return await m_Inner.LoadAssetAsync<T>(address, cancellationToken);
+            }
         }
 
         [Fact]

@@ -98,7 +98,7 @@ namespace Fensalix.Sound
             // ロード中キャンセレーショントークン作成
             var cancellationTokenSource = new CancellationTokenSource();
             m_LoadBgmCancellationTokenSource = cancellationTokenSource;
-            var cts = CancellationTokenSource.CreateLinkedTokenSource(CancellationTokenOnDestroy, cancellationTokenSource.Token);
+            using var cts = CancellationTokenSource.CreateLinkedTokenSource(CancellationTokenOnDestroy, cancellationTokenSource.Token);
 
             // アセットロード
             IDisposableAsset<AudioClip> asset;
@@ -110,15 +110,16 @@ namespace Fensalix.Sound
             }
             catch (Exception)
             {
-                // A failed or cancelled load clears the field even if a newer request already
-                // replaced it.
-                m_LoadBgmCancellationTokenSource = null;
+                // A failed or cancelled load clears the field only while it is still this
+                // request's; a newer request keeps its own.
+                if (m_LoadBgmCancellationTokenSource == cancellationTokenSource) m_LoadBgmCancellationTokenSource = null;
                 return;
             }
 
             // ロード中にキャンセルされたら再生しない
             if (cts.IsCancellationRequested)
             {
+                asset.Dispose();
                 return;
             }
 
