@@ -60,9 +60,9 @@ namespace Fensalix.Option
                 // Copies the loop variable so each subscription keeps its own index.
                 var index = i;
                 ChangeMenuPresenters[i].Cancelled
-                    .Subscribe(_ => ChangeMenuCancelled(index)).AddTo(this);
+                    .Subscribe(_ => ChangeMenuCancelled(index)).AddTo(EnterDisposables);
                 ChangeMenuPresenters[i].Decided
-                    .Subscribe(value => ChangeMenuDecided(index, value)).AddTo(this);
+                    .Subscribe(value => ChangeMenuDecided(index, value)).AddTo(EnterDisposables);
                 ChangeMenuPresenters[i].Enter(GetValue(index), false);
             }
         }

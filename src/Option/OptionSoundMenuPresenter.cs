@@ -64,14 +64,14 @@ namespace Fensalix.Option
             {
                 var index = i;
                 ChangeMenuPresenters[i].Cancelled
-                    .Subscribe(_ => ChangeMenuCancelled(index)).AddTo(this);
+                    .Subscribe(_ => ChangeMenuCancelled(index)).AddTo(EnterDisposables);
                 ChangeMenuPresenters[i].Decided
-                    .Subscribe(_ => ChangeMenuDecided(index)).AddTo(this);
+                    .Subscribe(_ => ChangeMenuDecided(index)).AddTo(EnterDisposables);
                 // Each focus move applies its volume at once, so the player hears it live.
                 // Negative indexes, meaning nothing is focused, are skipped.
                 ChangeMenuPresenters[i].FocusingIndex
                     .Where(x => x >= 0)
-                    .Subscribe(x => SetVolume(index, x)).AddTo(this);
+                    .Subscribe(x => SetVolume(index, x)).AddTo(EnterDisposables);
                 ChangeMenuPresenters[i].Enter(GetVolume(i), false);
             }
         }

@@ -31,6 +31,10 @@ namespace Fensalix.Option
         protected IMenuPresenter SelectMenuPresenter { get; private set; }
         protected IMenuPresenter[] ChangeMenuPresenters { get; private set; }
         protected IConfigManager ConfigManager { get; private set; }
+        /// <summary>
+        /// Subscriptions made on Enter; Exit disposes them, so entering again does not stack them.
+        /// </summary>
+        protected CompositeDisposable EnterDisposables { get; } = new CompositeDisposable();
         public IReadOnlyReactiveProperty<int> FocusingIndex => SelectMenuPresenter.FocusingIndex;
         /// <summary>
         /// The submenu never reports its own decision, so the parent only sees Cancelled.
@@ -44,6 +48,7 @@ namespace Fensalix.Option
         {
             ConfigManager = ServiceLocator.Resolve<IConfigManager>();
             SelectMenuPresenter = m_SelectMenuObject.GetComponent<IMenuPresenter>();
+            EnterDisposables.AddTo(this);
             (SelectMenuPresenter as IOptionSelectMenuPresenter)?.Reset.Subscribe(_ => OnReset()).AddTo(this);
         }
 
@@ -59,7 +64,7 @@ namespace Fensalix.Option
         protected virtual void InitializeSubMenu()
         {
             // Subscribes before Enter, so a decision made on entry is not lost.
-            SelectMenuPresenter.Decided.Subscribe(SelectMenuDecided).AddTo(this);
+            SelectMenuPresenter.Decided.Subscribe(SelectMenuDecided).AddTo(EnterDisposables);
             // -1 enters with nothing focused.
             SelectMenuPresenter.Enter(-1);
             // Built after the subscription, but no decision can use it before this returns,
@@ -69,6 +74,7 @@ namespace Fensalix.Option
 
         public UniTask Exit(System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
+            EnterDisposables.Clear();
             FinalizeSubMenu();
             return UniTask.CompletedTask;
         }
