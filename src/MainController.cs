@@ -145,12 +145,12 @@ namespace Fensalix
             // カード
             IDisposableAsset<GameObject> cardCollection
                     = await assetLoader.InstantiateAsync("Prop/BoardGame/CardCollection");
-            if (cancellationToken.IsCancellationRequested) { return propCollection; }
+            if (cancellationToken.IsCancellationRequested) { cardCollection.Dispose(); return propCollection; }
             propCollection.RegisterProp("CardCollection", cardCollection);
             // チップ
             IDisposableAsset<GameObject> chipCollection
                 = await assetLoader.InstantiateAsync("Prop/BoardGame/ChipCollection");
-            if (cancellationToken.IsCancellationRequested) { return propCollection; }
+            if (cancellationToken.IsCancellationRequested) { chipCollection.Dispose(); return propCollection; }
             propCollection.RegisterProp("ChipCollection", chipCollection);
             return propCollection;
         }

@@ -30,11 +30,15 @@ namespace Fensalix.Day
 			if (cancellationToken.IsCancellationRequested == true) return;
 
 			var telopAsset = await ServiceLocator.Resolve<IAssetLoader>().InstantiateAsync("Day/OpeningDayTelop", parent: null, false, cancellationToken);
-			if (cancellationToken.IsCancellationRequested == true) return;
+			if (cancellationToken.IsCancellationRequested == true)
+			{
+				telopAsset.Dispose();
+				return;
+			}
 
 			// Waits one frame so the instantiated telop is set up before the fader is hidden
 			// underneath it.
-			await UniTask.DelayFrame(1, PlayerLoopTiming.Update, cancellationToken: cancellationToken);
+			await UniTask.DelayFrame(1, PlayerLoopTiming.Update, cancellationToken: cancellationToken).SuppressCancellationThrow();
 			if (cancellationToken.IsCancellationRequested == true)
 			{
 				// The telop instance is disposed on every exit path after it is created, including

@@ -20,6 +20,14 @@ public readonly struct UniTask
     public TaskAwaiter GetAwaiter() => AsTask().GetAwaiter();
     public static UniTask CompletedTask => default;
 
+    /// <summary>Completes with true when cancelled, instead of throwing.</summary>
+    public UniTask<bool> SuppressCancellationThrow() => new UniTask<bool>(AsTask().ContinueWith(task =>
+    {
+        if (task.IsCanceled) return true;
+        task.GetAwaiter().GetResult();
+        return false;
+    }, TaskContinuationOptions.ExecuteSynchronously));
+
     /// <summary>Completes once the condition holds, checked every frame after Update; cancelling throws OperationCanceledException.</summary>
     internal static UniTask When(Func<bool> ready, CancellationToken cancellationToken)
     {

@@ -149,7 +149,7 @@ namespace Fensalix.BoardGame.Animals.Controller.Test
             // The load does not take the scene token, so cancellation is only checked after it
             // finishes.
             var handle = await assetLoader.InstantiateAsync("Prop/BoardGame/CardCollection", null, false, CancellationToken.None);
-            if (cancellationToken.IsCancellationRequested) return;
+            if (cancellationToken.IsCancellationRequested) { handle.Dispose(); return; }
             // Registered with the prop collection, which is removed from the service locator when
             // this object is destroyed.
             propCollection.RegisterProp("CardCollection", handle);
