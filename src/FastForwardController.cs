@@ -32,6 +32,12 @@ namespace Fensalix
         }
 
 
+        private void OnDestroy()
+        {
+            // Normal speed is restored if the controller goes away while the key is held.
+            if (m_isAccelerating) UnityEngine.Time.timeScale = 1.0f;
+        }
+
         private bool ProcessInput(HeavisideCreations.Input.IDeviceInput input, double deltaSeconds,
             double mouseDeltaSeconds)
         {
