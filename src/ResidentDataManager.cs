@@ -157,8 +157,7 @@ namespace Fensalix
                     Screen.SetResolution(configData.WindowWidth, configData.WindowHeight, false);
                     break;
                 case HeavisideCreations.WindowMode.ExclusiveFullscreen:
-                    // This case passes FullScreenWindow, not ExclusiveFullScreen.
-                    Screen.SetResolution(configData.WindowWidth, configData.WindowHeight, FullScreenMode.FullScreenWindow);
+                    Screen.SetResolution(configData.WindowWidth, configData.WindowHeight, FullScreenMode.ExclusiveFullScreen);
                     break;
             }
         }

@@ -65,7 +65,7 @@ public struct Resolution
     public int height { get; set; }
 }
 
-public enum FullScreenMode { FullScreenWindow = 1 }
+public enum FullScreenMode { ExclusiveFullScreen = 0, FullScreenWindow = 1 }
 
 /// <summary>Nothing is drawn: a resolution set is not shown anywhere.</summary>
 public static class Screen
