@@ -15,7 +15,7 @@ using Fensalix.Option;
 using Fensalix.Talk.Model;
 using Fensalix.UserData.Model;
 using Fensalix.UserData;
-using Sts_IViewModel = HeavisideCreations.Sts.IViewModel;
+using IViewModel = HeavisideCreations.Sts.IViewModel;
 
 namespace Fensalix.SmartPhone
 {
@@ -100,7 +100,7 @@ namespace Fensalix.SmartPhone
             ).Forget();
         }
 
-        private static IReadOnlyList<Sts_IViewModel> CreateCoffeeSkillViewModels(IUserData userData)
+        private static IReadOnlyList<IViewModel> CreateCoffeeSkillViewModels(IUserData userData)
         {
             // The skills are sorted by record index so the list order stays stable between
             // openings.

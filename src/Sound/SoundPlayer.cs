@@ -6,7 +6,7 @@ using HeavisideCreations.Asset;
 using HeavisideCreations.Sound;
 using UniRx;
 using UnityEngine;
-using Asset_IAssetCache = Fensalix.Asset.IAssetCache;
+using IAssetCache = Fensalix.Asset.IAssetCache;
 
 namespace Fensalix.Sound
 {
@@ -42,7 +42,7 @@ namespace Fensalix.Sound
         [SerializeField]
         private GameObject m_SeSourceParent;
 
-        private Asset_IAssetCache m_AssetCache;
+        private IAssetCache m_AssetCache;
 
         /// <summary>再生中のBGMクリップ</summary>
         private IDisposableAsset<AudioClip> m_BgmAsset;
@@ -179,7 +179,7 @@ namespace Fensalix.Sound
         {
             // The asset cache is resolved on first use, because voice may be played before the
             // cache is registered.
-            if (m_AssetCache == null) { m_AssetCache = ServiceLocator.Resolve<Asset_IAssetCache>(); }
+            if (m_AssetCache == null) { m_AssetCache = ServiceLocator.Resolve<IAssetCache>(); }
             PlayAudioClip(
                 (int)ChannelList.Voice,
                 m_AssetCache.VoiceAudioClip.GetData(id),

@@ -1,4 +1,3 @@
-using FensalixSmartPhoneUtil = Fensalix.SmartPhone.SmartPhoneUtil;
 using System;
 using System.Collections.Generic;
 using System.Threading;
@@ -265,8 +264,8 @@ namespace Fensalix.Title
 
             // No user data or message log is passed at the title. Load mode, single mode and the
             // title-scene flag are set, and closing is not prohibited.
-            var args = FensalixSmartPhoneUtil.CreateArgs(null, null, mode, true, true, false);
-            var presenter = FensalixSmartPhoneUtil.OpenSmartPhone(args).AddTo(m_Disposables);
+            var args = SmartPhoneUtil.CreateArgs(null, null, mode, true, true, false);
+            var presenter = SmartPhoneUtil.OpenSmartPhone(args).AddTo(m_Disposables);
             presenter.Cancelled
                 .Subscribe(_ => ShowInstruction())
                 .AddTo(m_Disposables);
