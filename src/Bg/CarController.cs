@@ -25,7 +25,7 @@ namespace Fensalix.Bg
 
 		private CompositePausables m_Pausables = new CompositePausables();
 		private ISoundPlayer _soundPlayer;
-		private Transform _transform;
+		private Transform m_Transform;
 
 		private void SetRePopTimer()
 		{
@@ -36,7 +36,7 @@ namespace Fensalix.Bg
 
 		private void Awake()
 		{
-			_transform = transform;
+			m_Transform = transform;
 			IPausableExtensions.Subscribe( this, m_Pausables );
 		}
 
@@ -65,7 +65,7 @@ namespace Fensalix.Bg
 					int prefabIndex = Random.Range( 0, m_PrefabList.Length );
 					// Start and end positions are offsets from this transform, and the car faces
 					// along the start-to-end direction.
-					GameObject target = Instantiate( m_PrefabList[ prefabIndex ], _transform.position + m_CarStartPosition, Quaternion.LookRotation( m_CarEndPosition - m_CarStartPosition, Vector3.up ), _transform );
+					GameObject target = Instantiate( m_PrefabList[ prefabIndex ], m_Transform.position + m_CarStartPosition, Quaternion.LookRotation( m_CarEndPosition - m_CarStartPosition, Vector3.up ), m_Transform );
 
 					PositionTweener positionTweener = target.GetComponent<PositionTweener>();
 					_soundPlayer ??= ServiceLocator.Resolve<ISoundPlayer>();

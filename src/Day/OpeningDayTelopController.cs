@@ -23,14 +23,14 @@ namespace Fensalix.Day
             m_ViewModel = new OpeningDayTelopViewModel(DateTime.Now);
             GetComponent<ISink>().ReceiveArgs(m_ViewModel.ExposeArgs());
 
-            IDisposable dateTimeChangeObservable = null;
+            IDisposable dateTimeChangeSubscription = null;
 
             // While the text animates, a random date is shown on every frame that has time
             // passing; a paused frame, where deltaTime is 0, keeps the previous value.
             m_EventReceiver.TextAnimationStarted
                 .Subscribe(x =>
                     {
-                        dateTimeChangeObservable = this.UpdateAsObservable()
+                        dateTimeChangeSubscription = this.UpdateAsObservable()
                             .Subscribe(_ =>
                                 {
                                     if (Time.deltaTime > 0)
@@ -47,8 +47,8 @@ namespace Fensalix.Day
                     {
                         // Assumes TextAnimationStarted fired first; otherwise this reference is
                         // still null.
-                        dateTimeChangeObservable.Dispose();
-                        dateTimeChangeObservable = null;
+                        dateTimeChangeSubscription.Dispose();
+                        dateTimeChangeSubscription = null;
 
                         // Settles on the fixed game-start date once the random dates stop.
                         m_ViewModel.SetDateTime(s_GameStartDate, isForceJst: true);

@@ -43,25 +43,25 @@ namespace Fensalix.Test
                 .ToArray();
         }
         
-        private UnityEngine.Transform _transform;
+        private UnityEngine.Transform m_Transform;
        
         /// <summary>
         /// Caches the transform on first use; the anchor is the world position reduced to x and y.
         /// </summary>
         private Vector2 GetCursorAnchor()
         {
-            if (_transform == null)
+            if (m_Transform == null)
             {
-                _transform = transform;
+                m_Transform = transform;
             }
-            return _transform.position;
+            return m_Transform.position;
         }
         
         public void SetFocusing( bool isFocusing )
         {
             // m_Focusables is filled in Awake, so calling this before Awake throws.
-            foreach( IFocusable fp in m_Focusables ){
-                fp.SetFocusing(isFocusing);
+            foreach( IFocusable focusable in m_Focusables ){
+                focusable.SetFocusing(isFocusing);
             }
         }
 

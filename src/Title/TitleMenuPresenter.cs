@@ -40,7 +40,7 @@ namespace Fensalix.Title
             Exit
         }
 
-        private IMenuPresenter _underlying;
+        private IMenuPresenter m_MenuPresenter;
         /// <summary>
         /// Rebuilt on every Enter so that row indexes from Decided match the rows that were enabled
         /// for that save state.
@@ -58,20 +58,20 @@ namespace Fensalix.Title
         private readonly CancellationDisposable m_CancellationDisposable;
         private readonly CompositeDisposable m_Disposables = new();
 
-        public IReadOnlyReactiveProperty<int> FocusingIndex => _underlying.FocusingIndex;
-        public IObservable<int> Decided => _underlying.Decided;
-        public IObservable<Unit> Cancelled => _underlying.Cancelled;
+        public IReadOnlyReactiveProperty<int> FocusingIndex => m_MenuPresenter.FocusingIndex;
+        public IObservable<int> Decided => m_MenuPresenter.Decided;
+        public IObservable<Unit> Cancelled => m_MenuPresenter.Cancelled;
 
         /// <inheritdoc/>
         public void Focus(int focusIndex)
         {
-            _underlying.Focus(focusIndex);
+            m_MenuPresenter.Focus(focusIndex);
         }
 
         /// <inheritdoc/>
         public void SetEnabled(bool isEnabled)
         {
-            _underlying.SetEnabled(isEnabled);
+            m_MenuPresenter.SetEnabled(isEnabled);
         }
 
 
@@ -87,7 +87,7 @@ namespace Fensalix.Title
 
             // The inner presenter owns focus, decide and cancel; this class only turns a decided
             // index into an action.
-            _underlying = MenuPresenterFactory
+            m_MenuPresenter = MenuPresenterFactory
                 .CreateMenuPresenter(
                     10,
                     10,
@@ -98,7 +98,7 @@ namespace Fensalix.Title
                 )
                 .AddTo(m_Disposables);
             // Subscribed once in the constructor, so OnDecided serves every later Enter.
-            _underlying.Decided.Subscribe(OnDecided).AddTo(m_Disposables);
+            m_MenuPresenter.Decided.Subscribe(OnDecided).AddTo(m_Disposables);
 
             ShowInstruction();
         }
@@ -117,14 +117,14 @@ namespace Fensalix.Title
             CancellationToken cancellationToken = default
         )
         {
-            Dictionary<string, object> menuItemList = null;
+            Dictionary<string, object> menuArgs = null;
             // The six flags are matched by position to the six item objects of the view, and
             // disabled rows are dropped from navigation. With no save, flags 0 and 2 are false, so
             // four rows remain and m_MenuItemTypes has exactly four entries in the same order.
             if (!m_UserDataManager.HasNonEmptySlot())
             {
                 // データがない場合
-                menuItemList = MenuArgsFactory.CreateListMenuArgs("IsEnabled", new bool[] { false, true, false, true, true, true });
+                menuArgs = MenuArgsFactory.CreateListMenuArgs("IsEnabled", new bool[] { false, true, false, true, true, true });
                 m_MenuItemTypes = new MenuItemType[]
                 {
                     MenuItemType.NewGame,
@@ -136,7 +136,7 @@ namespace Fensalix.Title
             else
             {
                 // データがある場合
-                menuItemList = MenuArgsFactory.CreateListMenuArgs("IsEnabled", new bool[] { true, true, true, true, true, true });
+                menuArgs = MenuArgsFactory.CreateListMenuArgs("IsEnabled", new bool[] { true, true, true, true, true, true });
                 // With a save, all six rows are enabled and Continue is row 0, which TitleStarter
                 // focuses first.
                 m_MenuItemTypes = new MenuItemType[]
@@ -151,7 +151,7 @@ namespace Fensalix.Title
             }
 
             // 実際にメニューに値を送っているところ
-            return _underlying.Enter(initialFocusIndex, isInitialEnabled, menuItemList, cancellationToken);
+            return m_MenuPresenter.Enter(initialFocusIndex, isInitialEnabled, menuArgs, cancellationToken);
         }
 
         public UniTask Exit(CancellationToken cancellationToken = default)
@@ -199,7 +199,7 @@ namespace Fensalix.Title
                 case MenuItemType.Option:
                     // The title menu is disabled while the option menu is open and enabled again
                     // only when that menu's exit finishes.
-                    _underlying.SetEnabled(false);
+                    m_MenuPresenter.SetEnabled(false);
                     m_KeyHelpListView.Hide();
                     var optionMenu = new OptionMenuFactory().OpenOptionMenu().AddTo(m_Disposables);
                     // Each time Option is chosen, one more subscription is added, and it lives
@@ -208,7 +208,7 @@ namespace Fensalix.Title
                         .Subscribe(_ =>
                         {
                             ShowInstruction();
-                            _underlying.SetEnabled(true);
+                            m_MenuPresenter.SetEnabled(true);
                         })
                         .AddTo(m_Disposables);
                     optionMenu.Enter(m_CancellationDisposable.Token).Forget();
@@ -225,7 +225,7 @@ namespace Fensalix.Title
                     var messageManager = ServiceLocator.Resolve<IMessageManager>();
                     {
                         var dialog = ServiceLocator.Resolve<IDialogManager>();
-                        var test = dialog.CreateChoiceDialog
+                        var choiceResult = dialog.CreateChoiceDialog
                         (
                             messageManager.Get("MID_DIALOG_EXIT_TEXT"),
                             new string[] { messageManager.Get("MID_SYSTEM_YES"), messageManager.Get("MID_SYSTEM_NO") },
@@ -233,9 +233,9 @@ namespace Fensalix.Title
                         );
 
                         // Any result other than YES or NO leaves the dialog as it is.
-                        test.Subscribe(x =>
+                        choiceResult.Subscribe(result =>
                         {
-                            switch (x)
+                            switch (result)
                             {
                                 case DialogResult.YES:
                                     Application.Quit();

@@ -19,22 +19,22 @@ namespace Fensalix.Title
         [SerializeField]
         private GameObject[] m_MenuItemObjects;
 
-        private IControllableMenuView _underlying;
+        private IControllableMenuView m_MenuView;
         private IMenuItem[] m_MenuItems;
 
-        public IReadOnlyList<IMenuItemNode> Nodes => _underlying.Nodes;
+        public IReadOnlyList<IMenuItemNode> Nodes => m_MenuView.Nodes;
 
 
         /// <inheritdoc/>
         public void ChangeFocus(int index)
         {
-            _underlying.ChangeFocus(index);
+            m_MenuView.ChangeFocus(index);
         }
 
         /// <inheritdoc/>
         public void SetEnabled(bool isEnabled)
         {
-            _underlying.SetEnabled(isEnabled);
+            m_MenuView.SetEnabled(isEnabled);
         }
 
         /// <inheritdoc/>
@@ -66,8 +66,8 @@ namespace Fensalix.Title
         {
             // The menu view is built on each Enter from the latest ReceiveArgs, so ReceiveArgs
             // must run first.
-            _underlying = MenuViewFactory.CreateMenuView(m_MenuItems, MenuViewUtil.GetCursors(this));
-            return _underlying.Enter(isInitialEnabled, cancellationToken);
+            m_MenuView = MenuViewFactory.CreateMenuView(m_MenuItems, MenuViewUtil.GetCursors(this));
+            return m_MenuView.Enter(isInitialEnabled, cancellationToken);
         }
 
         public UniTask Exit(CancellationToken cancellationToken = default)

@@ -162,10 +162,10 @@ namespace Fensalix.Coffee.Test
 
         public void KettleStart()
         {
-            var bit = m_PropCollection.GetProp<IProp>("Dripper");
+            var dripper = m_PropCollection.GetProp<IProp>("Dripper");
             // Places the dripper at a fixed pose before pouring starts.
-            bit.Transform.position = new Vector3(-1.05238f, 1f, .67688f);
-            bit.Transform.rotation = Quaternion.Euler(0f, 154.416f, 0f);
+            dripper.Transform.position = new Vector3(-1.05238f, 1f, .67688f);
+            dripper.Transform.rotation = Quaternion.Euler(0f, 154.416f, 0f);
             PlayAnimation("KettleIdle");
 
             var elapsedTime = 0f;

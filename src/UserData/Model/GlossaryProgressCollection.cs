@@ -57,9 +57,9 @@ namespace Fensalix.UserData.Model
         /// <summary>
         /// Overwrites any existing entry for that id and stores the enum as an int.
         /// </summary>
-        public void SetProgress(int recollectionIdInt, GlossaryProgressType progressType)
+        public void SetProgress(int glossaryIdInt, GlossaryProgressType progressType)
         {
-            m_Progress[recollectionIdInt] = (int)progressType;
+            m_Progress[glossaryIdInt] = (int)progressType;
         }
 
         public void Visit(ISaveDataVisitor visitor)

@@ -347,7 +347,7 @@ namespace Fensalix.BoardGame.Animals.Controller.Test
 
     public abstract class LeaderSkillMasterDataStub : ILeaderSkillMaster, HeavisideCreations.Sts.IViewModel
     {
-        private Dictionary<string, object> _viewModelArgs;
+        private Dictionary<string, object> m_ViewModelArgs;
 
         public int Index { get; set; }
         /// <summary>
@@ -362,7 +362,7 @@ namespace Fensalix.BoardGame.Animals.Controller.Test
         {
             // Arguments are built once and cached, so later changes to Index or to messages are
             // not shown.
-            return this._viewModelArgs ??= new Dictionary<string, object>()
+            return this.m_ViewModelArgs ??= new Dictionary<string, object>()
             {
                 { nameof(ILeaderSkillMaster.Name), this.Name },
                 { nameof(ILeaderSkillMaster.Description), this.Description },
