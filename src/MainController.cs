@@ -159,8 +159,7 @@ namespace Fensalix
         {
             if (args.UserData is null)
             {
-                IModifiableUserData userData = new UserData.UserData(DateTime.Now);
-                return userData;
+                return new UserData.UserData(DateTime.Now);
             }
             return args.UserData;
         }

@@ -175,9 +175,8 @@ namespace Fensalix.Day
             IReadOnlyList<BoardGame.Animals.Model.ILeaderSkillMaster> selectableLeaderSkills = null,
             Func<BoardGame.Animals.Model.ILeaderSkillMaster, IViewModel> getLeaderSkillViewModel = null)
         {
-            var state = new BoardGameState(DayArgs, recollectionId, personIndex, player1CharacterType, isBoardGameTutorialVisible, getIsCleared,
+            return new BoardGameState(DayArgs, recollectionId, personIndex, player1CharacterType, isBoardGameTutorialVisible, getIsCleared,
                 GeneralFlags, TopicFlags, selectableLeaderSkills, getLeaderSkillViewModel);
-            return state;
         }
 
         /// <summary>

@@ -58,11 +58,10 @@ namespace Fensalix.Option
 
         protected override void SelectMenuDecided(int index)
         {
-            var selectedIndex = index;
             // The menu index picks the table row, not the key type, so row 6 binds key type 7
             // because key type 6 has no row.
             var targetKeyType = c_KeyTypeList[index];
-            m_MenuItemList[selectedIndex].DisplayChanging();
+            m_MenuItemList[index].DisplayChanging();
 
             var messageManager = ServiceLocator.Resolve<IMessageManager>();
 
@@ -83,7 +82,7 @@ namespace Fensalix.Option
                     // Saving comes before ReflectInputConfig, so the stored config and the live
                     // bindings match once the dialog closes.
                     ConfigManager.Save();
-                    m_MenuItemList[selectedIndex].DisplayKey();
+                    m_MenuItemList[index].DisplayKey();
                     ConfigManager.ReflectInputConfig();
                     ServiceLocator.Resolve<IDialogManager>().ExitDialog();
                 }).AddTo(this);

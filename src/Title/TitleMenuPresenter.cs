@@ -168,8 +168,7 @@ namespace Fensalix.Title
         {
             // The index counts only enabled rows, so with no save, index 0 is NewGame and index 1
             // is Option.
-            var type = m_MenuItemTypes[index];
-            switch (type)
+            switch (m_MenuItemTypes[index])
             {
                 case MenuItemType.NewGame:
                     var soundPlayer = ServiceLocator.Resolve<ISoundPlayer>();

@@ -108,8 +108,7 @@ namespace Fensalix.Coffee.Test
             //スワップの有効化
             m_MasterLocatorController.LocatorBinderCollection = (ILocatorBinderCollection)m_PropCollection;
 
-            var bgm = ServiceLocator.Resolve<ISoundPlayer>();
-            bgm.PlayBgm("Master_Pandetica_0408_48kHz24bit", 0f);
+            ServiceLocator.Resolve<ISoundPlayer>().PlayBgm("Master_Pandetica_0408_48kHz24bit", 0f);
         }
 
         void SwitchPowder(bool isMillSide)

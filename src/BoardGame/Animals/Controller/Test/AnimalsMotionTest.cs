@@ -157,8 +157,7 @@ namespace Fensalix.BoardGame.Animals.Controller.Test
 
             // Assigned before the cancellation check, so m_Master may be set even when setup stops
             // early.
-            var character = await m_CharacterCollection.PopCharacterAsync(Character.Test.FakeDataFactory.GetCharacterMaster(0));
-            m_Master = character;
+            m_Master = await m_CharacterCollection.PopCharacterAsync(Character.Test.FakeDataFactory.GetCharacterMaster(0));
             if (cancellationToken.IsCancellationRequested) return;
 
             await m_Master.MovePosition(CharacterPositionFactory.CreateClerkPosition(ClerkPosition.Counter1), 0f, 0f);
