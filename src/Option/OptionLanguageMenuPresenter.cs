@@ -88,11 +88,11 @@ namespace Fensalix.Option
             ServiceLocator.Resolve<IDialogManager>().CreateChoiceDialog(
                 messageManager.Get("MID_DIALOG_LANGUAGE_CHANGE_TEXT"),
                 new[] { messageManager.Get("MID_SYSTEM_YES"), messageManager.Get("MID_SYSTEM_NO") },
-                1).Subscribe(result =>
+                DialogResult.NO).Subscribe(result =>
                 {
                     switch (result)
                     {
-                        case 0:
+                        case DialogResult.YES:
                             // The order matters: store the language first, then signal the save,
                             // fade out the music over 2 seconds and go to Title. The dialog is
                             // closed last, while the scene load runs on its own.
@@ -102,7 +102,7 @@ namespace Fensalix.Option
                             ServiceLocator.Resolve<ISceneManager>().ChangeSceneAsync("Title", null).Forget();
                             ServiceLocator.Resolve<IDialogManager>().ExitDialog();
                             break;
-                        case 1:
+                        case DialogResult.NO:
                             ServiceLocator.Resolve<IDialogManager>().ExitDialog();
                             // Declining moves focus back to the current language and closes the
                             // change menu.

@@ -112,10 +112,10 @@ namespace Fensalix.Option
             ServiceLocator.Resolve<IDialogManager>()
                 .CreateChoiceDialog(message,
                 new[] { messageManager.Get("MID_SYSTEM_YES"), messageManager.Get("MID_SYSTEM_NO") },
-                1).Subscribe(result =>
+                DialogResult.NO).Subscribe(result =>
                 {
                     // 0 means YES, and any other result only closes the dialog.
-                    if (result == 0) ResetImpl();
+                    if (result == DialogResult.YES) ResetImpl();
                     ServiceLocator.Resolve<IDialogManager>().ExitDialog();
                 }).AddTo(this);
         }

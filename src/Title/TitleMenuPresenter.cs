@@ -228,7 +228,7 @@ namespace Fensalix.Title
                         (
                             messageManager.Get("MID_DIALOG_EXIT_TEXT"),
                             new string[] { messageManager.Get("MID_SYSTEM_YES"), messageManager.Get("MID_SYSTEM_NO") },
-                            1
+                            DialogResult.NO
                         );
 
                         // Any result other than YES or NO leaves the dialog as it is.

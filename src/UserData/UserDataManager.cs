@@ -79,7 +79,7 @@ namespace Fensalix.UserData
             
             // データを読み込んで返します。
             UserData userData = new UserData(DateTime.Now);
-            SaveDataUtil.Load(userData, GetSaveDataFilePath(fileName), (int)UserData.Version.Latest);
+            SaveDataUtil.Load(userData, GetSaveDataFilePath(fileName), UserData.CurrentVersion);
 
             return userData;
         }
@@ -97,7 +97,7 @@ namespace Fensalix.UserData
             tempUserData.AddPlayTime(saveTime - userData.StartedTime);
             // The data file is written before the summary. Until the summary switches its index,
             // the previous file is still the one that loads.
-            SaveDataUtil.Save(tempUserData, GetSaveDataFilePath(fileName), (int)UserData.Version.Latest);
+            SaveDataUtil.Save(tempUserData, GetSaveDataFilePath(fileName), UserData.CurrentVersion);
 
             // メタデータを更新して、保存します
             m_MetaDataList[saveSlotIndex].SetSaveCompleted(tempUserData, saveTime, RecollectionMasterDataUtil.GetMasterDictionary());

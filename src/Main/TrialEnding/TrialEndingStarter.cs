@@ -57,7 +57,7 @@ namespace Fensalix.Main.TrialEnding
             m_Fader.SetAlpha(1f);
             // The fade starts fully opaque, and the menu input is wired up only after the fade-in
             // has finished.
-            await m_Fader.StartTransition(0f, 1.0f, 0f, false, cancellationToken);
+            await m_Fader.StartTransition(0f, c_FadeInDuration, 0f, false, cancellationToken);
             // If cancelled during the fade, the method returns before subscribing, so the menu is
             // never entered.
             if (cancellationToken.IsCancellationRequested)

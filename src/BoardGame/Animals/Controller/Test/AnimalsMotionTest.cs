@@ -96,7 +96,7 @@ namespace Fensalix.BoardGame.Animals.Controller.Test
             for (var i = 0; i < cardCount; i++) 
             { 
                 // Card types repeat every four, so with five cards the types are 0, 1, 2, 3, 0.
-                var card = m_CardCollection.CreateCard(i, i % 4);
+                var card = m_CardCollection.CreateCard(i, i % AnimalsSituation.c_TypeCount);
                 m_Cards[i] = card.LocatorBinders[""];
             }
         }
