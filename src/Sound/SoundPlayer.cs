@@ -26,8 +26,8 @@ namespace Fensalix.Sound
         }
 
         /// <summary>
-        /// The first three entries are the volumes a user can configure
-        /// (ConfigurableVolumeControllerCount is 2); the fader entries come after them.
+        /// The first three entries are the channel volumes, of which a user can configure the first
+        /// two (ConfigurableVolumeControllerCount is 2); the fader entries come after them.
         /// </summary>
         public enum VolumeParameterList
         {

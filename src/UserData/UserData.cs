@@ -39,7 +39,7 @@ namespace Fensalix.UserData
         #endregion
         
         //-----------
-        #region Propety
+        #region Property
 
         public static int CurrentVersion => (int)Version.Latest;
 
