@@ -18,7 +18,7 @@ namespace Fensalix.Option
         /// <summary>
         /// 各ボタンを押したときに、どのボタンか
         /// </summary>
-        private static readonly (int keyType, string category)[] c_KeyTypeList =
+        private static readonly (int keyType, string labelMid)[] c_KeyTypeList =
         {
             (0, "MID_OPTION_INPUT_ARROW_UP"),
             (1, "MID_OPTION_INPUT_ARROW_DOWN"),
@@ -66,7 +66,7 @@ namespace Fensalix.Option
             var messageManager = ServiceLocator.Resolve<IMessageManager>();
 
             ServiceLocator.Resolve<IDialogManager>()
-                .CreateKeyBindChangeDialog(targetKeyType.keyType, messageManager.Get(targetKeyType.category))
+                .CreateKeyBindChangeDialog(targetKeyType.keyType, messageManager.Get(targetKeyType.labelMid))
                 .Subscribe(result =>
                 {
                     // The new code is stored for whichever device type is active when the dialog
