@@ -24,7 +24,7 @@ namespace Fensalix.Bg
 		private float m_RePopTimer = 0f;
 
 		private CompositePausables m_Pausables = new CompositePausables();
-		private ISoundPlayer _soundPlayer;
+		private ISoundPlayer m_SoundPlayer;
 		private Transform m_Transform;
 
 		private void SetRePopTimer()
@@ -68,8 +68,8 @@ namespace Fensalix.Bg
 					GameObject target = Instantiate( m_PrefabList[ prefabIndex ], m_Transform.position + m_CarStartPosition, Quaternion.LookRotation( m_CarEndPosition - m_CarStartPosition, Vector3.up ), m_Transform );
 
 					PositionTweener positionTweener = target.GetComponent<PositionTweener>();
-					_soundPlayer ??= ServiceLocator.Resolve<ISoundPlayer>();
-					_soundPlayer.PlaySe( "Common/car" );
+					m_SoundPlayer ??= ServiceLocator.Resolve<ISoundPlayer>();
+					m_SoundPlayer.PlaySe( "Common/car" );
 					// Registering the tweener lets pausing this controller pause each car in
 					// flight; the handle unregisters it afterwards.
 					IDisposable disposable = m_Pausables.Add( positionTweener );
